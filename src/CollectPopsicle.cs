@@ -1,0 +1,9 @@
+using UnityEngine;
+using NetworkConnector;
+
+/// <summary>
+/// Marker component with no members; any logic lives elsewhere.
+/// </summary>
+public class CollectPopsicle : MonoBehaviour 
+{
+}

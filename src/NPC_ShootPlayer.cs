@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.AI;
+
+/// <summary>
+/// Has no behaviour.
+/// </summary>
+public class NPC_ShootPlayer : MonoBehaviour
+{
+}

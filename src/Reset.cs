@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no members; it acts only as a component type that can be attached.
+/// </summary>
+public class Reset : MonoBehaviour 
+{
+	
+}

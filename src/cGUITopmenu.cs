@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Only what GuiControl provides.
+/// </summary>
+public class cGUITopmenu : GuiControl
+{
+}

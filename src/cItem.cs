@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// No behaviour of its own.
+/// </summary>
+public class cItem : MonoBehaviour {
+}

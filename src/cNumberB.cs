@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// GUI control with no members of its own.
+/// </summary>
+public class cNumberB : GuiControl {
+    
+}

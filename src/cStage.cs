@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no fields or behaviour of its own.
+/// </summary>
+public class cStage : MonoBehaviour {	
+	public cStage () {		
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+using AlsaVik;
+
+public class nui_LobbyTraining : MonoBehaviour
+{
+
+}
