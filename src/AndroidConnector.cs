@@ -154,7 +154,7 @@ public class AndroidConnector : xAndroidConnector
         {
             if (success) 
             {
-                NetworkConnector.Login(nui_Login.sThis.RecvGlobalLogin, (int)NetworkConnector.LoginCode.Google, Social.localUser.id, "");
+                NetworkConnector.Login(nui_Login.sThis.RecvGlobalLogin, (int)NetworkConnector.eLoginType.Google, Social.localUser.id, "");
             }
         });
     }
@@ -175,7 +175,7 @@ public class AndroidConnector : xAndroidConnector
     {
         Telrolin.LOOG("AndroidConnector.OnNaverLogin : " + Params[0]);
         // Naver login replies to RecvLogin, not to RecvGlobalLogin like Google and Facebook.
-        NetworkConnector.Login(nui_Login.sThis.RecvLogin, (int)NetworkConnector.LoginCode.Naver, Params[0], "");
+        NetworkConnector.Login(nui_Login.sThis.RecvLogin, (int)NetworkConnector.eLoginType.Naver, Params[0], "");
     }
 
     void OnFacebookLogout(params string[] Params)

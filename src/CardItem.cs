@@ -1,5 +1,5 @@
 using UnityEngine;
-using NetworkConnector;
+using static NetworkConnector;
 
 /// <summary>
 /// Holds the server-side item data for a card; the component adds no behaviour of its own.

@@ -1,5 +1,5 @@
 using UnityEngine;
-using NetworkConnector;
+using static NetworkConnector;
 
 /// <summary>
 /// Marker component with no members; any logic lives elsewhere.

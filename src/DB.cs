@@ -575,13 +575,13 @@ public class DB : xMonoBehaviour
 		return new DataBase.Monster
 		{
 			ID = Connection.ReadColumnUInt("ID"),
-			Vitality = Connection.ReadColumnFloat("Vitality"),
-			Attack = Connection.ReadColumnFloat("Attack"),
-			Defence = Connection.ReadColumnFloat("Defence"),
-			HitRate = Connection.ReadColumnFloat("HitRate"),
-			Parry = Connection.ReadColumnFloat("Parry"),
-			CriticalRate = Connection.ReadColumnFloat("CriticalRate"),
-			CriticalDamage = Connection.ReadColumnFloat("CriticalDamage"),
+			Vitality = (byte)Connection.ReadColumnFloat("Vitality"),
+			Attack = (byte)Connection.ReadColumnFloat("Attack"),
+			Defence = (byte)Connection.ReadColumnFloat("Defence"),
+			HitRate = (byte)Connection.ReadColumnFloat("HitRate"),
+			Parry = (byte)Connection.ReadColumnFloat("Parry"),
+			CriticalRate = (byte)Connection.ReadColumnFloat("CriticalRate"),
+			CriticalDamage = (byte)Connection.ReadColumnFloat("CriticalDamage"),
 			AttackCycle = Connection.ReadColumnFloat("AttackCycle"),
 			Skill1Cycle = Connection.ReadColumnFloat("Skill1Cycle"),
 			Skill2Cycle = Connection.ReadColumnFloat("Skill2Cycle"),
@@ -648,6 +648,7 @@ public class DB : xMonoBehaviour
 			T4 = Connection.ReadColumnByte("T4"),
 		};
 	}
+	public DataBase.Item GetItem_data(uint ID) { return GetItem_data((int)ID); }
 	public DataBase.Item GetItem_data(int ID)
 	{
 		if (DBType == Type.Linq)

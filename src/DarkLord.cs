@@ -668,7 +668,7 @@ public class DarkLord : MonoBehaviour {
 	#endregion
 	
 	#region pop_time
-	public void pop_time(float sec, bool force) {
+	public void pop_time(float sec = 0.1f, bool force = false) {
 		StartCoroutine(pop_time_post(sec, force));
 	}
 	
@@ -856,8 +856,8 @@ public class DarkLord : MonoBehaviour {
 		
 		string mon_count = normal_count + ";" + elite_count + ";" + boss_count;
 		
-		NetworkConnector.Instance.SendInStage(int.Parse(ittem.ID.Value), (byte)cStageWave.sThis.stage_level,
-		                                      (int)ittem.T4.Value, mon_count, stagename + ";" + stage_number + ";" + ittem.ID.Value + ";" + 0);
+		NetworkConnector.Instance.SendInStage((int)ittem.ID.Value, (byte)cStageWave.sThis.stage_level,
+		                                      (byte)ittem.T4.Value, mon_count, stagename + ";" + stage_number + ";" + ittem.ID.Value + ";" + 0);
 	}
 
 	/// <summary>

@@ -106,7 +106,7 @@ public class LobbyCam : MonoBehaviour
 	/// <summary>
 	/// Lobby로 가기
 	/// </summary>
-	public void DoWaypoint_goLobby(bool fast)
+	public void DoWaypoint_goLobby(bool fast = false)
 	{
 		StartCoroutine(DoWaypoint_goLobby_post(fast));
 	}

@@ -23,7 +23,7 @@ public class MessageboxOk : Messagebox
     /// <summary>
     /// The ok label text is accepted but never applied; only title and description are set.
     /// </summary>
-    static public GameObject Play(string title, string desc, string ok, EventDelegate okgate)
+    static public GameObject Play(string title, string desc, string ok, EventDelegate okgate = null)
     {
         // If no UI root was specified then we can't do anything.
         if (Telrolin.GetUIRoot() == null)

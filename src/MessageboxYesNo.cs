@@ -50,7 +50,7 @@ public class MessageboxYesNo : Messagebox
         noDelegate = nogate;
     }
 
-    static public GameObject Play(string title, string desc, string yes, EventDelegate yesgate, string no, EventDelegate nogate)
+    static public GameObject Play(string title, string desc, string yes, EventDelegate yesgate, string no, EventDelegate nogate = null)
     {
         // If no UI root was specified then we can't do anything.
         if (Telrolin.GetUIRoot() == null)

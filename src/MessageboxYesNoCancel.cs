@@ -106,7 +106,7 @@ public class MessageboxYesNoCancel : Messagebox
     /// Returns null without a UI root; otherwise it returns a box with id 3001 whose panel starts
     /// disabled.
     /// </summary>
-    static public GameObject Play(string title, string desc, string yes, EventDelegate yesgate, string no, EventDelegate nogate, string cancel, EventDelegate cancelgate)
+    static public GameObject Play(string title, string desc, string yes, EventDelegate yesgate, string no, EventDelegate nogate, string cancel, EventDelegate cancelgate = null)
     {
         // If no UI root was specified then we can't do anything.
         if (Telrolin.GetUIRoot() == null)

@@ -528,7 +528,7 @@ public partial class NetworkConnector : xMonoBehaviour
 			else
 			{
 				itminfo.m_Equipment = equipasset;
-				itminfo.Grade = (int)equipasset.Grade.Value;
+				itminfo.Grade = (byte)equipasset.Grade.Value;
 				itminfo.Tier = Telrolin.GetTier((int)itminfo.ItemId);
 				itminfo.m_icon = item.Icon.Value;
 				

@@ -1,6 +1,5 @@
 using UnityEngine;
 using AlsaVik;
-using Defines;
 using LitJson;
 using LightBuilder;
 
@@ -18,6 +17,7 @@ public partial class NetworkConnector : xMonoBehaviour
         Naver,
         Guest
     }
+    public const byte LoginType_Guest = 0, LoginType_Google = 1, LoginType_Facebook = 2;
 
     /// <summary>
     /// One row of the endless-mode ranking. The nickname starts as an empty string, not null, so it

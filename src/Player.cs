@@ -3176,7 +3176,7 @@ public class Player : cActor {
 		StartCoroutine(revive_post());
 	}
 	
-	public override void DoDeath(float fTime)
+	public override void DoDeath(float fTime = 0)
 	{
 		if(cStageWave.sThis.m_gameMode == cStageWave.GAMEMODE.PVP)
 		if(isNpcPlayer())

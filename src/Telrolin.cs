@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reflection;
 using System.Xml.Serialization;
 using UnityEngine;
+using Debug = UnityEngine.Debug;
 
 /// <summary>
 /// Static helper toolkit with no instance state: actor searches, debug drawing, IMGUI layout, NGUI
@@ -859,7 +860,7 @@ public sealed class Telrolin
         return monsters;
     }
     /** Object 제외 */
-    public static cActor FindNearMonster(cActor self, Vector3 pos, bool isMonsterOnly)
+    public static cActor FindNearMonster(cActor self, Vector3 pos, bool isMonsterOnly = true)
     {
         float tmpDist = Single.MaxValue;
         cActor target = null;
@@ -2357,7 +2358,7 @@ public sealed class Telrolin
     /// Sets GUI.matrix as a side effect, so the caller must restore it. The scaled window is placed
     /// at ratio rateX and rateY of the screen.
     /// </summary>
-    public static Rect ComputeMatrix(Rect winbounds, float ui_scale, float rateX, float rateY, float offsetX = 0, float offsetY = 0)
+    public static Rect ComputeMatrix(Rect winbounds, float ui_scale, float rateX = 0.5f, float rateY = 0.5f, float offsetX = 0, float offsetY = 0)
     {
         winbounds.x += offsetX;
         winbounds.y += offsetY;
@@ -3316,7 +3317,7 @@ public sealed class Telrolin
         }
         return false;
     }
-    public static void NUI_Dummy(bool isActive)
+    public static void NUI_Dummy(bool isActive = true)
     {
         NUI_Dummy(isActive, 0.0f, false);
     }
@@ -3324,7 +3325,7 @@ public sealed class Telrolin
     /// Alpha is clamped to at least 0.01, so the one-argument overload sets 0.01. "Shadow" and
     /// "waiting" must exist under "dummy".
     /// </summary>
-    public static void NUI_Dummy(bool isActive, float alpha, bool waiting)
+    public static void NUI_Dummy(bool isActive, float alpha, bool waiting = false)
     {
         alpha = Mathf.Clamp(alpha, 0.01f, 1.0f);
         if (UIRoot.list != null && UIRoot.list.Count > 0)
@@ -3582,7 +3583,7 @@ public sealed class Telrolin
     /// border +1, icon +2, label and property +3, stars +4. "border" and "Icon" are required
     /// children.
     /// </summary>
-    public static void Icon_Normal(Transform iconNormal, uint itemid, int grade, byte star, ulong itemCode, int depth, string text, int element, bool isDrawStar, bool isEquiped)
+    public static void Icon_Normal(Transform iconNormal, uint itemid, int grade, byte star, ulong itemCode, int depth, string text = "", int element = 0, bool isDrawStar = false, bool isEquiped = false)
     {
         if (iconNormal.name != "Icon_normal" && iconNormal.name != "Icon_normal(Clone)")
             return;
@@ -3806,7 +3807,7 @@ public sealed class Telrolin
     /// Draws a normal icon and then resizes it. Inactive treasures are shown as a 40% black
     /// silhouette.
     /// </summary>
-    public static void Icon_Treasure(Transform mat, uint treasure_id, int depth, int size, bool isActive, string text)
+    public static void Icon_Treasure(Transform mat, uint treasure_id, int depth, int size, bool isActive = true, string text = "")
     {
         // 아이콘 작성
         Icon_Normal(mat, treasure_id, 0, (byte)0, 0, depth, text, 0, false, false);

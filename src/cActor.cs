@@ -322,7 +322,7 @@ public class cActor : MonoBehaviour
             Destroy(transform.gameObject);
     }
 
-	public virtual void SetState(bool isInit)
+	public virtual void SetState(bool isInit = false)
 	{	
 	}
 
@@ -1901,7 +1901,7 @@ public class cActor : MonoBehaviour
     /// Adds or refreshes a status component. An existing component of the same type is reused, so
     /// repeated hits re-Set one instance instead of stacking copies.
     /// </summary>
-    public void Debuff_Add(int itemid, cActor offence, bool compulsory = false)
+    public void Debuff_Add(int itemid, cActor offence = null, bool compulsory = false)
     {
         // compulsory skips the catch, tumble and skill checks in isPossibleBuff, but not the
         // human, death, ragdoll or silence checks.
@@ -3080,7 +3080,7 @@ public class cActor : MonoBehaviour
     {
         return false;
     }
-    public virtual void DoDeath(float fTime)
+    public virtual void DoDeath(float fTime = 0)
     {
 
     }

@@ -1255,7 +1255,7 @@ public class cCreature : cActor
         FallingSound();
     }
 	
-    IEnumerator OffDefence()
+    protected IEnumerator OffDefence()
     {
 		// Drag is cleared so the block pose is not slowed. The Defence flag clears once the block
 		// state is reached and half its clip has played, and each wait has a 2-second limit.

@@ -194,7 +194,7 @@ public class cDropitem : MonoBehaviour
 			{
 				cEffectBox.sThis.PlayGetEquipItem(this.transform.position, drop);
 			}
-			else if (cMyEquip.isTreasureAndEtc(drop.m_drop.ItemId))
+			else if (cMyEquip.isTreasureAndEtc((int)drop.m_drop.ItemId))
 			{
 				cEffectBox.sThis.PlayGetEquipItem(this.transform.position, drop);
 			}

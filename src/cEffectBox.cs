@@ -106,6 +106,7 @@ public class cEffectBox : MonoBehaviour
     public GameObject m_TreasureBox1;
     public GameObject m_TreasureBox2;
     public GameObject[] dropitem_arr;
+    public enum DropItemType { HPSMALL, MPSMALL, HP, MP, SPEEDUP, EQUIP }
 
     public bool _______________________1;
     public GameObject m_arrow;
@@ -158,7 +159,7 @@ public class cEffectBox : MonoBehaviour
     public Material DicePlate_Grad_base;
     public Material DicePlate_Logo;
 
-    public GameObject DrawEffectIndex(int effindex, Transform tran, Transform parent, float seconds, bool compulsory)
+    public GameObject DrawEffectIndex(int effindex, Transform tran, Transform parent, float seconds, bool compulsory = false)
     {
         // The pool gets first chance; if it handles the index, nothing is instantiated and null is
         // returned even though an effect appears.
@@ -182,7 +183,7 @@ public class cEffectBox : MonoBehaviour
     /// <summary>
     /// Same as the Transform overload, but always spawns with identity rotation.
     /// </summary>
-    public GameObject DrawEffectIndex(int effindex, Vector3 pos, Transform parent, float seconds, bool compulsory)
+    public GameObject DrawEffectIndex(int effindex, Vector3 pos, Transform parent = null, float seconds = 3.0f, bool compulsory = false)
     {
         if (cEffPoolingBox.sThis.Eff_Pooling(effindex, pos, Quaternion.identity, parent, seconds, 0))
             return null;

@@ -44,6 +44,7 @@ public class cMyEquip {
     /// Covers weapons, armor and accessories in one inclusive range; ids are not split by slot
     /// here.
     /// </summary>
+    static public bool isEquipItem(uint id) { return isEquipItem((int)id); }
     static public bool isEquipItem(int id) {
         if(id >= 201000000 && id <= 203050000)	
             return true;
@@ -108,6 +109,7 @@ public class cMyEquip {
     /// <summary>
     /// Only ids in this inclusive range are treated as consumables; anything outside it is not.
     /// </summary>
+    static public bool isConsume(uint id) { return isConsume((int)id); }
     static public bool isConsume(int id) {
 		if(id >= 403070201 && id <= 403090201)	// potion
             return true;

@@ -42,7 +42,7 @@ public class cSoundBox : MonoBehaviour {
 			}
 		}
 	}
-	public void PlaySound (int index, Vector3 pos) {
+	public void PlaySound (int index, Vector3 pos = default(Vector3)) {
 		PlaySound(index, pos, 1);
 	}
 	public void PlaySoundWithVolume(int index, Vector3 pos, float volume) {

@@ -17,7 +17,8 @@ public class cStageWave : MonoBehaviour
         OFFENCE,
         OPERATE,
         INFINITY,
-        PVP
+        PVP,
+        LOBBY
     }
 
     public static cStageWave sThis;
@@ -153,8 +154,8 @@ public class cStageWave : MonoBehaviour
             //웨이브카운트만큼 돌면서
             for (int j = 0; j < count; j++)
             {
-                string item = str[line + 1 + j];
-                string[] mon = item.Split(';');
+                string monLine = str[line + 1 + j];
+                string[] mon = monLine.Split(';');
                 float f = float.Parse(mon[2]);
                 int id = int.Parse(mon[1]);
                 int Levl = int.Parse(mon[3]);

@@ -1244,7 +1244,7 @@ public class nGUIPop_Compare : MonoBehaviour
 		// then reads through it.
 		if (card != null)
 		{
-			Telrolin.Icon_Normal(Icon, card.svitem.ItemId, (int)card.svitem.Grade, (int)card.svitem.Star, card.svitem.ItemCode);
+			Telrolin.Icon_Normal(Icon, card.svitem.ItemId, (int)card.svitem.Grade, (byte)card.svitem.Star, card.svitem.ItemCode);
 			DrawUpgradeStar_Price(card.svitem);
 			UpgradeStar_item = card.svitem;
 		}

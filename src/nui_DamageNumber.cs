@@ -60,6 +60,7 @@ public class nui_DamageNumber : MonoBehaviour
 	//==============================================
 	// DrawNumber 
 	//==============================================
+	public void DrawNumber(int number, Vector3 worldpos) { DrawNumber(number, worldpos, Color.white); }
 	public void DrawNumber(int number, Vector3 worldpos, Color color)
 	{
 		// Labels form a fixed pool of five; when all five are showing, the number is dropped

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using AlsaVik;
-using AlsaVik.xUnityNetworkClient;
+using static AlsaVik.xUnityNetworkClient;
 using Facebook;
 using GooglePlayGames;
 using GooglePlayGames.BasicApi;

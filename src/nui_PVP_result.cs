@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Collections;
 
 using AlsaVik;
-using AlsaVik.xUnityNetworkClient;
+using static AlsaVik.xUnityNetworkClient;
 
 public class nui_PVP_result : MonoBehaviour {
 	

@@ -2,7 +2,7 @@ using UnityEngine;
 
 
 using AlsaVik;
-using AlsaVik.xUnityNetworkClient;
+using static AlsaVik.xUnityNetworkClient;
 using DataBase;
 
 public class nui_PetUpgrade : MonoBehaviour {

@@ -201,7 +201,7 @@ public class nui_Pillage : MonoBehaviour
 		}
 
 
-        Telrolin.Icon_Normal(go.transform, treasure.treasureId, glow: false);
+        Telrolin.Icon_Normal(go.transform, treasure.treasureId, 50);
 
 		//+++ 보물의 갯수 표시하기
 		UILabel label = Telrolin.Find_UILabel (go.transform.parent, "HaveBG", "Label");

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using DataBase.Defines;
+using static DataBase.Defines;
 
 public class nui_dice : MonoBehaviour
 {

@@ -714,10 +714,10 @@ public class nui_inventory : MonoBehaviour
 					// cnt is counted before this test, so it runs from 1 and exactly target
 					// requests are sent. The last one is the only one marked "Last".
 					if(cnt < target) {
-						Telrolin.LOOG("desc:", arr[i].ItemCode, DataBase.DB.Instance.GetItem_data(arr[i].ItemId).Desc, cnt, active_cnt, enable_cnt);
+						Telrolin.LOOG("desc:", arr[i].ItemCode, DB.Instance.GetItem_data(arr[i].ItemId).Desc, cnt, active_cnt, enable_cnt);
 						NetworkConnector.SendSetEnableItem(arr[i].ItemCode, string.Empty);
 					}else if(cnt == target){
-						Telrolin.LOOG("desc:", arr[i].ItemCode, DataBase.DB.Instance.GetItem_data(arr[i].ItemId).Desc, cnt, active_cnt, enable_cnt);
+						Telrolin.LOOG("desc:", arr[i].ItemCode, DB.Instance.GetItem_data(arr[i].ItemId).Desc, cnt, active_cnt, enable_cnt);
 						Telrolin.LOOG("Last갱신");
 						NetworkConnector.SendSetEnableItem(arr[i].ItemCode, "Last");
 					}

@@ -134,6 +134,7 @@ namespace DataBase
 			VitalityRecovery,
 			EnergyRecovery,
             DropGold,
+            Exp = Null,
         }
 
 		/// <summary>
@@ -272,9 +273,11 @@ namespace DataBase
 			Necklace,
 			Bracelets,
 			Charm,
+			Accessory = 3,
 		}
 
 		/// <summary> 장비 타입 번호 기준으로 장비 타입 형변환 ( 장비 ) </summary>
+		public static EquipType GetEquipType(uint ID) { return GetEquipType((int)ID); }
 		public static EquipType GetEquipType(int ID)
 		{
             if (ID >= 204000000)

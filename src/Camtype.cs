@@ -1,0 +1,9 @@
+/// <summary>
+/// Camera setup chosen with cCambox.SetCameraType.
+/// </summary>
+public enum Camtype
+{
+    Game,
+    Worldmap,
+    Lobby,
+}

@@ -1,0 +1,11 @@
+using AlsaVik;
+
+namespace DataBase
+{
+	/// <summary>
+	/// Table named by the database viewer (DatabaseSample); no game code reads its columns.
+	/// </summary>
+	public class UI : xDataRow
+	{
+	}
+}

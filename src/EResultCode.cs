@@ -1,0 +1,14 @@
+/// <summary>
+/// Result codes of the game server's replies (field 0 of every reply).
+/// </summary>
+public enum EResultCode
+{
+    SUCCESS = 1,
+    ERROR_LACK_GEM = -6,
+    ERROR_LACK_GOLD = -7,
+    ERROR_LACK_ENERGY = -8,
+    ERROR_WRONG_NICKNAME = -9,
+    ERROR_SYSTEM_DOWN = -15,
+    ERROR_INVALID_PASSWORD = -28,
+    ERROR_LACK_SKILLPOINT = -1000,
+}

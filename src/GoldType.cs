@@ -1,0 +1,8 @@
+/// <summary>
+/// Currency of a price.
+/// </summary>
+public enum GoldType
+{
+    Gold,
+    Gem,
+}

@@ -1,0 +1,2 @@
+// Stand-in for PathologicalGames PoolManager: two game files import its namespace and use nothing from it.
+namespace PathologicalGames { }

@@ -1,0 +1,82 @@
+// For the host program and the tests only: this class is not Unity's API. It plays the part of the Unity player
+// around the game's scripts: runs frames, registers what a scene name builds, resets everything between tests, and
+// lets the host press keys or move the pointer.
+using System;
+
+namespace UnityEngine
+{
+    public static class EngineHost
+    {
+        // Set by Application.Quit; the host's loop ends when it is true.
+        public static bool QuitRequested { get; internal set; }
+
+        // Folder for Application.persistentDataPath (and so PlayerPrefs); null or empty uses a folder under the
+        // user's local application data. Tests point it at a temporary folder.
+        public static string PersistentDataPath { get; set; }
+
+        // Runs one frame of dt seconds (unscaled): FixedUpdate steps, Update, coroutines, LateUpdate, OnGUI,
+        // end-of-frame coroutines, then pending destroys and scene loads.
+        public static void Step(float dt)
+        {
+            PlayerLoop.Step(dt);
+        }
+
+        // Runs frames of dt seconds until that many seconds (unscaled) have passed.
+        public static void Run(float seconds, float dt = 1f / 30f)
+        {
+            if (dt <= 0f)
+                throw new ArgumentOutOfRangeException("dt");
+            int frames = (int)Math.Ceiling(seconds / dt - 1e-4);
+            for (int i = 0; i < frames; i++)
+                PlayerLoop.Step(dt);
+        }
+
+        // Runs frames of dt seconds until done() is true (checked after each frame) or timeoutSeconds of real time
+        // have passed, yielding the thread a moment between frames so background work (WWW requests) can finish.
+        // Returns whether done() became true.
+        public static bool RunUntil(Func<bool> done, float timeoutSeconds = 10f, float dt = 1f / 30f)
+        {
+            System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew();
+            while (!done())
+            {
+                if (watch.Elapsed.TotalSeconds > timeoutSeconds)
+                    return false;
+                PlayerLoop.Step(dt);
+                System.Threading.Thread.Sleep(1);
+            }
+            return true;
+        }
+
+        // What loading the scene of that name builds (Application.LoadLevel/LoadLevelAsync run it after the old
+        // scene is gone). Loading a name nothing is registered under gives an empty scene.
+        public static void RegisterScene(string name, Action build)
+        {
+            SceneLoader.Register(name, build);
+        }
+
+        // Destroys every object (OnDisable/OnDestroy are sent), stops every coroutine, and clears the registered
+        // scenes, time, input, loaded resources, the in-memory PlayerPrefs and the quit flag.
+        public static void Reset()
+        {
+            PlayerLoop.Reset();
+            SceneLoader.Reset();
+            Time.Reset();
+            Input.Reset();
+            Resources.Reset();
+            PlayerPrefs.Reset();
+            QuitRequested = false;
+        }
+
+        // Presses (down = true) or releases a key or mouse button (KeyCode.Mouse0 is the left button); the press
+        // shows in Input.GetKeyDown / GetMouseButtonDown during the next frame.
+        public static void SetKey(KeyCode key, bool down)
+        {
+            Input.SetKey(key, down);
+        }
+
+        public static void SetMousePosition(Vector3 position)
+        {
+            Input.SetMousePosition(position);
+        }
+    }
+}

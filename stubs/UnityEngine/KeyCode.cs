@@ -1,0 +1,48 @@
+// Stands in for UnityEngine.KeyCode: the keys the game reads (values as in Unity).
+namespace UnityEngine
+{
+    public enum KeyCode
+    {
+        None = 0,
+        Return = 13,
+        Escape = 27,
+        Space = 32,
+        Comma = 44,
+        Slash = 47,
+        LeftBracket = 91,
+        L = 108,
+        R = 114,
+        Keypad1 = 257,
+        Keypad2 = 258,
+        Keypad3 = 259,
+        Keypad4 = 260,
+        Keypad5 = 261,
+        Keypad6 = 262,
+        Keypad7 = 263,
+        Keypad8 = 264,
+        Keypad9 = 265,
+        KeypadDivide = 267,
+        KeypadMultiply = 268,
+        UpArrow = 273,
+        DownArrow = 274,
+        RightArrow = 275,
+        LeftArrow = 276,
+        Insert = 277,
+        Home = 278,
+        End = 279,
+        F7 = 288,
+        F8 = 289,
+        F9 = 290,
+        F10 = 291,
+        LeftShift = 304,
+        LeftControl = 306,
+        LeftAlt = 308,
+        Mouse0 = 323,
+        Mouse1 = 324,
+        Mouse2 = 325,
+        Mouse3 = 326,
+        Mouse4 = 327,
+        Mouse5 = 328,
+        Mouse6 = 329
+    }
+}

@@ -1,0 +1,31 @@
+// Stands in for UnityEngine.Vector2: a 2D vector with Unity's conversions to and from Vector3.
+namespace UnityEngine
+{
+    public struct Vector2
+    {
+        public float x;
+        public float y;
+
+        public Vector2(float x, float y)
+        {
+            this.x = x;
+            this.y = y;
+        }
+
+        public static Vector2 zero { get { return new Vector2(0f, 0f); } }
+
+        public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
+        public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0f); }
+
+        public override bool Equals(object other)
+        {
+            if (!(other is Vector2)) return false;
+            Vector2 v = (Vector2)other;
+            return x.Equals(v.x) && y.Equals(v.y);
+        }
+
+        public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2); }
+
+        public override string ToString() { return string.Format("({0:F1}, {1:F1})", x, y); }
+    }
+}
