@@ -1,0 +1,54 @@
+using UnityEngine;
+using Xunit;
+
+// Jobs 1 and 2: the boot scene the host builds loads the tables, pings, and logs in from the login screen.
+public class StartAndLoginTests
+{
+    [Fact]
+    public void BootSceneLoadsTablesAndLogsInFromTheLoginScreen()
+    {
+        using (TestGame game = new TestGame())
+        {
+            Assert.NotNull(DB.Item);
+            Assert.NotNull(DB.ZoneKey);
+            Assert.Equal("" + NetworkConnector.Version, GameObject.Find("Version").GetComponent<UILabel>().text);
+
+            EngineHost.Run(1f);
+            GameObject login = GameObject.Find("Login");
+            login.SendMessage("TaptoStart");
+            login.SendMessage("PressAgreeTermsYes");
+            login.SendMessage("PressLoginSelectGuest");
+            GameObject.Find("InputField_ID").GetComponent<UIInput>().value = game.Account.Id;
+            GameObject.Find("InputField_PASSWORD").GetComponent<UIInput>().value = game.Account.Password;
+            login.SendMessage("PressGuestLogin");
+
+            TestGame.Until(() => game.Server.Log.Contains("GetAccount") && DarkLord.isLoadingLevel);
+            Assert.True(NetworkConnector.IsLogin);
+            Assert.Equal(game.Account.AccountCode, AlsaVik.xUnityNetworkClient.AccountCode);
+            Assert.Contains("SendDeviceInfo", game.Server.Log);
+            Assert.Equal(1, PlayerPrefs.GetInt("AgreeTerms"));
+        }
+    }
+
+    [Fact]
+    public void WrongPasswordClosesTheWaitScreenAndKeepsTheLoginScreen()
+    {
+        using (TestGame game = new TestGame())
+        {
+            EngineHost.Run(1f);
+            GameObject login = GameObject.Find("Login");
+            login.SendMessage("TaptoStart");
+            login.SendMessage("PressAgreeTermsYes");
+            login.SendMessage("PressLoginSelectGuest");
+            GameObject.Find("InputField_ID").GetComponent<UIInput>().value = game.Account.Id;
+            GameObject.Find("InputField_PASSWORD").GetComponent<UIInput>().value = "wrong";
+            login.SendMessage("PressGuestLogin");
+            Assert.NotNull(GameObject.Find("Wait"));
+
+            TestGame.Until(() => GameObject.Find("Wait") == null);
+            Assert.Equal(-28, NetworkConnector.ResultCode);
+            Assert.False(NetworkConnector.IsLogin);
+            Assert.NotNull(GameObject.Find("Pop_TestLogin"));
+        }
+    }
+}

@@ -1,0 +1,74 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using UnityEngine;
+using Xunit;
+
+// The game keeps its state in statics and the engine stand-in has one frame loop: tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Starts the game as the host does: a clean engine, the server stand-in on a free loopback port with the test's
+// seed, and the host's boot scene pointed at it. Dispose stops the server.
+public class TestGame : IDisposable
+{
+    public readonly GameServer.Server Server = new GameServer.Server();
+
+    public GameServer.Account Account { get { return Server.Account; } }
+
+    // seed: changes to the shipped account.json before the server starts.
+    public TestGame(Action<GameServer.Account> seed = null, bool boot = true)
+    {
+        System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
+        EngineHost.Reset();
+        EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        DB.isCreateTables = false;
+
+        GameServer.Account account = GameServer.Account.Load(Path.Combine(AppContext.BaseDirectory, "account.json"));
+        if (seed != null)
+            seed(account);
+        Server.Start(FreePort(), account);
+        if (boot)
+        {
+            Host.BootScene.Build(Server.Prefix);
+            Until(() => DB.isCreateTables && Server.Log.Contains("Ping"));
+        }
+    }
+
+    // Runs frames until the condition holds; fails the test after 10 s.
+    public static void Until(Func<bool> done, float seconds = 10f)
+    {
+        Assert.True(EngineHost.RunUntil(done, seconds), "timed out");
+    }
+
+    // Sends one request through the game's own NetworkConnector and runs frames until its reply is parsed.
+    public void Send(Action send)
+    {
+        int answered = Server.Log.Count;
+        send();
+        Until(() => Server.Log.Count > answered);
+        EngineHost.Step(1f / 30f);
+        EngineHost.Step(1f / 30f);
+    }
+
+    // Logs in with the seed's id and password as the login screen's guest login does.
+    public void Login()
+    {
+        Send(() => NetworkConnector.Login(NetworkConnector.RecvLogin, NetworkConnector.LoginType_Guest, Account.Id, Account.Password));
+        Assert.True(NetworkConnector.IsLogin);
+    }
+
+    public void Dispose()
+    {
+        Server.Stop();
+    }
+
+    static int FreePort()
+    {
+        TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+        l.Start();
+        int port = ((IPEndPoint)l.LocalEndpoint).Port;
+        l.Stop();
+        return port;
+    }
+}
