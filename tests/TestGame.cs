@@ -41,13 +41,16 @@ public class TestGame : IDisposable
         Assert.True(EngineHost.RunUntil(done, seconds), "timed out");
     }
 
-    // Sends one request through the game's own NetworkConnector and runs frames until its reply is parsed.
+    // Sends through the game's own NetworkConnector and runs frames until every request it led to is answered
+    // and its reply handed on.
     public void Send(Action send)
     {
         int answered = Server.Log.Count;
         send();
-        Until(() => Server.Log.Count > answered);
+        Until(() => Server.Log.Count > answered && EngineHost.RequestsInFlight == 0);
         EngineHost.Step(1f / 30f);
+        EngineHost.Step(1f / 30f);
+        Until(() => EngineHost.RequestsInFlight == 0);
         EngineHost.Step(1f / 30f);
     }
 

@@ -22,7 +22,7 @@ namespace GameServer
         public int Port { get; private set; }
         public string Prefix { get { return "http://127.0.0.1:" + Port + BasePath; } }
 
-        // Every request answered so far, as "Method" (for tests and the console).
+        // Every request answered so far, as "Method" (a notice image as "Notice/<file>"), for tests and the console.
         public readonly List<string> Log = new List<string>();
         // Handler failures (the request was refused with -1).
         public readonly List<string> Errors = new List<string>();
@@ -138,7 +138,11 @@ namespace GameServer
             if (get != null)
             {
                 lock (gate)
+                {
                     bytes = (byte[])get.Invoke(null, new object[] { WebUtility.UrlDecode(fileName) });
+                    if (bytes != null)
+                        Log.Add("Notice/" + fileName);
+                }
             }
             Console.WriteLine("GameServer: Notice/" + fileName + " -> " + (bytes == null ? "404" : bytes.Length + " bytes"));
             context.Response.StatusCode = bytes == null ? 404 : 200;

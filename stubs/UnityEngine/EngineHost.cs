@@ -2,6 +2,7 @@
 // around the game's scripts: runs frames, registers what a scene name builds, resets everything between tests, and
 // lets the host press keys or move the pointer.
 using System;
+using System.Threading;
 
 namespace UnityEngine
 {
@@ -13,6 +14,9 @@ namespace UnityEngine
         // Folder for Application.persistentDataPath (and so PlayerPrefs); null or empty uses a folder under the
         // user's local application data. Tests point it at a temporary folder.
         public static string PersistentDataPath { get; set; }
+
+        // The number of WWW requests started and not yet finished (answered or failed).
+        public static int RequestsInFlight { get { return Volatile.Read(ref WWW.s_InFlight); } }
 
         // Runs one frame of dt seconds (unscaled): FixedUpdate steps, Update, coroutines, LateUpdate, OnGUI,
         // end-of-frame coroutines, then pending destroys and scene loads.
@@ -62,6 +66,7 @@ namespace UnityEngine
             SceneLoader.Reset();
             Time.Reset();
             Input.Reset();
+            GUIInput.Reset();
             Resources.Reset();
             PlayerPrefs.Reset();
             QuitRequested = false;
@@ -74,9 +79,17 @@ namespace UnityEngine
             Input.SetKey(key, down);
         }
 
+        // The pointer in screen pixels (origin bottom left, as Input.mousePosition).
         public static void SetMousePosition(Vector3 position)
         {
             Input.SetMousePosition(position);
+        }
+
+        // Types characters ('\b' erases one): Input.inputString holds them during the next frame, and the focused
+        // GUI.TextField takes them.
+        public static void TypeText(string text)
+        {
+            Input.TypeText(text);
         }
     }
 }

@@ -1,6 +1,7 @@
-// Stands in for UnityEngine.GUI, the immediate-mode GUI: nothing is drawn and nobody clicks, so buttons return
-// false and text fields return their text. The GUI matrix, colour and depth are kept, groups offset the GUI space
-// (for GUIUtility's point conversions), and scroll views clamp their scroll position to the content, as Unity does.
+// Stands in for UnityEngine.GUI, the immediate-mode GUI: nothing is drawn. A button is clicked, and a text field
+// takes focus and typed characters, from the input the host injects (see GUIInput). The GUI matrix, colour and
+// depth are kept (matrix and colour start afresh for each OnGUI call, as in Unity), groups offset the GUI space (for
+// GUIUtility's point conversions), and scroll views clamp their scroll position to the content, as Unity does.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -21,6 +22,15 @@ namespace UnityEngine
 
         public static int depth { get; set; }
 
+        // Called by the frame loop before each OnGUI message: Unity starts every OnGUI with a fresh GUI state.
+        internal static void BeginOnGUI()
+        {
+            s_Matrix = Matrix4x4.identity;
+            color = Color.white;
+            s_Groups.Clear();
+            s_GroupOffset = Vector2.zero;
+        }
+
         // The offset of the innermost group, in GUI space.
         internal static Vector2 groupOffset { get { return s_GroupOffset; } }
 
@@ -38,22 +48,22 @@ namespace UnityEngine
 
         public static bool Button(Rect position, string text)
         {
-            return false;
+            return GUIInput.Clicked(position);
         }
 
         public static bool Button(Rect position, Texture image)
         {
-            return false;
+            return GUIInput.Clicked(position);
         }
 
         public static bool Button(Rect position, string text, GUIStyle style)
         {
-            return false;
+            return GUIInput.Clicked(position);
         }
 
         public static string TextField(Rect position, string text)
         {
-            return text;
+            return GUIInput.Edit(position, text);
         }
 
         public static void BeginGroup(Rect position)

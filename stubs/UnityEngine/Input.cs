@@ -1,6 +1,6 @@
 // Stands in for UnityEngine.Input: no touch screen, keyboard or mouse is attached, so nothing is pressed and there
-// are no touches, except keys, mouse buttons and the pointer position the host injects (EngineHost.SetKey,
-// EngineHost.SetMousePosition); a press shows as down in the next frame.
+// are no touches, except keys, mouse buttons, the pointer position and typed text the host injects
+// (EngineHost.SetKey, SetMousePosition, TypeText); a press or typed text shows in the next frame.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -13,12 +13,17 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> s_Up = new HashSet<KeyCode>();
         static Vector3 s_MousePosition;
+        static string s_PendingText = "";
+        static string s_InputString = "";
 
         public static int touchCount { get { return 0; } }
         public static Touch[] touches { get { return new Touch[0]; } }
         public static bool multiTouchEnabled { get; set; } = true;
         public static Vector3 acceleration { get { return Vector3.zero; } }
         public static Vector3 mousePosition { get { return s_MousePosition; } }
+
+        // The characters typed this frame (EngineHost.TypeText).
+        public static string inputString { get { return s_InputString; } }
 
         public static Touch GetTouch(int index)
         {
@@ -59,6 +64,11 @@ namespace UnityEngine
             s_MousePosition = position;
         }
 
+        internal static void TypeText(string text)
+        {
+            s_PendingText += text ?? "";
+        }
+
         internal static void BeginFrame()
         {
             s_Down.Clear();
@@ -67,12 +77,15 @@ namespace UnityEngine
             s_Up.UnionWith(s_PendingUp);
             s_PendingDown.Clear();
             s_PendingUp.Clear();
+            s_InputString = s_PendingText;
+            s_PendingText = "";
         }
 
         internal static void EndFrame()
         {
             s_Down.Clear();
             s_Up.Clear();
+            s_InputString = "";
         }
 
         internal static void Reset()
@@ -83,6 +96,8 @@ namespace UnityEngine
             s_Down.Clear();
             s_Up.Clear();
             s_MousePosition = Vector3.zero;
+            s_PendingText = "";
+            s_InputString = "";
         }
     }
 

@@ -265,6 +265,7 @@ namespace UnityEngine
             {
                 Time.BeginFrame(dt);
                 Input.BeginFrame();
+                GUIInput.BeginFrame();
                 RunStarts();
 
                 float fdt = Time.fixedDeltaTime;
@@ -302,6 +303,7 @@ namespace UnityEngine
 
                 FlushDestroys();
                 SceneLoader.FlushLoads();
+                GUIInput.EndFrame();
                 Input.EndFrame();
             }
             finally

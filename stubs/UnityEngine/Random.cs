@@ -1,9 +1,15 @@
-// Stands in for UnityEngine.Random: random numbers; the int Range excludes its maximum, the float Range includes it.
+// Stands in for UnityEngine.Random: seedable random numbers; the int Range excludes its maximum, the float Range includes it.
 namespace UnityEngine
 {
     public sealed class Random
     {
-        private static readonly System.Random s_Generator = new System.Random();
+        private static System.Random s_Generator = new System.Random();
+
+        // Restarts the sequence: the same seed gives the same numbers again.
+        public static void InitState(int seed)
+        {
+            s_Generator = new System.Random(seed);
+        }
 
         // A float in [0, 1], both ends included.
         public static float value

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Net;
 using System.Net.Http;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace UnityEngine
@@ -14,6 +15,9 @@ namespace UnityEngine
     {
         // Only loopback hosts are reached, so no proxy is ever wanted.
         static readonly HttpClient s_Client = new HttpClient(new HttpClientHandler { UseProxy = false }) { Timeout = TimeSpan.FromSeconds(30) };
+
+        // Requests started and not yet finished (EngineHost.RequestsInFlight).
+        internal static int s_InFlight;
 
         readonly string m_Url;
         volatile bool m_IsDone;
@@ -32,6 +36,7 @@ namespace UnityEngine
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
             m_Url = url;
+            Interlocked.Increment(ref s_InFlight);
             Task.Run(() => Fetch(url, postData, headers));
         }
 
@@ -82,6 +87,7 @@ namespace UnityEngine
             finally
             {
                 m_IsDone = true;
+                Interlocked.Decrement(ref s_InFlight);
             }
         }
 

@@ -1,0 +1,286 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Random = UnityEngine.Random;
+using Xunit;
+
+// Issue #6 and job 31: the combat rules on actors built as a stage scene has them, frames run by the engine
+// stand-in: damage taken through cActor.DoDamageReceiver and the hero's DamageReceiver (hit, dodge, defence), a
+// debuff's effect and its end, equipment stats from an item's options, and the stage's wave counting.
+public class CombatRulesTests
+{
+    [Fact]
+    public void HeroTakesTheHitLosesNothingWhenDodgingOrDefendingAndIsProtectedAfterAHit()
+    {
+        Arena.Build();
+        cActor monster = Arena.Monster();
+
+        // The same roll (between the 20% miss of an even fight and the 75% of a fully dodging hero) hits one hero
+        // and misses the other.
+        Player hero = Arena.Hero();
+        Arena.SeedNextRolls(() => InRange(Random.Range(0f, 100f), 20f, 75f));
+        hero.DoDamageReceiver(30f, false, DamType.NORMAL, DamEffType.NORMAL, monster);
+        Assert.Equal(70f, hero.m_health);
+        Assert.True(hero.isProtect);
+        hero.DoDamageReceiver(30f, false, DamType.NORMAL, DamEffType.NORMAL, monster);
+        Assert.Equal(70f, hero.m_health);
+        EngineHost.Run(0.1f);
+        Assert.Equal("30", Arena.Number(0).text);
+        EngineHost.Run(0.6f);
+        Assert.False(hero.isProtect);
+
+        Arena.Build();
+        monster = Arena.Monster();
+        hero = Arena.Hero();
+        hero.m_dodge = 1f;
+        Arena.SeedNextRolls(() => InRange(Random.Range(0f, 100f), 20f, 75f));
+        hero.DoDamageReceiver(30f, false, DamType.NORMAL, DamEffType.NORMAL, monster);
+        Assert.Equal(100f, hero.m_health);
+        EngineHost.Run(0.1f);
+        Assert.Equal("Miss", Arena.Number(0).text);
+
+        // Defending (the Defence state playing) takes no damage and pushes the hero back.
+        hero.m_dodge = 0f;
+        hero.m_Animator.Play("Defence", 0, 0f);
+        Arena.SeedNextRolls(() => Random.Range(0f, 100f) >= 20f);
+        hero.DoDamageReceiver(30f, false, DamType.NORMAL, DamEffType.NORMAL, monster);
+        Assert.Equal(100f, hero.m_health);
+        Assert.False(hero.isProtect);
+        Assert.True(hero.GetComponent<cActorMover>().m_isPush);
+    }
+
+    [Fact]
+    public void StunHoldsForItsTimeIsRenewedByASecondStunAndThenEnds()
+    {
+        Arena.Build();
+        cActor monster = Arena.Monster();
+
+        monster.Debuff_Add(20007);
+        cDebuff_stun stun = monster.GetComponent<cDebuff_stun>();
+        Assert.True(monster.isState_stun);
+        Assert.Equal(1, monster.m_Animator.GetInteger("Stun"));
+        EngineHost.Run(2f);
+        monster.Debuff_Add(20007);
+        Assert.Same(stun, monster.GetComponent<cDebuff_stun>());
+        EngineHost.Run(2.5f);
+        Assert.True(monster.isState_stun);
+
+        EngineHost.Run(1f);
+        Assert.False(monster.isState_stun);
+        Assert.False(stun.enabled);
+        Assert.Equal(0, monster.m_Animator.GetInteger("Stun"));
+        Assert.Equal(Color.white, monster.Actor_Color);
+    }
+
+    [Fact]
+    public void EquipmentStatsScaleByUpgradeAndStarAndOptionsAddUp()
+    {
+        DB db = TablesScene.Boot(DB.Type.Linq);
+        NetworkConnector.ItemInfo sword = Equip(db, 201010101, 1, 260, 2);
+        NetworkConnector.ItemInfo ring = Equip(db, 203010101, 1, 0, 1);
+        sword.m_EquipOption.CriticalRate = 0.05f;
+        ring.m_EquipOption.CriticalRate = 0.02f;
+        ring.m_EquipOption.Attack = 3f;
+        List<NetworkConnector.ItemInfo> equipped = new List<NetworkConnector.ItemInfo> { sword, ring };
+
+        // Sword attack 10 at upgrade level 3 (x1.2) and star 2 (x1.1); the ring has no attack of its own.
+        Assert.Equal(10f * 1.2f * 1.1f, cMyEquip.GetEquipAbility(equipped, DataBase.Defines.EquipOpt.Attack), 4);
+        Assert.Equal(10f, cMyEquip.GetEquipAbility(equipped, DataBase.Defines.EquipOpt.Energy), 4);
+        Assert.Equal(10f * 1.2f * 1.1f, DataBase.Defines.GetBaseAbility(sword), 4);
+        Assert.Equal(0.07f, cMyEquip.GetOptionStat(equipped, DataBase.Defines.EquipOpt.CriticalRate), 4);
+        Assert.Equal(3f, cMyEquip.GetOptionStat(equipped, DataBase.Defines.EquipOpt.Attack), 4);
+        Assert.Equal(0f, cMyEquip.GetEquipAbility(new List<NetworkConnector.ItemInfo>(), DataBase.Defines.EquipOpt.Attack));
+    }
+
+    [Fact]
+    public void WavesAreReadFromTheStageFileAndKillsMoveThroughThem()
+    {
+        TablesScene.Boot(DB.Type.Linq);
+        cStageWave stage = new GameObject("StageWave").AddComponent<cStageWave>();
+        GameObject gui = new GameObject("WaveProgress");
+        gui.SetActive(false);
+        GameObject indicator = new GameObject("InGame_WaveIndicator");
+        indicator.transform.parent = gui.transform;
+        UILabel label = new GameObject("Label_WaveNum").AddComponent<UILabel>();
+        label.transform.parent = indicator.transform;
+        gui.AddComponent<cGUIWaveProgress>();
+        gui.SetActive(true);
+
+        stage.StageWaveLoad(new TextAsset(
+            "MonLevel;4\nWAVE;2;0\nN;102010101;0;1\nN;102010101;1.5;1\nWAVE;1;0\nE;102010201;2;1\nwave;2;1\nB;102010301;0;1\nN;102010101;0;1\ngamemode;D\n"));
+        Assert.Equal(new List<int> { 2, 1, 2 }, stage.wavecounts);
+        Assert.Equal(5, stage.wave.Count);
+        Assert.Equal(4, stage.wave[2].level);
+        Assert.Equal(0.1f, stage.wave[0].sec);
+        Assert.Equal("Mon_BanditChief", stage.wave[3].name);
+        Assert.Equal(cStageWave.GAMEMODE.DEFENCE, stage.m_gameMode);
+
+        stage.maxWave = stage.wave.Count;
+        cStageWave.Clear_KillMonAndEtcList();
+        stage.DeathMonsterCount(102010101);
+        Assert.Equal("1/3", label.text);
+        stage.DeathMonsterCount(102010101);
+        Assert.Equal("2/3", label.text);
+        stage.DeathMonsterCount(102010201);
+        stage.DeathMonsterCount(102010301);
+        stage.DeathMonsterCount(102010101);
+        Assert.Equal("3/3", label.text);
+        Assert.Equal(3, cStageWave.KillMonAndEtcList[102010101]);
+        stage.SetCurWave(stage.maxWave);
+        Assert.True(stage.isStageClear());
+    }
+
+    static bool InRange(float v, float min, float max)
+    {
+        return v >= min && v < max;
+    }
+
+    // An equipped item as the inventory parser builds it: its base stats from the Equipment table.
+    static NetworkConnector.ItemInfo Equip(DB db, uint id, byte grade, int exp, byte star)
+    {
+        NetworkConnector.ItemInfo item = new NetworkConnector.ItemInfo { ItemId = id, Grade = grade, exp = exp, Star = star };
+        item.m_Equipment = db.GetEquipment((int)id);
+        return item;
+    }
+}
+
+// The stage scene's shared objects the combat code reaches through their sThis (effects, effect pool, sounds,
+// damage numbers, camera, animation hashes, stage mode), and actors built with the components and bones a
+// character prefab has.
+static class Arena
+{
+    static readonly int[] PooledEffects = { 1, 2, 10, 12, 14, 27, 29, 30 };
+
+    public static void Build()
+    {
+        TablesScene.Boot(DB.Type.Linq);
+        GameObject prefabs = new GameObject("Prefabs");
+        prefabs.SetActive(false);
+
+        GameObject effects = new GameObject("EffectBox");
+        effects.SetActive(false);
+        cEffectBox box = effects.AddComponent<cEffectBox>();
+        box.m_eff = new GameObject[100];
+        foreach (int index in PooledEffects)
+            box.m_eff[index] = Child(prefabs, "eff_" + index);
+        effects.SetActive(true);
+        new GameObject("EffPoolingBox").AddComponent<cEffPoolingBox>();
+        // What DarkLord does on the first load.
+        cEffPoolingBox.sThis.init_EffPooling();
+
+        GameObject sounds = new GameObject("SoundBox");
+        sounds.SetActive(false);
+        sounds.AddComponent<cSoundBox>().m_sound = new List<AudioClip>(new AudioClip[40]);
+        sounds.SetActive(true);
+
+        GameObject numbers = new GameObject("DamageNumber");
+        numbers.SetActive(false);
+        for (int i = 1; i <= 5; i++)
+            Child(numbers, "Num" + i).AddComponent<UILabel>();
+        numbers.AddComponent<nui_DamageNumber>();
+        numbers.SetActive(true);
+
+        GameObject camera = new GameObject("Main Camera");
+        camera.tag = "MainCamera";
+        camera.AddComponent<Camera>();
+        camera.AddComponent<ThirdPersonCamera>();
+        // The in-game screen's UI camera, which cGUIMain publishes when it starts.
+        cGUIMain.s_UICamera = new GameObject("UI Camera").AddComponent<Camera>();
+        new GameObject("MonsterBox").AddComponent<cMonsterBox>();
+        new GameObject("StageWave").AddComponent<cStageWave>();
+    }
+
+    public static Player Hero()
+    {
+        // A login in an earlier test leaves its equipment here; with a weapon Player.Init would replace the stats
+        // the test gives the hero by the account's (SetState), so the hero fights unequipped.
+        NetworkConnector.EquipItems.Clear();
+        GameObject go = new GameObject("Char_Xeon");
+        go.SetActive(false);
+        Skeleton(go);
+        go.AddComponent<Animator>();
+        go.AddComponent<Rigidbody>();
+        go.AddComponent<AudioListener>();
+        go.AddComponent<PlayerAI>();
+        go.AddComponent<cActorMover>();
+        Player hero = go.AddComponent<Player>();
+        go.AddComponent<DamageReceiver>();
+        hero.m_health = hero.m_health_max = 100f;
+        hero.m_level = 1;
+        hero.m_part = new Transform[0];
+        go.SetActive(true);
+        Assert.Equal(101010101, hero.m_id);
+        return hero;
+    }
+
+    public static cActor Monster()
+    {
+        GameObject go = new GameObject("Bandit");
+        go.SetActive(false);
+        go.tag = "Creature";
+        go.AddComponent<Animator>();
+        go.AddComponent<Rigidbody>();
+        go.AddComponent<cActorMover>();
+        go.AddComponent<NPC_DamageReceiver>();
+        cActor monster = go.AddComponent<cActor>();
+        monster.charType = CharType.WARRIOR;
+        Body(monster);
+        go.transform.position = new Vector3(0f, 0f, 1f);
+        go.SetActive(true);
+        return monster;
+    }
+
+    // The label the n-th damage number was drawn on.
+    public static UILabel Number(int n)
+    {
+        return nui_DamageNumber.sThis.transform.GetChild(n).GetComponent<UILabel>();
+    }
+
+    // Seeds the engine's generator so that the next rolls are ones the check accepts (it draws them as the rule
+    // under test will).
+    public static void SeedNextRolls(Func<bool> accept)
+    {
+        for (int seed = 1; seed < 100000; seed++)
+        {
+            Random.InitState(seed);
+            if (accept())
+            {
+                Random.InitState(seed);
+                return;
+            }
+        }
+        throw new InvalidOperationException("no seed gives those rolls");
+    }
+
+    static void Body(cActor actor)
+    {
+        actor.m_health = actor.m_health_max = 100f;
+        actor.m_level = 1;
+        actor.m_SkinMeshRender = Child(actor.gameObject, "Body").AddComponent<SkinnedMeshRenderer>();
+        actor.m_part = new Transform[0];
+        actor.m_bone_root = Child(actor.gameObject, "Root").transform;
+        actor.m_bone_Chest = Child(actor.gameObject, "Chest").transform;
+        actor.m_bone_MiddleSpine = Child(actor.gameObject, "Spine").transform;
+        actor.m_bone_Head = Child(actor.gameObject, "Head").transform;
+    }
+
+    // The character model's bones Player looks up by name when it wakes, and its skinned body.
+    static void Skeleton(GameObject go)
+    {
+        Child(go, "Body").AddComponent<SkinnedMeshRenderer>();
+        GameObject spine = Child(Child(go, "Bip01"), "Bip01 Spine");
+        Child(spine, "Bip01 Head");
+        foreach (string side in new[] { "L", "R" })
+        {
+            Child(Child(Child(spine, "Bip01 " + side + " Thigh"), "Bip01 " + side + " Calf"), "Bip01 " + side + " Foot");
+            Child(Child(spine, "Bip01 " + side + " UpperArm"), "Bip01 " + side + " Forearm");
+        }
+    }
+
+    static GameObject Child(GameObject parent, string name)
+    {
+        GameObject child = new GameObject(name);
+        child.transform.parent = parent.transform;
+        return child;
+    }
+}

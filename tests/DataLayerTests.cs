@@ -1,0 +1,172 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using AlsaVik;
+using UnityEngine;
+using Xunit;
+
+// Issues #4 and #5 (job 1 without the server): DB.GetValue filling a row as DB.CreateTable does, the tables loaded
+// by the real DB and Language components in each of DB's two modes and read back through DB's getters, a language
+// change, the level rules that rest on the tables, and ActionLogin picking its success or failure action.
+public class DataLayerTests
+{
+    [Fact]
+    public void GetValueFillsARowThroughItsIndexerInTheColumnsTypes()
+    {
+        DataBase.HeroAbility hero = new DataBase.HeroAbility();
+        DataBase.Item item = new DataBase.Item();
+        Fill(hero, "Level", "7");
+        Fill(hero, "Exp", "1400");
+        Fill(hero, "Attack", "29.5");
+        Fill(item, "Name", "Rusty Sword");
+        Fill(item, "Active", "1");
+
+        Assert.Equal((byte)7, hero.Level.Value);
+        Assert.Equal(1400u, hero.Exp.Value);
+        Assert.Equal(29.5f, hero.Attack.Value);
+        Assert.Equal("Rusty Sword", item.Name.Value);
+        Assert.True(item.Active.Value);
+        Assert.Equal(false, DB.GetValue("0", true));
+        Assert.Throws<FormatException>(() => DB.GetValue("true", false));
+    }
+
+    [Theory]
+    [InlineData(DB.Type.Linq)]
+    [InlineData(DB.Type.SQLite)]
+    public void TablesLoadAndReadBackThroughTheGettersInEachMode(DB.Type mode)
+    {
+        DB db = TablesScene.Boot(mode);
+
+        Assert.Equal(250u, db.GetHeroAbility(3).Exp.Value);
+        Assert.Equal(26f, db.GetHeroAbility(3).Attack.Value);
+        Assert.Null(db.GetHeroAbility(11));
+        Assert.Equal("Rusty Sword", db.GetItem_data(201010101).Name.Value);
+        Assert.Null(db.GetItem_data(999));
+        Assert.Equal(33.6f, db.GetMonsterAbility(2, 3).Attack.Value);
+        Assert.Equal(0.06f, db.GetMonsterAbility(2, 3).Parry.Value);
+        Assert.Null(db.GetMonsterAbility(2, 9));
+
+        // Level from exp: the first step, just below and at the second, just below the last.
+        Assert.Equal(1, db.GetHeroLevel(0));
+        Assert.Equal(1, db.GetHeroLevel(99));
+        Assert.Equal(2, db.GetHeroLevel(100));
+        Assert.Equal(9, db.GetHeroLevel(3199));
+
+        // Job 27's table part: the other language's text replaces the loaded one.
+        Language.Instance.Change(Language.eType.Korean);
+        Assert.Equal("제온", db.GetItem_data(101010101).Name.Value);
+        Assert.Equal(250u, db.GetHeroAbility(3).Exp.Value);
+    }
+
+    [Fact]
+    public void LevelRulesFollowTheUpgradeTablesUpToTheirEdges()
+    {
+        DB db = TablesScene.Boot(DB.Type.Linq);
+
+        Assert.Equal(10, db.GetHeroLevel(99999));
+        Assert.Equal(0.5f, db.GetHeroLevelBar(2, 175));
+
+        // Equipment (grade 1 steps at 0, 100, 250, 450, 700, 1000).
+        Assert.Equal(1, db.GetLevel_EquipUpgrade(1, 99));
+        Assert.Equal(3, db.GetLevel_EquipUpgrade(1, 250));
+        Assert.Equal(6, db.GetLevel_EquipUpgrade(1, 50000));
+        Assert.Equal(1.2f, db.GetEquipUpgrade2(1, 260).Stat.Value);
+        Assert.Equal(450, db.GetNextExp_EquipUpgrade(1, 260));
+        Assert.Equal(0, db.GetNextExp_EquipUpgrade(1, 50000));
+        Assert.Equal(3, db.GetMaxStar_EquipUpgrade(1));
+
+        // Pets (grade 2 steps at 0, 200, 500; grades outside 2-5 read the nearest).
+        Assert.Equal(1, db.GetPetLevel(2, 199));
+        Assert.Equal(2, db.GetPetLevel(2, 200));
+        Assert.Equal(3, db.GetPetLevel(2, 99999));
+        Assert.Equal(2, db.GetPetLevel(0, 450));
+        Assert.Equal(1, db.GetPetLevel(9, 799));
+
+        // Composite keys with no row.
+        Assert.Equal(800u, db.GetDungeonReward(66, 1).RoundCount.Value);
+        Assert.Null(db.GetDungeonReward(77, 1));
+        Assert.Null(db.GetEquipUpgrade(1, 7));
+    }
+
+    [Fact]
+    public void ActionLoginFiresItsFailActionOnAWrongPasswordAndItsSuccessActionOnTheRightOne()
+    {
+        using (TestGame game = new TestGame())
+        {
+            GameObject screen = new GameObject("LoginActions");
+            screen.SetActive(false);
+            ActionLogin login = screen.AddComponent<ActionLogin>();
+            Recorder seen = screen.AddComponent<Recorder>();
+            login.Success = NewAction(screen, "Succeeded");
+            login.Fail = NewAction(screen, "Failed");
+            screen.SetActive(true);
+            UIInput id = new GameObject("ID").AddComponent<UIInput>();
+            UIInput password = new GameObject("PW").AddComponent<UIInput>();
+
+            id.value = game.Account.Id;
+            password.value = "wrong";
+            login.TestLogin(id, password);
+            TestGame.Until(() => seen.Calls.Count == 1);
+            Assert.Equal("Failed", seen.Calls[0]);
+            Assert.Equal(-28, NetworkConnector.ResultCode);
+
+            password.value = game.Account.Password;
+            login.TestLogin(id, password);
+            TestGame.Until(() => seen.Calls.Count == 2);
+            Assert.Equal("Succeeded", seen.Calls[1]);
+            Assert.Equal(1, NetworkConnector.ResultCode);
+            Assert.False(login.Success.enabled);
+        }
+    }
+
+    // What DB.CreateTable does with one column of an XML row.
+    static void Fill(xDataRow row, string column, string text)
+    {
+        row[column] = xDataObject.CreateDataObject(row[column].GetType(), DB.GetValue(text, row[column].Value));
+    }
+
+    // A disabled xAction on its own child, sending function to target when enabled, as a scene sets it up.
+    static xAction NewAction(GameObject target, string function)
+    {
+        GameObject go = new GameObject(function);
+        go.transform.parent = target.transform;
+        xAction action = go.AddComponent<xAction>();
+        action.enabled = false;
+        action.Target = target;
+        action.FunctionName = function;
+        return action;
+    }
+
+    public class Recorder : MonoBehaviour
+    {
+        public readonly List<string> Calls = new List<string>();
+
+        void Succeeded() { Calls.Add("Succeeded"); }
+
+        void Failed() { Calls.Add("Failed"); }
+    }
+}
+
+// Just the boot scene's DB and Language objects on a clean engine (DB's DBType set before it wakes, as a scene's
+// serialized value is), frames run until the tables are loaded.
+static class TablesScene
+{
+    public static DB Boot(DB.Type mode)
+    {
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+        EngineHost.Reset();
+        EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        DB.isCreateTables = false;
+
+        GameObject go = new GameObject("DB");
+        go.SetActive(false);
+        DB db = go.AddComponent<DB>();
+        db.DBType = mode;
+        go.SetActive(true);
+        new GameObject("Language").AddComponent<Language>();
+        TestGame.Until(() => DB.isCreateTables);
+        Assert.Same(db, DB.Instance);
+        return db;
+    }
+}

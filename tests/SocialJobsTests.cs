@@ -1,0 +1,309 @@
+using System.Linq;
+using AlsaVik;
+using UnityEngine;
+using Xunit;
+
+// Jobs 18–26: mail, friends, mercenaries, quests, rankings, chat, notices, coupons and the tutorial, each through the
+// game's own NetworkConnector (or the screen handler that starts it) against the server stand-in's seed.
+public class SocialJobsTests
+{
+    // Logs in as the login screen's guest login does (the reply carries the character, inventory, pets and skills) and
+    // waits for the drop rates the login asks for next.
+    internal static TestGame LoggedIn(System.Action<GameServer.Account> seed = null)
+    {
+        TestGame game = new TestGame(seed);
+        Reply(() => NetworkConnector.Login(NetworkConnector.RecvLogin, NetworkConnector.LoginType_Guest, game.Account.Id, game.Account.Password));
+        Assert.True(NetworkConnector.IsLogin);
+        FollowUp();
+        return game;
+    }
+
+    // Right after Reply: runs frames until the request its parser sent on by itself (here: the drop rates after the
+    // login) is answered too; that reply brings the next AppKey.
+    internal static void FollowUp()
+    {
+        string key = xUnityNetwork.AppKey;
+        TestGame.Until(() => xUnityNetwork.AppKey != key);
+    }
+
+    // Sends one request and runs frames until its Recv… parser has read the result code (every parser sets it first,
+    // then reads the rest in the same call). A request the parser sends on is answered in a later frame (FollowUp).
+    internal static void Reply(System.Action send)
+    {
+        System.Reflection.PropertyInfo code = typeof(NetworkConnector).GetProperty("ResultCode");
+        code.SetValue(null, int.MinValue);
+        send();
+        TestGame.Until(() => NetworkConnector.ResultCode != int.MinValue);
+    }
+
+    static GameObject Child(GameObject parent, string name)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.parent = parent.transform;
+        return go;
+    }
+
+    // The player box the reward parsers write gold and exp into (its Awake reads two OwnEquips children).
+    static cPlayerBox PlayerBox()
+    {
+        GameObject box = new GameObject("PlayerBox");
+        Child(box, "OwnEquipA").AddComponent<OwnEquips>();
+        Child(box, "OwnEquipB").AddComponent<OwnEquips>();
+        return box.AddComponent<cPlayerBox>();
+    }
+
+    [Fact]
+    public void Job18_MailListIsReadAndAMailedSwordArrivesInTheInventory()
+    {
+        using (TestGame game = LoggedIn())
+        {
+            // The mail popup with the row of mail 2, as nui_mail.DrawMail names it.
+            GameObject mail = new GameObject("Mail");
+            mail.AddComponent<nui_mail>();
+            GameObject pop = Child(mail, "Pop_Mail");
+            GameObject row = Child(Child(pop, "PlayerList_scroll"), "2");
+            GameObject check = Child(row, "GetCheck");
+            check.AddComponent<UISprite>();
+            check.SetActive(false);
+            Child(row, "ButtonDefault").AddComponent<UISprite>();
+            nui_mail.sMat = pop.transform;
+            EngineHost.Step(1f / 30f);
+
+            Reply(() => NetworkConnector.Instance.SendGetMailList(0, 100));
+            Assert.Equal(new ulong[] { 3, 2, 1 }, NetworkConnector.mailInfo.Select(m => m.mailCode).ToArray());
+            Assert.Equal("Gift", NetworkConnector.mailInfo[1].title);
+            Assert.Equal(201010201u, NetworkConnector.mailInfo[1].itemID);
+            Assert.Equal(2, NetworkConnector.mailInfo[1].itemStar);
+            Assert.Equal("Aria", NetworkConnector.mailInfo[1].senderName);
+
+            UILabel code = new GameObject("mail_code").AddComponent<UILabel>();
+            code.text = "2";
+            mail.GetComponent<nui_mail>().GetMail(code);
+            TestGame.Until(() => check.activeSelf);
+
+            NetworkConnector.ItemInfo sword = NetworkConnector.Inven.Find(i => i.ItemId == 201010201 && i.Star == 2);
+            Assert.NotNull(sword);
+            Assert.NotNull(game.Account.FindItem(sword.ItemCode));
+            Assert.DoesNotContain(game.Account.Mails, m => m.MailCode == 2);
+        }
+    }
+
+    [Fact]
+    public void Job19_FriendListsAreReadAndAcceptingARequestMakesAFriend()
+    {
+        using (TestGame game = LoggedIn())
+        {
+            Reply(() => NetworkConnector.SendGetFriendList("mercenary"));
+            Assert.Equal(new[] { "Aria", "Borin" }, NetworkConnector.friendList.Select(f => f.nickname).ToArray());
+            Assert.Equal(-1, NetworkConnector.friendList[0].soulStoneTime);
+            Assert.Equal(105030201, NetworkConnector.friendList[0].petItemId);
+
+            Reply(() => NetworkConnector.SendRecommendFriend());
+            Assert.Equal(new[] { "Elin", "Fenn" }, NetworkConnector.recommendFriend.Select(f => f.nickname).ToArray());
+            Reply(() => NetworkConnector.SendRequestList("x"));
+            Assert.Equal(new[] { "Dorn" }, NetworkConnector.requestList.Select(f => f.nickname).ToArray());
+            Reply(() => NetworkConnector.SendResponseFriend());
+            Assert.Equal(new[] { "Cyra" }, NetworkConnector.responseFriend.Select(f => f.nickname).ToArray());
+
+            Reply(() => NetworkConnector.SendAcceptFriend(1103));
+            Assert.Empty(NetworkConnector.responseFriend);
+            Reply(() => NetworkConnector.SendGetFriendList("mercenary"));
+            Assert.Equal(new[] { "Aria", "Borin", "Cyra" }, NetworkConnector.friendList.Select(f => f.nickname).ToArray());
+
+            Reply(() => NetworkConnector.SendSendSoulStone(1101));
+            Assert.Equal(game.Account.SoulStoneGiftSeconds, NetworkConnector.friendList[0].soulStoneTime);
+            Assert.Equal(game.Account.AppKey, xUnityNetwork.AppKey);
+        }
+    }
+
+    [Fact]
+    public void Job20_MercenaryListIsReadAndAHiredMercenaryJoins()
+    {
+        using (TestGame game = LoggedIn())
+        {
+            cPlayerBox box = PlayerBox();
+
+            Reply(() => NetworkConnector.SendGetMercenary());
+            Assert.Equal(6, NetworkConnector.hiredCharList.Count);
+            Assert.Equal(new byte[] { 1, 1, 0, 0, 0, 0 }, NetworkConnector.hiredCharList.Select(h => h.frInfo.type).ToArray());
+            Assert.Equal("Elin", NetworkConnector.hiredCharList[4].frInfo.nickname);
+
+            // Elin is no friend: hiring her costs her price in gold, then the hired list is fetched.
+            Reply(() => NetworkConnector.SendHireMercenary(1205));
+            FollowUp();
+            Assert.Contains("SendGetHiredMercenary", game.Server.Log);
+            Assert.Equal(4900, box.gold);
+            Assert.Equal(4900, game.Account.Gold);
+
+            Reply(() => NetworkConnector.SendUseMercenary());
+            Assert.Equal("Elin", NetworkConnector.hiredChar.NickName);
+            Assert.Equal(1205ul, NetworkConnector.hiredChar.CharCode);
+            Assert.Single(NetworkConnector.hiredEquipItems);
+            Assert.Equal(105010101u, NetworkConnector.hiredPet.ItemId);
+            Assert.Equal(game.Account.AppKey, xUnityNetwork.AppKey);
+        }
+    }
+
+    [Fact]
+    public void Job21_QuestsAreSplitIntoNormalAndDailyAndAFinishedOneIsRewarded()
+    {
+        using (TestGame game = LoggedIn())
+        {
+            cPlayerBox box = PlayerBox();
+
+            Reply(() => NetworkConnector.SendGetNewQuestCnt());
+            Assert.Equal(1, NetworkConnector.newQuestCnt);
+
+            Reply(() => NetworkConnector.SendGetQuestList());
+            Assert.Equal(new ulong[] { 1, 2 }, NetworkConnector.normalQuest.Select(q => q.questCode).ToArray());
+            Assert.Equal(new ulong[] { 3 }, NetworkConnector.dailyQuest.Select(q => q.questCode).ToArray());
+            Assert.Equal(1, NetworkConnector.normalQuest[0].state);
+            Assert.Equal(0, NetworkConnector.newQuestCnt);
+
+            int mails = game.Account.Mails.Count;
+            Reply(() => NetworkConnector.SendRewardQuest(1));
+            Assert.Equal(1, NetworkConnector.ResultCode);
+            Assert.Equal((int)game.Account.Character.Exp, box.Exp);
+            Assert.True(box.Exp > 0);
+            Assert.Equal(mails + 1, game.Account.Mails.Count);
+
+            Reply(() => NetworkConnector.SendGetQuestList());
+            Assert.Equal(new ulong[] { 2 }, NetworkConnector.normalQuest.Select(q => q.questCode).ToArray());
+        }
+    }
+
+    [Fact]
+    public void Job22_DungeonRankingsAndRankingRewardsAreRead()
+    {
+        using (TestGame game = LoggedIn())
+        {
+            Reply(() => NetworkConnector.SendGetDungeonRanking(1));
+            Assert.Equal(new[] { "Dorn", "Cyra", "Aria", "Fenn", "Tester", "Borin", "Elin" },
+                NetworkConnector.sDungeonRank_All.Select(r => r.nickname).ToArray());
+            Assert.Equal(2500, NetworkConnector.sDungeonRank_All[0].score);
+            Assert.Equal(5, NetworkConnector.sDungeonRank_me.ranking);
+            Assert.Equal("Tester", NetworkConnector.sDungeonRank_me.nickname);
+            Assert.Equal(7, NetworkConnector.sUserAll);
+
+            Reply(() => NetworkConnector.SendGetDungeonRanking(2));
+            Assert.Equal(new[] { "Aria", "Tester", "Borin" }, NetworkConnector.sDungeonRank_Friends.Select(r => r.nickname).ToArray());
+
+            Reply(() => NetworkConnector.SendGetRankingRewardList());
+            Assert.Equal(new[] { "1st", "2nd-3rd", "4th-10th" }, NetworkConnector.sRankingRewardList.Select(r => r.name).ToArray());
+            Assert.Equal(2000, NetworkConnector.sRankingRewardList[2].count);
+
+            // Last week's rank 3 is in the second band: its 30 gems come by mail, once.
+            Reply(() => NetworkConnector.SendGetRankingReward());
+            Assert.Equal(1, NetworkConnector.ResultCode);
+            Assert.Contains(game.Account.Mails, m => m.ItemId == 301010101 && m.Count == 30 && m.Title == "2nd-3rd");
+            Assert.False(game.Account.RankingRewardPending);
+        }
+    }
+
+    [Fact]
+    public void Job23_ChatRoomIsEnteredAndASentLineComesBack()
+    {
+        using (TestGame game = LoggedIn())
+        {
+            Reply(() => NetworkConnector.SendInRedisChatRoom());
+            Assert.Equal(0ul, NetworkConnector.chatIdx);
+
+            Reply(() => NetworkConnector.SendSendRedisChatMessage(NetworkConnector.chatIdx, "hello there"));
+            Assert.Equal(new[] { "Aria", "Borin", "Tester" }, NetworkConnector.chat.Select(c => c.nickname).ToArray());
+            Assert.Equal("hello there", NetworkConnector.chat[2].message);
+            Assert.Equal(3ul, NetworkConnector.chatIdx);
+
+            // Polling after the last line read brings nothing new.
+            Reply(() => NetworkConnector.SendGetRedisChatMessage(NetworkConnector.chatIdx));
+            Assert.Empty(NetworkConnector.chat);
+            Assert.Equal(3ul, NetworkConnector.chatIdx);
+            Assert.Equal(game.Account.AppKey, xUnityNetwork.AppKey);
+        }
+    }
+
+    [Fact]
+    public void Job24_NoticeListIsReadAndEachImageIsShownUntilConfirmed()
+    {
+        using (TestGame game = LoggedIn())
+        {
+            // The notice screen: the panel with its image and the "don't show again" check box.
+            GameObject notice = new GameObject("Notice");
+            nui_notice screen = notice.AddComponent<nui_notice>();
+            GameObject panel = Child(notice, "Panel_Notice_image");
+            UITexture image = Child(panel, "NoticeImage").AddComponent<UITexture>();
+            Child(Child(panel, "Check"), "check").SetActive(false);
+            nui_notice.sMat = null;
+            nui_notice.isShown = false;
+
+            screen.Open();
+            TestGame.Until(() => image.mainTexture != null && panel.activeSelf);
+            Assert.Contains("GetNotice", game.Server.Log);
+            Assert.Contains("Notice/notice_event.png", game.Server.Log);
+            Assert.Single(image.GetComponents<nui_click_notice>());
+
+            screen.Press_Confirm();
+            TestGame.Until(() => image.GetComponents<nui_click_notice>().Length == 2);
+            Assert.Contains("Notice/notice_update.png", game.Server.Log);
+            TestGame.Until(() => panel.activeSelf);
+            screen.Press_Confirm();
+            TestGame.Until(() => nui_notice.isShown);
+            Assert.True(panel == null);
+        }
+    }
+
+    [Fact]
+    public void Job25_ACouponIsRedeemedOnceAndRefusedWhenUsed()
+    {
+        using (TestGame game = LoggedIn())
+        {
+            // The settings popup's code entry, as nui_setting.Press_EnterCode reads it.
+            GameObject setting = new GameObject("Setting");
+            nui_setting screen = setting.AddComponent<nui_setting>();
+            GameObject pop = Child(setting, "Pop_Setting");
+            UILabel input = Child(Child(pop, "Panel_EnterCode"), "InputChat").AddComponent<UILabel>();
+            nui_setting.sMat = pop.transform;
+
+            int mails = game.Account.Mails.Count;
+            input.text = "WELCOME2026";
+            Reply(() => screen.Press_EnterCode());
+            Assert.Equal(1, NetworkConnector.ResultCode);
+            Assert.Equal(mails + 1, game.Account.Mails.Count);
+            Assert.Contains(game.Account.Mails, m => m.ItemId == 301010101 && m.Count == 10);
+
+            Reply(() => screen.Press_EnterCode());
+            Assert.NotEqual(1, NetworkConnector.ResultCode);
+            Assert.Equal(mails + 1, game.Account.Mails.Count);
+        }
+    }
+
+    [Fact]
+    public void Job26_TutorialItemsAreGivenAndSkippingSavesTheStep()
+    {
+        using (TestGame game = LoggedIn())
+        {
+            // The tutorial overlay with the shadow panels its Awake sizes.
+            GameObject tutorial = new GameObject("Tutorial");
+            GameObject dummy = Child(tutorial, "dummy_tut");
+            foreach (string side in new[] { "shadowL", "shadowR", "shadowU", "shadowD" })
+            {
+                GameObject shadow = Child(dummy, side);
+                shadow.AddComponent<UISprite>();
+                shadow.AddComponent<BoxCollider>();
+            }
+            nui_tutorial.sThis = null;
+            nui_tutorial screen = tutorial.AddComponent<nui_tutorial>();
+
+            int potions = game.Account.Items.Where(i => i.ItemId == 403070201).Sum(i => (int)i.Cnt);
+            Reply(() => NetworkConnector.SendSaveTutorialEquip());
+            FollowUp();
+            Assert.Contains("GetItemList", game.Server.Log);
+            Assert.Equal(game.Account.Gold, NetworkConnector.accountInfo.Gold);
+            Assert.Equal(potions + 3, game.Account.Items.Where(i => i.ItemId == 403070201).Sum(i => (int)i.Cnt));
+            Assert.Contains(NetworkConnector.Inven, i => i.ItemId == 403070201 && i.Cnt == potions + 3);
+
+            screen.Press_Skip();
+            TestGame.Until(() => !dummy.activeSelf && NetworkConnector.characterInfo.TutorialStep == 2);
+            Assert.Equal(2, game.Account.Character.TutorialStep);
+        }
+    }
+}
