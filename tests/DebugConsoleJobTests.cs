@@ -43,7 +43,7 @@ public class DebugConsoleJobTests
         using (Lines log = new Lines())
         {
             LogIn(game, log);
-            cGUILog console = ConsoleScene();
+            ConsoleScene();
             GameObject.Find("InGame").SendMessage("OnPress_debug_log");
 
             // chatall drops the chat paragraphs and fetches the whole chat again.
@@ -71,13 +71,17 @@ public class DebugConsoleJobTests
             int dice = printed.LastIndexOf("--------- ShowDice ----------");
             Assert.Equal(new[] { "1  3  " + dice_root.GetTypeNum(3) + "   Level:  3", "2  7  " + dice_root.GetTypeNum(7) + "   Level:  7" },
                 printed.Skip(dice + 1).Take(2));
+            dice_root.plate_idx_temp.Clear();
 
-            // opengui: the lobby windows open now (here the settings popup).
+            // opengui: the lobby's windows that are open now (here the settings popup); the lobby screen itself stays
+            // off, its windows are looked up through it.
             GameObject root = new GameObject("UI Root");
             root.AddComponent<UIRoot>();
             cGUILobby lobby = root.AddComponent<cGUILobby>();
             lobby.enabled = false;
             lobby.Pop_Setting = nui_setting.sMat = new GameObject("Pop_Setting").transform;
+            root.AddComponent<nui_friend>();
+            root.AddComponent<nui_inventory>();
             Command("opengui");
             printed = log.Printed;
             Assert.Equal(new[] { "-------------------", "  Pop_Setting  101", "-------------------" }, printed.Skip(printed.LastIndexOf("-------------------") - 2));

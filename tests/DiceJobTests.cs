@@ -43,7 +43,7 @@ public class DiceJobTests : System.IDisposable
             nui_dice.buffList = 3;
             nui_dice.cur_score = 700;
             nui_dice.point_dice = 12;
-            SocialJobsTests.Reply(() => Assert.True(dice_root.SaveDiceNet(true, true, false)));
+            game.Send(() => Assert.True(dice_root.SaveDiceNet(true, true, false)));
             Assert.Equal(1, NetworkConnector.ResultCode);
             Assert.Equal(9, NetworkConnector.Dice.Value);
             Assert.Equal(9, game.Account.Dice);
@@ -59,8 +59,8 @@ public class DiceJobTests : System.IDisposable
             nui_dice.cur_score = 0;
             nui_dice.best_score = 0;
             nui_dice.point_dice = 0;
-            SocialJobsTests.Reply(() => NetworkConnector.SendLoadDice("Lobby"));
-            SocialJobsTests.FollowUp(); // the hired mercenaries, asked for after every board load
+            game.Send(() => NetworkConnector.SendLoadDice("Lobby"));
+           
             Assert.Equal(4, nui_dice.s_BoardSize);
             Assert.Equal(2, nui_dice.s_zone);
             Assert.Equal(1, nui_dice.s_checkpoint);
@@ -71,22 +71,17 @@ public class DiceJobTests : System.IDisposable
             Assert.True(nui_dice.StartTime > System.DateTime.MinValue);
 
             // A dice item adds dice; a gold tile pays gold into the player box.
-            SocialJobsTests.Reply(() => NetworkConnector.SendSaveDiceCnt(2, "x"));
+            game.Send(() => NetworkConnector.SendSaveDiceCnt(2, "x"));
             Assert.Equal(11, NetworkConnector.Dice.Value);
-            GameObject box = new GameObject("PlayerBox");
-            new GameObject("OwnEquipA").transform.parent = box.transform;
-            new GameObject("OwnEquipB").transform.parent = box.transform;
-            box.transform.GetChild(0).gameObject.AddComponent<OwnEquips>();
-            box.transform.GetChild(1).gameObject.AddComponent<OwnEquips>();
-            cPlayerBox player = box.AddComponent<cPlayerBox>();
-            SocialJobsTests.Reply(() => NetworkConnector.SendCTChangeGoods(2, 300, "x"));
+            cPlayerBox player = SocialJobsTests.PlayerBox();
+            game.Send(() => NetworkConnector.SendCTChangeGoods(2, 300, "x"));
             Assert.Equal(5300, player.gold);
             Assert.Equal(5300, game.Account.Gold);
 
             // The round's end clears the board; the best score stays.
-            SocialJobsTests.Reply(() => NetworkConnector.SendFinishDicePlate());
-            SocialJobsTests.Reply(() => NetworkConnector.SendLoadDice("Lobby"));
-            SocialJobsTests.FollowUp(); // the hired mercenaries, asked for after every board load
+            game.Send(() => NetworkConnector.SendFinishDicePlate());
+            game.Send(() => NetworkConnector.SendLoadDice("Lobby"));
+           
             Assert.Equal(0, nui_dice.s_BoardSize);
             Assert.Equal(0, nui_dice.cur_score);
             Assert.Equal(700, nui_dice.best_score);

@@ -7,33 +7,12 @@ using Xunit;
 // game's own NetworkConnector (or the screen handler that starts it) against the server stand-in's seed.
 public class SocialJobsTests
 {
-    // Logs in as the login screen's guest login does (the reply carries the character, inventory, pets and skills) and
-    // waits for the drop rates the login asks for next.
+    // Logs in as the login screen's guest login does (the reply carries the character, inventory, pets and skills).
     internal static TestGame LoggedIn(System.Action<GameServer.Account> seed = null)
     {
         TestGame game = new TestGame(seed);
-        Reply(() => NetworkConnector.Login(NetworkConnector.RecvLogin, NetworkConnector.LoginType_Guest, game.Account.Id, game.Account.Password));
-        Assert.True(NetworkConnector.IsLogin);
-        FollowUp();
+        game.Login();
         return game;
-    }
-
-    // Right after Reply: runs frames until the request its parser sent on by itself (here: the drop rates after the
-    // login) is answered too; that reply brings the next AppKey.
-    internal static void FollowUp()
-    {
-        string key = xUnityNetwork.AppKey;
-        TestGame.Until(() => xUnityNetwork.AppKey != key);
-    }
-
-    // Sends one request and runs frames until its Recv… parser has read the result code (every parser sets it first,
-    // then reads the rest in the same call). A request the parser sends on is answered in a later frame (FollowUp).
-    internal static void Reply(System.Action send)
-    {
-        System.Reflection.PropertyInfo code = typeof(NetworkConnector).GetProperty("ResultCode");
-        code.SetValue(null, int.MinValue);
-        send();
-        TestGame.Until(() => NetworkConnector.ResultCode != int.MinValue);
     }
 
     static GameObject Child(GameObject parent, string name)
@@ -44,7 +23,7 @@ public class SocialJobsTests
     }
 
     // The player box the reward parsers write gold and exp into (its Awake reads two OwnEquips children).
-    static cPlayerBox PlayerBox()
+    internal static cPlayerBox PlayerBox()
     {
         GameObject box = new GameObject("PlayerBox");
         Child(box, "OwnEquipA").AddComponent<OwnEquips>();
@@ -69,7 +48,7 @@ public class SocialJobsTests
             nui_mail.sMat = pop.transform;
             EngineHost.Step(1f / 30f);
 
-            Reply(() => NetworkConnector.Instance.SendGetMailList(0, 100));
+            game.Send(() => NetworkConnector.Instance.SendGetMailList(0, 100));
             Assert.Equal(new ulong[] { 3, 2, 1 }, NetworkConnector.mailInfo.Select(m => m.mailCode).ToArray());
             Assert.Equal("Gift", NetworkConnector.mailInfo[1].title);
             Assert.Equal(201010201u, NetworkConnector.mailInfo[1].itemID);
@@ -93,24 +72,24 @@ public class SocialJobsTests
     {
         using (TestGame game = LoggedIn())
         {
-            Reply(() => NetworkConnector.SendGetFriendList("mercenary"));
+            game.Send(() => NetworkConnector.SendGetFriendList("mercenary"));
             Assert.Equal(new[] { "Aria", "Borin" }, NetworkConnector.friendList.Select(f => f.nickname).ToArray());
             Assert.Equal(-1, NetworkConnector.friendList[0].soulStoneTime);
             Assert.Equal(105030201, NetworkConnector.friendList[0].petItemId);
 
-            Reply(() => NetworkConnector.SendRecommendFriend());
+            game.Send(() => NetworkConnector.SendRecommendFriend());
             Assert.Equal(new[] { "Elin", "Fenn" }, NetworkConnector.recommendFriend.Select(f => f.nickname).ToArray());
-            Reply(() => NetworkConnector.SendRequestList("x"));
+            game.Send(() => NetworkConnector.SendRequestList("x"));
             Assert.Equal(new[] { "Dorn" }, NetworkConnector.requestList.Select(f => f.nickname).ToArray());
-            Reply(() => NetworkConnector.SendResponseFriend());
+            game.Send(() => NetworkConnector.SendResponseFriend());
             Assert.Equal(new[] { "Cyra" }, NetworkConnector.responseFriend.Select(f => f.nickname).ToArray());
 
-            Reply(() => NetworkConnector.SendAcceptFriend(1103));
+            game.Send(() => NetworkConnector.SendAcceptFriend(1103));
             Assert.Empty(NetworkConnector.responseFriend);
-            Reply(() => NetworkConnector.SendGetFriendList("mercenary"));
+            game.Send(() => NetworkConnector.SendGetFriendList("mercenary"));
             Assert.Equal(new[] { "Aria", "Borin", "Cyra" }, NetworkConnector.friendList.Select(f => f.nickname).ToArray());
 
-            Reply(() => NetworkConnector.SendSendSoulStone(1101));
+            game.Send(() => NetworkConnector.SendSendSoulStone(1101));
             Assert.Equal(game.Account.SoulStoneGiftSeconds, NetworkConnector.friendList[0].soulStoneTime);
             Assert.Equal(game.Account.AppKey, xUnityNetwork.AppKey);
         }
@@ -123,19 +102,18 @@ public class SocialJobsTests
         {
             cPlayerBox box = PlayerBox();
 
-            Reply(() => NetworkConnector.SendGetMercenary());
+            game.Send(() => NetworkConnector.SendGetMercenary());
             Assert.Equal(6, NetworkConnector.hiredCharList.Count);
             Assert.Equal(new byte[] { 1, 1, 0, 0, 0, 0 }, NetworkConnector.hiredCharList.Select(h => h.frInfo.type).ToArray());
             Assert.Equal("Elin", NetworkConnector.hiredCharList[4].frInfo.nickname);
 
             // Elin is no friend: hiring her costs her price in gold, then the hired list is fetched.
-            Reply(() => NetworkConnector.SendHireMercenary(1205));
-            FollowUp();
+            game.Send(() => NetworkConnector.SendHireMercenary(1205));
             Assert.Contains("SendGetHiredMercenary", game.Server.Log);
             Assert.Equal(4900, box.gold);
             Assert.Equal(4900, game.Account.Gold);
 
-            Reply(() => NetworkConnector.SendUseMercenary());
+            game.Send(() => NetworkConnector.SendUseMercenary());
             Assert.Equal("Elin", NetworkConnector.hiredChar.NickName);
             Assert.Equal(1205ul, NetworkConnector.hiredChar.CharCode);
             Assert.Single(NetworkConnector.hiredEquipItems);
@@ -151,23 +129,23 @@ public class SocialJobsTests
         {
             cPlayerBox box = PlayerBox();
 
-            Reply(() => NetworkConnector.SendGetNewQuestCnt());
+            game.Send(() => NetworkConnector.SendGetNewQuestCnt());
             Assert.Equal(1, NetworkConnector.newQuestCnt);
 
-            Reply(() => NetworkConnector.SendGetQuestList());
+            game.Send(() => NetworkConnector.SendGetQuestList());
             Assert.Equal(new ulong[] { 1, 2 }, NetworkConnector.normalQuest.Select(q => q.questCode).ToArray());
             Assert.Equal(new ulong[] { 3 }, NetworkConnector.dailyQuest.Select(q => q.questCode).ToArray());
             Assert.Equal(1, NetworkConnector.normalQuest[0].state);
             Assert.Equal(0, NetworkConnector.newQuestCnt);
 
             int mails = game.Account.Mails.Count;
-            Reply(() => NetworkConnector.SendRewardQuest(1));
+            game.Send(() => NetworkConnector.SendRewardQuest(1));
             Assert.Equal(1, NetworkConnector.ResultCode);
             Assert.Equal((int)game.Account.Character.Exp, box.Exp);
             Assert.True(box.Exp > 0);
             Assert.Equal(mails + 1, game.Account.Mails.Count);
 
-            Reply(() => NetworkConnector.SendGetQuestList());
+            game.Send(() => NetworkConnector.SendGetQuestList());
             Assert.Equal(new ulong[] { 2 }, NetworkConnector.normalQuest.Select(q => q.questCode).ToArray());
         }
     }
@@ -177,7 +155,7 @@ public class SocialJobsTests
     {
         using (TestGame game = LoggedIn())
         {
-            Reply(() => NetworkConnector.SendGetDungeonRanking(1));
+            game.Send(() => NetworkConnector.SendGetDungeonRanking(1));
             Assert.Equal(new[] { "Dorn", "Cyra", "Aria", "Fenn", "Tester", "Borin", "Elin" },
                 NetworkConnector.sDungeonRank_All.Select(r => r.nickname).ToArray());
             Assert.Equal(2500, NetworkConnector.sDungeonRank_All[0].score);
@@ -185,15 +163,15 @@ public class SocialJobsTests
             Assert.Equal("Tester", NetworkConnector.sDungeonRank_me.nickname);
             Assert.Equal(7, NetworkConnector.sUserAll);
 
-            Reply(() => NetworkConnector.SendGetDungeonRanking(2));
+            game.Send(() => NetworkConnector.SendGetDungeonRanking(2));
             Assert.Equal(new[] { "Aria", "Tester", "Borin" }, NetworkConnector.sDungeonRank_Friends.Select(r => r.nickname).ToArray());
 
-            Reply(() => NetworkConnector.SendGetRankingRewardList());
+            game.Send(() => NetworkConnector.SendGetRankingRewardList());
             Assert.Equal(new[] { "1st", "2nd-3rd", "4th-10th" }, NetworkConnector.sRankingRewardList.Select(r => r.name).ToArray());
             Assert.Equal(2000, NetworkConnector.sRankingRewardList[2].count);
 
             // Last week's rank 3 is in the second band: its 30 gems come by mail, once.
-            Reply(() => NetworkConnector.SendGetRankingReward());
+            game.Send(() => NetworkConnector.SendGetRankingReward());
             Assert.Equal(1, NetworkConnector.ResultCode);
             Assert.Contains(game.Account.Mails, m => m.ItemId == 301010101 && m.Count == 30 && m.Title == "2nd-3rd");
             Assert.False(game.Account.RankingRewardPending);
@@ -205,16 +183,16 @@ public class SocialJobsTests
     {
         using (TestGame game = LoggedIn())
         {
-            Reply(() => NetworkConnector.SendInRedisChatRoom());
+            game.Send(() => NetworkConnector.SendInRedisChatRoom());
             Assert.Equal(0ul, NetworkConnector.chatIdx);
 
-            Reply(() => NetworkConnector.SendSendRedisChatMessage(NetworkConnector.chatIdx, "hello there"));
+            game.Send(() => NetworkConnector.SendSendRedisChatMessage(NetworkConnector.chatIdx, "hello there"));
             Assert.Equal(new[] { "Aria", "Borin", "Tester" }, NetworkConnector.chat.Select(c => c.nickname).ToArray());
             Assert.Equal("hello there", NetworkConnector.chat[2].message);
             Assert.Equal(3ul, NetworkConnector.chatIdx);
 
             // Polling after the last line read brings nothing new.
-            Reply(() => NetworkConnector.SendGetRedisChatMessage(NetworkConnector.chatIdx));
+            game.Send(() => NetworkConnector.SendGetRedisChatMessage(NetworkConnector.chatIdx));
             Assert.Empty(NetworkConnector.chat);
             Assert.Equal(3ul, NetworkConnector.chatIdx);
             Assert.Equal(game.Account.AppKey, xUnityNetwork.AppKey);
@@ -265,12 +243,12 @@ public class SocialJobsTests
 
             int mails = game.Account.Mails.Count;
             input.text = "WELCOME2026";
-            Reply(() => screen.Press_EnterCode());
+            game.Send(() => screen.Press_EnterCode());
             Assert.Equal(1, NetworkConnector.ResultCode);
             Assert.Equal(mails + 1, game.Account.Mails.Count);
             Assert.Contains(game.Account.Mails, m => m.ItemId == 301010101 && m.Count == 10);
 
-            Reply(() => screen.Press_EnterCode());
+            game.Send(() => screen.Press_EnterCode());
             Assert.NotEqual(1, NetworkConnector.ResultCode);
             Assert.Equal(mails + 1, game.Account.Mails.Count);
         }
@@ -294,8 +272,7 @@ public class SocialJobsTests
             nui_tutorial screen = tutorial.AddComponent<nui_tutorial>();
 
             int potions = game.Account.Items.Where(i => i.ItemId == 403070201).Sum(i => (int)i.Cnt);
-            Reply(() => NetworkConnector.SendSaveTutorialEquip());
-            FollowUp();
+            game.Send(() => NetworkConnector.SendSaveTutorialEquip());
             Assert.Contains("GetItemList", game.Server.Log);
             Assert.Equal(game.Account.Gold, NetworkConnector.accountInfo.Gold);
             Assert.Equal(potions + 3, game.Account.Items.Where(i => i.ItemId == 403070201).Sum(i => (int)i.Cnt));

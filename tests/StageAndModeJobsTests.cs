@@ -18,35 +18,29 @@ public class StageAndModeJobsTests : System.IDisposable
         Droptem.m_TotalGold = 0;
         Droptem.m_Totaltem.Clear();
         Droptem.m_TotalDrop.Clear();
-        DarkLord.isLoadingLevel = false;
     }
 
     // The first story stage's wave file: one normal, one elite and one boss bandit.
     const string Wave = "WAVE;3;0\nN;102010101;0;1\nE;102010201;1;1\nB;102010301;2;1\n";
 
-    // What a stage needs around the player that the stage scenes and the lobby hold: the GUI root, the player box (its
-    // Awake reads two OwnEquips children) with the soul stones the lobby shows, and the wave loader with the stage's
-    // wave file.
+    // What a stage needs around the player that the stage scenes and the lobby hold: the GUI root with its system
+    // message line, the player box with the soul stones the lobby shows, and the
+    // wave loader with the stage's wave file.
     static cPlayerBox StageScene(int soulStones)
     {
+        new GameObject("SystemMessage").AddComponent<cGUISystemMessage>();
         new GameObject("GUI").AddComponent<cGUI>();
-        GameObject box = new GameObject("PlayerBox");
-        new GameObject("OwnEquipA").transform.parent = box.transform;
-        new GameObject("OwnEquipB").transform.parent = box.transform;
-        box.transform.GetChild(0).gameObject.AddComponent<OwnEquips>();
-        box.transform.GetChild(1).gameObject.AddComponent<OwnEquips>();
-        cPlayerBox player = box.AddComponent<cPlayerBox>();
+        cPlayerBox player = SocialJobsTests.PlayerBox();
         player.SoulStone = soulStones;
         cStageWave waves = new GameObject("StageWave").AddComponent<cStageWave>();
         waves.m_stagewave = new TextAsset[] { new TextAsset(Wave) };
-        DarkLord.isLoadingLevel = false;
         return player;
     }
 
     // Enters the first story stage as nui_AdventureMode's start does once the entry is paid.
     static void EnterFirstStage(TestGame game)
     {
-        SocialJobsTests.Reply(() => DarkLord.InStage("Scene_Campthief", 0));
+        game.Send(() => DarkLord.InStage("Scene_Campthief", 0));
     }
 
     [Fact]
@@ -54,7 +48,7 @@ public class StageAndModeJobsTests : System.IDisposable
     {
         using (TestGame game = SocialJobsTests.LoggedIn())
         {
-            SocialJobsTests.Reply(() => NetworkConnector.Instance.SendGetStageList());
+            game.Send(() => NetworkConnector.Instance.SendGetStageList());
             Assert.Equal(new byte[] { 1, 2 }, NetworkConnector.stageInfo.Select(s => s.Difficulty).ToArray());
             Assert.Equal(3, NetworkConnector.stageInfo[0].StageStar);
             Assert.False(NetworkConnector.isGetStageList);
@@ -77,14 +71,23 @@ public class StageAndModeJobsTests : System.IDisposable
     }
 
     [Fact]
-    public void Job12_WithoutASoulStoneTheServerRefusesTheStage()
+    public void Job12_WithoutASoulStoneTheStageIsRefused()
     {
         using (TestGame game = SocialJobsTests.LoggedIn(a => a.DCoin = 0))
         {
-            // The lobby still shows a stone the server no longer has.
-            StageScene(1);
+            // No stone shown in the lobby: the entry is refused before anything is sent.
+            cPlayerBox box = StageScene(0);
+            DarkLord.InStage("Scene_Campthief", 0);
+            Assert.Single(cGUI.sThis.m_SystemMessage.m_msgs);
+            EngineHost.Run(0.5f);
+            Assert.DoesNotContain("InStage", game.Server.Log);
+
+            // The lobby still shows a stone the server no longer has: the server refuses it (-8).
+            box.SoulStone = 1;
+            cGUI.sThis.m_SystemMessage.m_msgs.Clear();
             EnterFirstStage(game);
             Assert.Equal(-8, NetworkConnector.ResultCode);
+            Assert.Single(cGUI.sThis.m_SystemMessage.m_msgs);
             Assert.False(DarkLord.isLoadingLevel);
             Assert.Null(game.Account.CurrentStage);
         }
@@ -107,7 +110,7 @@ public class StageAndModeJobsTests : System.IDisposable
             Droptem.m_Totaltem.Add(NetworkConnector.NormalMon[0].DropPack[0].PackId);
             cStageWave.sThis.MissionResult = 1;
             cStageWave.sThis.KillMonsterCount = 3;
-            SocialJobsTests.Reply(() => NetworkConnector.Instance.SendClearStage());
+            game.Send(() => NetworkConnector.Instance.SendClearStage());
             Assert.Equal(1, NetworkConnector.ResultCode);
             Assert.Equal(gold + game.Account.NormalGold, game.Account.Gold);
             Assert.Equal(game.Account.Gold, box.gold);
@@ -118,12 +121,11 @@ public class StageAndModeJobsTests : System.IDisposable
             Assert.Equal(3, game.Account.Stages[0].Star);
 
             // The clear screen asks for the items again: the dropped potions are in the inventory.
-            SocialJobsTests.FollowUp();
             Assert.Contains("GetItemList", game.Server.Log);
             Assert.Equal(4u, NetworkConnector.Inven.Where(i => i.ItemId == 403070201).Sum(i => (long)i.Cnt));
 
             // Leaving with the chosen clear reward, an equipment piece: it arrives in the inventory.
-            SocialJobsTests.Reply(() => NetworkConnector.Instance.SendOutStage(new NetworkConnector.ClearReward { ItemId = 201010201, ItemCnt = 1, Grade = 1 }));
+            game.Send(() => NetworkConnector.Instance.SendOutStage(new NetworkConnector.ClearReward { ItemId = 201010201, ItemCnt = 1, Grade = 1 }));
             ulong code = game.Account.Items.Last().ItemCode;
             TestGame.Until(() => NetworkConnector.Inven.Any(i => i.ItemCode == code));
             Assert.True(NetworkConnector.Inven.First(i => i.ItemCode == code).isNew);
@@ -136,7 +138,7 @@ public class StageAndModeJobsTests : System.IDisposable
         using (TestGame game = SocialJobsTests.LoggedIn())
         {
             cPlayerBox box = StageScene(5);
-            SocialJobsTests.Reply(() => NetworkConnector.SendGetInfinityRanking());
+            game.Send(() => NetworkConnector.SendGetInfinityRanking());
             Assert.Equal(new[] { "Dorn", "Aria", "Fenn", "Tester", "Borin", "Cyra", "Elin" },
                 NetworkConnector.infinityRanking.Select(r => r.nickname).ToArray());
             Assert.Equal(new[] { "Aria", "Tester", "Borin" }, NetworkConnector.infinityFriend.Select(r => r.nickname).ToArray());
@@ -146,23 +148,23 @@ public class StageAndModeJobsTests : System.IDisposable
             Assert.Equal(3, NetworkConnector.infinityChar.infinityNum);
 
             // A run takes a coin; its score adds to the points and lifts the rank and tier.
-            SocialJobsTests.Reply(() => NetworkConnector.SendStartInfinity());
-            SocialJobsTests.Reply(() => NetworkConnector.SendResultInfinity(1000, 200, "1"));
+            game.Send(() => NetworkConnector.SendStartInfinity());
+            game.Send(() => NetworkConnector.SendResultInfinity(1000, 200, "1"));
             Assert.Equal(1, NetworkConnector.ResultCode);
-            SocialJobsTests.Reply(() => NetworkConnector.SendGetInfinityRanking());
+            game.Send(() => NetworkConnector.SendGetInfinityRanking());
             Assert.Equal(3u, NetworkConnector.infinityChar.ranking);
             Assert.Equal(5, NetworkConnector.infinityChar.tier);
             Assert.Equal(3000u, NetworkConnector.infinityChar.infinityPoint);
             Assert.Equal(200u, NetworkConnector.infinityChar.lastTime);
             Assert.Equal(2, NetworkConnector.infinityChar.infinityNum);
 
-            SocialJobsTests.Reply(() => NetworkConnector.SendRechargeInfinityCoin());
+            game.Send(() => NetworkConnector.SendRechargeInfinityCoin());
             Assert.Equal(3, NetworkConnector.infinityChar.infinityNum);
             Assert.Equal(game.Account.Gem, box.gem);
             Assert.Equal(95, box.gem);
 
             // Last week's tier 3 reward: its gems come by mail, once.
-            SocialJobsTests.Reply(() => NetworkConnector.SendInfinityReward());
+            game.Send(() => NetworkConnector.SendInfinityReward());
             Assert.Equal(0, NetworkConnector.infinityChar.weekView);
             Assert.Contains(game.Account.Mails, m => m.ItemId == 301010101 && m.Count == 30);
         }
@@ -174,7 +176,7 @@ public class StageAndModeJobsTests : System.IDisposable
         using (TestGame game = SocialJobsTests.LoggedIn())
         {
             cPlayerBox box = StageScene(5);
-            SocialJobsTests.Reply(() => NetworkConnector.SendGetPVPRanking());
+            game.Send(() => NetworkConnector.SendGetPVPRanking());
             Assert.Equal(4u, NetworkConnector.pvpCharInfo.ranking);
             Assert.Equal(2, NetworkConnector.pvpCharInfo.tier);
             Assert.Equal(1200u, NetworkConnector.pvpCharInfo.pvpPoint);
@@ -182,31 +184,31 @@ public class StageAndModeJobsTests : System.IDisposable
             Assert.Equal("Dorn", NetworkConnector.pvpRanking[0].nickname);
             Assert.Equal(7, NetworkConnector.pvpRanking.Count);
 
-            SocialJobsTests.Reply(() => NetworkConnector.SendGetPVPOpponent());
+            game.Send(() => NetworkConnector.SendGetPVPOpponent());
             Assert.Equal(new[] { "Fenn", "Borin", "Cyra" }, NetworkConnector.pvpOpponent.Select(o => o.nickname).ToArray());
             NetworkConnector.PVPRankingInfo fenn = NetworkConnector.pvpOpponent[0];
 
             // The duel: the opponent's character comes as the hired one, the start takes a soul stone and a PVP coin.
-            SocialJobsTests.Reply(() => NetworkConnector.SendGetHiredChar(fenn.accountCode, fenn.charCode, 0, "nui_goPVP"));
+            game.Send(() => NetworkConnector.SendGetHiredChar(fenn.accountCode, fenn.charCode, 0, "nui_goPVP"));
             Assert.Equal("Fenn", NetworkConnector.hiredChar.NickName);
             Assert.Equal(2, NetworkConnector.hiredEquipItems.Count);
-            SocialJobsTests.Reply(() => NetworkConnector.SendStartPVP());
+            game.Send(() => NetworkConnector.SendStartPVP());
             Assert.Equal(4, box.SoulStone);
-            SocialJobsTests.Reply(() => NetworkConnector.SendResultPVP(1, fenn.charCode));
+            game.Send(() => NetworkConnector.SendResultPVP(1, fenn.charCode));
             Assert.Equal(1, NetworkConnector.ResultCode);
 
-            SocialJobsTests.Reply(() => NetworkConnector.SendGetPVPRanking());
+            game.Send(() => NetworkConnector.SendGetPVPRanking());
             Assert.Equal(1220u, NetworkConnector.pvpCharInfo.pvpPoint);
             Assert.Equal(11, NetworkConnector.pvpCharInfo.pvpWin);
             Assert.Equal(3u, NetworkConnector.pvpCharInfo.ranking);
             Assert.Equal(9, NetworkConnector.pvpCharInfo.pvpNum);
             Assert.Equal(1220u, NetworkConnector.pvpRanking.First(p => p.nickname == "Fenn").pvpPoint);
 
-            SocialJobsTests.Reply(() => NetworkConnector.SendRechargePVPCoin());
+            game.Send(() => NetworkConnector.SendRechargePVPCoin());
             Assert.Equal(10, NetworkConnector.pvpCharInfo.pvpNum);
             Assert.Equal(95, box.gem);
 
-            SocialJobsTests.Reply(() => NetworkConnector.SendPVPReward());
+            game.Send(() => NetworkConnector.SendPVPReward());
             Assert.Equal(0, NetworkConnector.pvpCharInfo.weekView);
             Assert.Contains(game.Account.Mails, m => m.ItemId == 301010101 && m.Count == 20);
         }
@@ -218,33 +220,33 @@ public class StageAndModeJobsTests : System.IDisposable
         using (TestGame game = SocialJobsTests.LoggedIn())
         {
             cPlayerBox box = StageScene(5);
-            SocialJobsTests.Reply(() => NetworkConnector.SendGetTreasureList(0, "x"));
+            game.Send(() => NetworkConnector.SendGetTreasureList(0, "x"));
             NetworkConnector.TreasureSet set = Assert.Single(NetworkConnector.treasureSet);
             Assert.Equal("Ancient Relics", set.name);
             Assert.Equal(new[] { 1, 1, 1, -1 }, set.treasure.Select(t => t.treasureCnt).ToArray());
             uint missing = set.treasure[3].treasureId;
 
-            SocialJobsTests.Reply(() => NetworkConnector.SendGetTreasureUser(missing));
+            game.Send(() => NetworkConnector.SendGetTreasureUser(missing));
             NetworkConnector.PillageCharInfo cyra = Assert.Single(NetworkConnector.pillageCharInfo);
             Assert.Equal("Cyra", cyra.nickname);
             Assert.Equal(2u, cyra.treasureCnt);
 
             // The pillage battle against her: her count, the start (a soul stone), then the won result.
-            SocialJobsTests.Reply(() => NetworkConnector.SendGetTreasureCnt(cyra.accountCode, cyra.charCode, missing));
-            SocialJobsTests.Reply(() => NetworkConnector.SendStartPVP());
+            game.Send(() => NetworkConnector.SendGetTreasureCnt(cyra.accountCode, cyra.charCode, missing));
+            game.Send(() => NetworkConnector.SendStartPVP());
             Assert.Equal(4, box.SoulStone);
             Assert.Equal(10, game.Account.Pvp.Num);
-            SocialJobsTests.Reply(() => NetworkConnector.SendResultPillage(cyra.accountCode, cyra.charCode, missing));
+            game.Send(() => NetworkConnector.SendResultPillage(cyra.accountCode, cyra.charCode, missing));
             Assert.Equal(1, NetworkConnector.ResultCode);
 
-            SocialJobsTests.Reply(() => NetworkConnector.SendGetTreasureList(0, "x"));
+            game.Send(() => NetworkConnector.SendGetTreasureList(0, "x"));
             Assert.Equal(new[] { 1, 1, 1, 1 }, NetworkConnector.treasureSet[0].treasure.Select(t => t.treasureCnt).ToArray());
 
             // The complete set is spent for its reward, sent by mail.
-            SocialJobsTests.Reply(() => NetworkConnector.SendRewardTreasure(1));
+            game.Send(() => NetworkConnector.SendRewardTreasure(1));
             Assert.Equal(1, NetworkConnector.ResultCode);
             Assert.Contains(game.Account.Mails, m => m.ItemId == set.rewardId);
-            SocialJobsTests.Reply(() => NetworkConnector.SendGetTreasureList(0, "x"));
+            game.Send(() => NetworkConnector.SendGetTreasureList(0, "x"));
             Assert.Equal(new[] { -1, -1, -1, -1 }, NetworkConnector.treasureSet[0].treasure.Select(t => t.treasureCnt).ToArray());
         }
     }

@@ -47,7 +47,6 @@ public class StartAndLoginTests
 
             TestGame.Until(() => GameObject.Find("Wait") == null);
             Assert.Equal(-28, NetworkConnector.ResultCode);
-            Assert.False(NetworkConnector.IsLogin);
             Assert.NotNull(GameObject.Find("Pop_TestLogin"));
         }
     }

@@ -22,7 +22,15 @@ public class TestGame : IDisposable
         System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
         EngineHost.Reset();
         EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        // What a fresh start of the game has: no tables yet and no level loaded.
         DB.isCreateTables = false;
+        GUILoadingScene.loadingCount = 0;
+        DarkLord.isLoadingLevel = false;
+        foreach (string login in new[] { "IsLogin", "CharEmpty" })
+        {
+            System.Reflection.PropertyInfo p = typeof(NetworkConnector).GetProperty(login);
+            p.SetValue(null, Activator.CreateInstance(p.PropertyType));
+        }
 
         GameServer.Account account = GameServer.Account.Load(Path.Combine(AppContext.BaseDirectory, "account.json"));
         if (seed != null)

@@ -298,7 +298,13 @@ namespace UnityEngine
                 foreach (MonoBehaviour mb in Running())
                     CallIfRunning(mb, Messages.Table(mb).LateUpdate);
                 foreach (MonoBehaviour mb in Running())
-                    CallIfRunning(mb, Messages.Table(mb).OnGUI);
+                {
+                    System.Reflection.MethodInfo onGUI = Messages.Table(mb).OnGUI;
+                    if (onGUI == null || !mb.m_Started || !mb.m_EnabledState || mb.m_Destroyed)
+                        continue;
+                    GUI.BeginOnGUI(); // Unity starts every OnGUI call with a fresh GUI matrix, colour and groups.
+                    Messages.Call(mb, onGUI);
+                }
                 Coroutines.Resume(Coroutines.WaitKind.EndOfFrame);
 
                 FlushDestroys();
