@@ -147,12 +147,9 @@ public class nui_chat_button : MonoBehaviour
 
 	public static void InsertChat(List<NetworkConnector.ChatInfo> chat)
 	{
-		// A single Paragraph object is reused and added for every message, so all added entries
-		// point to the last text.
-		UITextList_chat.Paragraph para = new UITextList_chat.Paragraph();
 		for (int i = 0; i < chat.Count; i++)
 		{
-			
+			UITextList_chat.Paragraph para = new UITextList_chat.Paragraph();
 			if (chat[i].message.IndexOf("%Notice") > -1)
 			{
 				// A notice drops its marker and is wrapped in NGUI colour tags (cyan).

@@ -186,9 +186,14 @@ public class SocialJobsTests
             game.Send(() => NetworkConnector.SendInRedisChatRoom());
             Assert.Equal(0ul, NetworkConnector.chatIdx);
 
+            UITextList_chat.mParagraphs.Clear();
             game.Send(() => NetworkConnector.SendSendRedisChatMessage(NetworkConnector.chatIdx, "hello there"));
             Assert.Equal(new[] { "Aria", "Borin", "Tester" }, NetworkConnector.chat.Select(c => c.nickname).ToArray());
             Assert.Equal("hello there", NetworkConnector.chat[2].message);
+            // The chat window's lines, one a message.
+            Assert.Equal(3, UITextList_chat.mParagraphs.size);
+            Assert.StartsWith("[Aria] ", UITextList_chat.mParagraphs[0].text);
+            Assert.Equal("[Tester] hello there", UITextList_chat.mParagraphs[2].text);
             Assert.Equal(3ul, NetworkConnector.chatIdx);
 
             // Polling after the last line read brings nothing new.
