@@ -6,7 +6,7 @@ using Xunit;
 
 // Issue #6 and job 31: the combat rules on actors built as a stage scene has them, frames run by the engine
 // stand-in: damage taken through cActor.DoDamageReceiver and the hero's DamageReceiver (hit, dodge, defence), a
-// debuff's effect and its end, equipment stats from an item's options, and the stage's wave counting.
+// critical hit dealt by Player's normal attack and taken by a monster, a debuff's effect and its end, equipment stats from an item's options, and the stage's wave counting.
 public class CombatRulesTests
 {
     [Fact]
@@ -47,6 +47,51 @@ public class CombatRulesTests
         Assert.Equal(100f, hero.m_health);
         Assert.False(hero.isProtect);
         Assert.True(hero.GetComponent<cActorMover>().m_isPush);
+    }
+
+    [Fact]
+    public void CriticalHitsComeAtMostHalfTheTimeAddTheCriticalDamageAndAKillThrowsTheWeapon()
+    {
+        Arena.Build();
+        Arena.Hero();
+        // A second Player, as a hired companion is: not the hero, so its criticals flash nothing on the hero's screen.
+        // Like the hero it fights unequipped.
+        NetworkConnector.hiredEquipItems = new List<NetworkConnector.ItemInfo>();
+        Player companion = Arena.Hero();
+        companion.m_attack = 60f;
+        companion.m_criticalRate = 1f;
+        companion.m_criticalDamage = 0.5f;
+        companion.m_Animator.Play("Atk01", 0, 0f);
+        // What Player.Update reads every frame while the in-game screen is up.
+        companion.m_stateInfo = companion.m_Animator.GetCurrentAnimatorStateInfo(0);
+        cActor monster = Arena.Monster();
+        GameObject hand = new GameObject("R_Hand");
+        hand.transform.parent = monster.transform;
+        MeshRenderer weapon = new GameObject("Weapon").AddComponent<MeshRenderer>();
+        weapon.transform.parent = hand.transform;
+        monster.m_right_weapon = weapon;
+
+        // The rolls as Attack_Normal_hit draws them: the +-10% spread, the critical roll, then the hit roll. A rate of
+        // 100% is capped at 50, so a critical roll of 50 is a plain hit.
+        float spread = 0f;
+        Arena.SeedNextRolls(() => (spread = Random.Range(-0.1f, 0.1f)) < 1f && Random.Range(0f, 100f) >= 50f
+            && Random.Range(0f, 100f) >= 20f);
+        companion.Event_Attack___Normal(0);
+        float plain = 60f + 60f * spread;
+        Assert.Equal(100f - plain, monster.m_health, 3);
+
+        Arena.SeedNextRolls(() => (spread = Random.Range(-0.1f, 0.1f)) < 1f && Random.Range(0f, 100f) < 50f
+            && Random.Range(0f, 100f) >= 20f);
+        companion.Event_Attack___Normal(0);
+        float critical = (60f + 60f * spread) * 1.5f;
+        Assert.Equal(0f, monster.m_health);
+        Assert.True(monster.isDeath());
+        EngineHost.Run(0.1f);
+        Assert.Equal((int)plain + "", Arena.Number(0).text);
+        Assert.Equal((int)critical + "", Arena.Number(1).text);
+        Assert.True(weapon.gameObject.activeSelf);
+        EngineHost.Run(0.3f);
+        Assert.False(weapon.gameObject.activeSelf);
     }
 
     [Fact]
