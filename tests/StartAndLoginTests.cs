@@ -50,4 +50,24 @@ public class StartAndLoginTests
             Assert.NotNull(GameObject.Find("Pop_TestLogin"));
         }
     }
+
+    [Fact]
+    public void LoginStopsForMaintenanceAndForANewerVersion()
+    {
+        using (TestGame game = new TestGame(a => a.Maintenance = true))
+        {
+            game.Send(() => NetworkConnector.Login(NetworkConnector.RecvLogin, NetworkConnector.LoginType_Guest, game.Account.Id, game.Account.Password));
+            Assert.Equal(1, NetworkConnector.ResultCode);
+            Assert.False(NetworkConnector.IsLogin);
+            Assert.DoesNotContain("GetDropItemRate", game.Server.Log);
+        }
+        NetworkConnector.IsNewVersion = false;
+        using (TestGame game = new TestGame(a => a.ClientVersion = NetworkConnector.ClientVersion + 1))
+        {
+            game.Send(() => NetworkConnector.Login(NetworkConnector.RecvLogin, NetworkConnector.LoginType_Guest, game.Account.Id, game.Account.Password));
+            Assert.True(NetworkConnector.IsNewVersion);
+            Assert.False(NetworkConnector.IsLogin);
+            NetworkConnector.IsNewVersion = false;
+        }
+    }
 }
