@@ -1,18 +1,16 @@
 using UnityEngine;
 
 /// <summary>
-/// One equipment slot of the NGUI inventory: holds the server item and its database row, and the
-/// check mark shown while the item is selected.
+/// One equipment slot of the NGUI inventory: holds the server item (the subclasses draw the
+/// database row SetItem is given), and the check mark shown while the item is selected.
 /// </summary>
 public class NGUI_EquipSlotItem : MonoBehaviour
 {
     public NetworkConnector.ItemInfo ServerItem;
-    public DataBase.Item DBItem;
     public Transform Sel_Check;
 
     public virtual void SetItem(NetworkConnector.ItemInfo serverItem, DataBase.Item dbItem)
     {
         ServerItem = serverItem;
-        DBItem = dbItem;
     }
 }

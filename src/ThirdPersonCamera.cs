@@ -12,7 +12,6 @@ public class ThirdPersonCamera : MonoBehaviour
     public cActor follow;
     public float distance = 10f;
     public float height = 8f;
-    public float angleY = 0f;
     public float addDistance = 0f;
     public float followSpeed = 8f;
     public float shakeUpDown_sec = 0.3f;
@@ -39,7 +38,7 @@ public class ThirdPersonCamera : MonoBehaviour
         else if (follow) focus = follow.transform.position;
         else return;
 
-        Quaternion rot = Quaternion.Euler(Mathf.Atan2(height, distance) * Mathf.Rad2Deg, angleY, 0f);
+        Quaternion rot = Quaternion.Euler(Mathf.Atan2(height, distance) * Mathf.Rad2Deg, 0f, 0f);
         float dist = Mathf.Max(0.5f, Mathf.Sqrt(distance * distance + height * height) + addDistance - zoomOffset);
         Vector3 target = focus - rot * Vector3.forward * dist;
         transform.position = Vector3.Lerp(transform.position, target, isEvent ? 1f : Mathf.Clamp01(followSpeed * Time.deltaTime)) + shakeOffset;

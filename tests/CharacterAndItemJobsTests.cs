@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 using ItemInfo = NetworkConnector.ItemInfo;
 
 // Jobs 3–7: create character, equip/unequip, inventory, equipment upgrade, compose. Each goes through the real
@@ -123,8 +124,8 @@ public class CharacterAndItemJobsTests
 }
 
 // Sends through the game's NetworkConnector and runs frames until the reply is parsed. A success rotates the AppKey, so
-// it is parsed when the client holds the server's new key; a refusal carries only its code. Login waits for the whole
-// chain, which with a character ends when RecvGetDropItemRate has read the drop rates, then reads the account as the
+// it is parsed when the client holds the server's new key; a refusal carries only its code. LogIn logs in as
+// TestGame.Login does (its whole chain: with a character, up to RecvGetDropItemRate), then reads the account as the
 // login screen does.
 static class JobCalls
 {
@@ -145,12 +146,7 @@ static class JobCalls
 
     public static void LogIn(TestGame game)
     {
-        string before = AlsaVik.xUnityNetwork.AppKey;
-        NetworkConnector.dropItemRate.heartSmall = -1f;
-        NetworkConnector.Login(NetworkConnector.RecvLogin, NetworkConnector.LoginType_Guest, game.Account.Id, game.Account.Password);
-        TestGame.Until(() => AlsaVik.xUnityNetwork.AppKey != before && AlsaVik.xUnityNetwork.AppKey == game.Account.AppKey
-            && (game.Account.Character == null || NetworkConnector.dropItemRate.heartSmall >= 0f));
-        Assert.True(NetworkConnector.IsLogin);
+        game.Login();
         Ok(game, () => NetworkConnector.GetAccount(NetworkConnector.RecvGetAccount));
     }
 }
@@ -162,10 +158,7 @@ static class LobbyParts
 {
     public static void Build()
     {
-        GameObject box = new GameObject("PlayerBox");
-        Child(box, "OwnEquips1").AddComponent<OwnEquips>();
-        Child(box, "OwnEquips2").AddComponent<OwnEquips>().index = 1;
-        box.AddComponent<cPlayerBox>();
+        PlayerBox();
 
         GameObject root = new GameObject("UI Root");
         root.AddComponent<UIRoot>();
@@ -185,11 +178,13 @@ static class LobbyParts
         Label(dices, "Time", "");
     }
 
-    public static GameObject Child(GameObject parent, string name)
+    // The player box the reward parsers write gold and exp into (its Awake reads two OwnEquips children).
+    public static cPlayerBox PlayerBox()
     {
-        GameObject child = new GameObject(name);
-        child.transform.parent = parent.transform;
-        return child;
+        GameObject box = new GameObject("PlayerBox");
+        Child(box, "OwnEquips1").AddComponent<OwnEquips>();
+        Child(box, "OwnEquips2").AddComponent<OwnEquips>().index = 1;
+        return box.AddComponent<cPlayerBox>();
     }
 
     static void Label(GameObject parent, string name, string text)

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Random = UnityEngine.Random;
 using Xunit;
+using static TestGame;
 
 // Issue #6 and job 31: the combat rules on actors built as a stage scene has them, frames run by the engine
 // stand-in: damage taken through cActor.DoDamageReceiver and the hero's DamageReceiver (hit, dodge, defence), a
@@ -144,10 +145,7 @@ public class CombatRulesTests
         cStageWave stage = new GameObject("StageWave").AddComponent<cStageWave>();
         GameObject gui = new GameObject("WaveProgress");
         gui.SetActive(false);
-        GameObject indicator = new GameObject("InGame_WaveIndicator");
-        indicator.transform.parent = gui.transform;
-        UILabel label = new GameObject("Label_WaveNum").AddComponent<UILabel>();
-        label.transform.parent = indicator.transform;
+        UILabel label = Child(Child(gui, "InGame_WaveIndicator"), "Label_WaveNum").AddComponent<UILabel>();
         gui.AddComponent<cGUIWaveProgress>();
         gui.SetActive(true);
 
@@ -320,12 +318,5 @@ static class Arena
             Child(Child(Child(spine, "Bip01 " + side + " Thigh"), "Bip01 " + side + " Calf"), "Bip01 " + side + " Foot");
             Child(Child(spine, "Bip01 " + side + " UpperArm"), "Bip01 " + side + " Forearm");
         }
-    }
-
-    static GameObject Child(GameObject parent, string name)
-    {
-        GameObject child = new GameObject(name);
-        child.transform.parent = parent.transform;
-        return child;
     }
 }

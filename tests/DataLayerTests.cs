@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
-using System.IO;
 using AlsaVik;
 using UnityEngine;
 using Xunit;
@@ -129,9 +127,7 @@ public class DataLayerTests
     // A disabled xAction on its own child, sending function to target when enabled, as a scene sets it up.
     static xAction NewAction(GameObject target, string function)
     {
-        GameObject go = new GameObject(function);
-        go.transform.parent = target.transform;
-        xAction action = go.AddComponent<xAction>();
+        xAction action = TestGame.Child(target, function).AddComponent<xAction>();
         action.enabled = false;
         action.Target = target;
         action.FunctionName = function;
@@ -154,10 +150,7 @@ static class TablesScene
 {
     public static DB Boot(DB.Type mode)
     {
-        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
-        EngineHost.Reset();
-        EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-        DB.isCreateTables = false;
+        TestGame.FreshStart();
 
         GameObject go = new GameObject("DB");
         go.SetActive(false);

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -12,9 +11,9 @@ public class DebugConsoleJobTests
     public void DebugConsole_HelpAndShowInvenPrintWhatTheyRead()
     {
         using (TestGame game = new TestGame())
-        using (Lines log = new Lines())
+        using (LogLines log = new LogLines())
         {
-            LogIn(game, log);
+            game.Login();
             cGUILog console = ConsoleScene();
             GameObject.Find("InGame").SendMessage("OnPress_debug_log");
             Assert.True(console.m_visible);
@@ -40,9 +39,9 @@ public class DebugConsoleJobTests
     public void DebugConsole_ChatAllRefetchesTheChatAndTheListCommandsPrintTheirEntries()
     {
         using (TestGame game = new TestGame())
-        using (Lines log = new Lines())
+        using (LogLines log = new LogLines())
         {
-            LogIn(game, log);
+            game.Login();
             ConsoleScene();
             GameObject.Find("InGame").SendMessage("OnPress_debug_log");
 
@@ -139,45 +138,5 @@ public class DebugConsoleJobTests
         new GameObject("InGame").AddComponent<cGUIMain>();
         EngineHost.Step(1f / 30f);
         return console;
-    }
-
-    static void LogIn(TestGame game, Lines log)
-    {
-        log.Await("RecvLogin=", () => NetworkConnector.Login(NetworkConnector.RecvLogin, NetworkConnector.LoginType_Guest, game.Account.Id, game.Account.Password));
-        Assert.True(NetworkConnector.IsLogin);
-    }
-
-    // The log lines written while it is open; Printed: the game's own lines (Telrolin.LOOG) without their "ooo" mark.
-    sealed class Lines : IDisposable
-    {
-        const string Mark = "ooo   ";
-        readonly List<string> lines = new List<string>();
-
-        public Lines()
-        {
-            Application.logMessageReceived += Add;
-        }
-
-        public List<string> Printed
-        {
-            get { lock (lines) return lines.Where(l => l.StartsWith(Mark)).Select(l => l.Substring(Mark.Length)).ToList(); }
-        }
-
-        void Add(string condition, string stackTrace, LogType type)
-        {
-            lock (lines) lines.Add(condition);
-        }
-
-        public void Await(string parser, Action send)
-        {
-            int before = Printed.Count(l => l.StartsWith(parser));
-            send();
-            TestGame.Until(() => Printed.Count(l => l.StartsWith(parser)) > before);
-        }
-
-        public void Dispose()
-        {
-            Application.logMessageReceived -= Add;
-        }
     }
 }

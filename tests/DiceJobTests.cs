@@ -10,6 +10,12 @@ public class DiceJobTests : System.IDisposable
     // The board lives in the game's statics: leave it empty for the tests that follow.
     public void Dispose()
     {
+        ClearBoard();
+    }
+
+    // The game's statics as before any board was played.
+    static void ClearBoard()
+    {
         dice_root.plate_idx_temp.Clear();
         dice_root.plate_count = 0;
         nui_dice.cur_arrow_idx = 0;
@@ -52,13 +58,7 @@ public class DiceJobTests : System.IDisposable
             Assert.Equal(700, game.Account.Plate.BestScore);
 
             // The lobby loads the board back.
-            nui_dice.s_BoardSize = 0;
-            nui_dice.s_zone = 1;
-            nui_dice.s_checkpoint = 0;
-            nui_dice.buffList = 0;
-            nui_dice.cur_score = 0;
-            nui_dice.best_score = 0;
-            nui_dice.point_dice = 0;
+            ClearBoard();
             game.Send(() => NetworkConnector.SendLoadDice("Lobby"));
            
             Assert.Equal(4, nui_dice.s_BoardSize);
@@ -73,7 +73,7 @@ public class DiceJobTests : System.IDisposable
             // A dice item adds dice; a gold tile pays gold into the player box.
             game.Send(() => NetworkConnector.SendSaveDiceCnt(2, "x"));
             Assert.Equal(11, NetworkConnector.Dice.Value);
-            cPlayerBox player = SocialJobsTests.PlayerBox();
+            cPlayerBox player = LobbyParts.PlayerBox();
             game.Send(() => NetworkConnector.SendCTChangeGoods(2, 300, "x"));
             Assert.Equal(5300, player.gold);
             Assert.Equal(5300, game.Account.Gold);

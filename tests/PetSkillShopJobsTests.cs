@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 // Jobs 8–11: pets, skills, shop, black market, through the real NetworkConnector against the server stand-in, with the
 // lobby's player box and counters built (LobbyParts) and the screens built where their handlers need only a few objects.
@@ -16,7 +17,7 @@ public class PetSkillShopJobsTests
 
             // Nui_SelectPet's equip button (Equip_Pet → changePet) on the selected pet; the reply refetches the pet list.
             GameObject screen = new GameObject("SelectPet");
-            LobbyParts.Child(screen, "Lobby_Inventory_Pop_Pet");
+            Child(screen, "Lobby_Inventory_Pop_Pet");
             screen.AddComponent<nui_SelectPet>().m_SelectPet = NetworkConnector.petInfo.First(p => p.PetCode == 3002);
             NetworkConnector.PetInfo listed = NetworkConnector.petInfo[0];
             screen.SendMessage("Equip_Pet");
@@ -147,16 +148,16 @@ public class PetSkillShopJobsTests
             // The black market's card for the potion offer (100 gold), its buy button three levels below the card.
             GameObject market = new GameObject("BlackMarket");
             market.AddComponent<nui_BlackMarket>();
-            GameObject panel = LobbyParts.Child(market, "Lobby_Shop_BlackMarket");
+            GameObject panel = Child(market, "Lobby_Shop_BlackMarket");
             nui_BlackMarket.sMat = panel.transform;
-            GameObject grid = LobbyParts.Child(LobbyParts.Child(LobbyParts.Child(panel, "ScrollView"), "Item"), "Grid");
+            GameObject grid = Child(Child(Child(panel, "ScrollView"), "Item"), "Grid");
             grid.AddComponent<UIGrid>();
-            GameObject card = LobbyParts.Child(grid, "Card_Potion");
+            GameObject card = Child(grid, "Card_Potion");
             cItemPrice2 price = card.AddComponent<cItemPrice2>();
             price.m_itemid = 403070201;
             price.m_goldtype = GoldType.Gold;
             price.m_price = 100;
-            GameObject button = LobbyParts.Child(LobbyParts.Child(LobbyParts.Child(card, "Position_Button"), "ButtonDefault"), "Button");
+            GameObject button = Child(Child(Child(card, "Position_Button"), "ButtonDefault"), "Button");
 
             market.SendMessage("Press_BuyItem", button.AddComponent<UIButton>());
             TestGame.Until(() => NetworkConnector.Inven.First(i => i.ItemCode == 2005).Cnt == 4);

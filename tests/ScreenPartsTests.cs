@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 // Issue #3: the screen parts every screen uses: the message boxes calling back the delegate of the button pressed,
 // and an inventory button (nui_click_* on NGUI's UIButtonMessage) handing its click on to its screen and the server.
@@ -108,13 +109,6 @@ public class ScreenPartsTests
         UIButtonMessage message = Child(box, name).AddComponent<UIButtonMessage>();
         message.target = box;
         message.functionName = function;
-    }
-
-    static GameObject Child(GameObject parent, string name)
-    {
-        GameObject child = new GameObject(name);
-        child.transform.parent = parent.transform;
-        return child;
     }
 
     static UILabel Label(GameObject box, string name)

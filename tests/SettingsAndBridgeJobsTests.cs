@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 // Jobs 27–29: the settings popup and the language switch, the Google Play reports and buttons behind the sign-in
 // stand-in, and the Android bridge (replies delivered as the Android side delivers them, by OnAndroidMessage).
@@ -97,11 +98,11 @@ public class SettingsAndBridgeJobsTests
             Assert.True(choice.activeSelf);
             Assert.DoesNotContain("Login", game.Server.Log);
 
-            LogIn(game, log, NetworkConnector.LoginType_Guest);
+            game.Login();
             GPGSIds.SetScore(GPGSIds.leaderboard_dice_point, 1234);
             Assert.DoesNotContain(log.Lines, l => l.StartsWith("Social."));
 
-            LogIn(game, log, (byte)NetworkConnector.eLoginType.Google);
+            game.Login((byte)NetworkConnector.eLoginType.Google);
             Assert.Equal("Google", NetworkConnector.LoginType);
             GPGSIds.SetScore(GPGSIds.leaderboard_dice_point, 1234);
             GPGSIds.ProgressAchievement(GPGSIds.achievement_achieve_lv_10, 100f);
@@ -153,7 +154,7 @@ public class SettingsAndBridgeJobsTests
         using (LogLines log = new LogLines())
         {
             NetworkConnector.Market = "Naver";
-            LogIn(game, log, NetworkConnector.LoginType_Guest);
+            game.Login();
             int gems = game.Account.Gem;
             nui_shop shop = new GameObject("Shop").AddComponent<nui_shop>();
             shop.SendMessage("Press_Buy_Gem1");
@@ -227,65 +228,56 @@ public class SettingsAndBridgeJobsTests
         return root;
     }
 
-    // Logs in through the real NetworkConnector (the seed's id and password) and waits until RecvLogin has read the reply.
-    static void LogIn(TestGame game, LogLines log, byte loginType)
-    {
-        log.Await("RecvLogin=", () => NetworkConnector.Login(NetworkConnector.RecvLogin, loginType, game.Account.Id, game.Account.Password));
-        Assert.True(NetworkConnector.IsLogin);
-    }
-
     static GameObject Inactive(string name)
     {
         GameObject o = new GameObject(name);
         o.SetActive(false);
         return o;
     }
+}
 
-    static GameObject Child(GameObject parent, string name)
+// The log lines (Debug.Log and friends) written while it is open; Printed: the game's own lines (Telrolin.LOOG)
+// without their "ooo" mark.
+sealed class LogLines : IDisposable
+{
+    const string Mark = "ooo   ";
+    readonly List<string> lines = new List<string>();
+    readonly List<string> errors = new List<string>();
+
+    public LogLines()
     {
-        GameObject child = new GameObject(name);
-        child.transform.parent = parent.transform;
-        return child;
+        Application.logMessageReceived += Add;
     }
 
-    // The log lines (Debug.Log and friends) written while it is open.
-    sealed class LogLines : IDisposable
+    public List<string> Lines { get { lock (lines) return new List<string>(lines); } }
+
+    public List<string> Errors { get { lock (lines) return new List<string>(errors); } }
+
+    public List<string> Printed
     {
-        readonly List<string> lines = new List<string>();
-        readonly List<string> errors = new List<string>();
+        get { return Lines.Where(l => l.StartsWith(Mark)).Select(l => l.Substring(Mark.Length)).ToList(); }
+    }
 
-        public LogLines()
+    void Add(string condition, string stackTrace, LogType type)
+    {
+        lock (lines)
         {
-            Application.logMessageReceived += Add;
+            lines.Add(condition);
+            if (type == LogType.Error || type == LogType.Exception)
+                errors.Add(condition);
         }
+    }
 
-        public List<string> Lines { get { lock (lines) return new List<string>(lines); } }
+    // Runs send, then frames until the game prints that the named Recv parser has read a reply.
+    public void Await(string parser, Action send)
+    {
+        int before = Printed.Count(l => l.StartsWith(parser));
+        send();
+        TestGame.Until(() => Printed.Count(l => l.StartsWith(parser)) > before);
+    }
 
-        public List<string> Errors { get { lock (lines) return new List<string>(errors); } }
-
-        void Add(string condition, string stackTrace, LogType type)
-        {
-            lock (lines)
-            {
-                lines.Add(condition);
-                if (type == LogType.Error || type == LogType.Exception)
-                    errors.Add(condition);
-            }
-        }
-
-        // Runs send, then frames until the game logs that the named Recv parser has read a reply (Telrolin.LOOG's
-        // "ooo   <parser>…" line).
-        public void Await(string parser, Action send)
-        {
-            string line = "ooo   " + parser;
-            int before = Lines.Count(l => l.StartsWith(line));
-            send();
-            TestGame.Until(() => Lines.Count(l => l.StartsWith(line)) > before);
-        }
-
-        public void Dispose()
-        {
-            Application.logMessageReceived -= Add;
-        }
+    public void Dispose()
+    {
+        Application.logMessageReceived -= Add;
     }
 }

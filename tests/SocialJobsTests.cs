@@ -2,6 +2,7 @@ using System.Linq;
 using AlsaVik;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 // Jobs 18–26: mail, friends, mercenaries, quests, rankings, chat, notices, coupons and the tutorial, each through the
 // game's own NetworkConnector (or the screen handler that starts it) against the server stand-in's seed.
@@ -13,22 +14,6 @@ public class SocialJobsTests
         TestGame game = new TestGame(seed);
         game.Login();
         return game;
-    }
-
-    static GameObject Child(GameObject parent, string name)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.parent = parent.transform;
-        return go;
-    }
-
-    // The player box the reward parsers write gold and exp into (its Awake reads two OwnEquips children).
-    internal static cPlayerBox PlayerBox()
-    {
-        GameObject box = new GameObject("PlayerBox");
-        Child(box, "OwnEquipA").AddComponent<OwnEquips>();
-        Child(box, "OwnEquipB").AddComponent<OwnEquips>();
-        return box.AddComponent<cPlayerBox>();
     }
 
     [Fact]
@@ -100,7 +85,7 @@ public class SocialJobsTests
     {
         using (TestGame game = LoggedIn())
         {
-            cPlayerBox box = PlayerBox();
+            cPlayerBox box = LobbyParts.PlayerBox();
 
             game.Send(() => NetworkConnector.SendGetMercenary());
             Assert.Equal(6, NetworkConnector.hiredCharList.Count);
@@ -127,7 +112,7 @@ public class SocialJobsTests
     {
         using (TestGame game = LoggedIn())
         {
-            cPlayerBox box = PlayerBox();
+            cPlayerBox box = LobbyParts.PlayerBox();
 
             game.Send(() => NetworkConnector.SendGetNewQuestCnt());
             Assert.Equal(1, NetworkConnector.newQuestCnt);

@@ -30,7 +30,7 @@ public class StageAndModeJobsTests : System.IDisposable
     {
         new GameObject("SystemMessage").AddComponent<cGUISystemMessage>();
         new GameObject("GUI").AddComponent<cGUI>();
-        cPlayerBox player = SocialJobsTests.PlayerBox();
+        cPlayerBox player = LobbyParts.PlayerBox();
         player.SoulStone = soulStones;
         cStageWave waves = new GameObject("StageWave").AddComponent<cStageWave>();
         waves.m_stagewave = new TextAsset[] { new TextAsset(Wave) };

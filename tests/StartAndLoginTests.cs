@@ -13,14 +13,7 @@ public class StartAndLoginTests
             Assert.NotNull(DB.ZoneKey);
             Assert.Equal("" + NetworkConnector.Version, GameObject.Find("Version").GetComponent<UILabel>().text);
 
-            EngineHost.Run(1f);
-            GameObject login = GameObject.Find("Login");
-            login.SendMessage("TaptoStart");
-            login.SendMessage("PressAgreeTermsYes");
-            login.SendMessage("PressLoginSelectGuest");
-            GameObject.Find("InputField_ID").GetComponent<UIInput>().value = game.Account.Id;
-            GameObject.Find("InputField_PASSWORD").GetComponent<UIInput>().value = game.Account.Password;
-            login.SendMessage("PressGuestLogin");
+            GuestLogin(game.Account.Id, game.Account.Password);
 
             TestGame.Until(() => game.Server.Log.Contains("GetAccount") && DarkLord.isLoadingLevel);
             Assert.True(NetworkConnector.IsLogin);
@@ -35,14 +28,7 @@ public class StartAndLoginTests
     {
         using (TestGame game = new TestGame())
         {
-            EngineHost.Run(1f);
-            GameObject login = GameObject.Find("Login");
-            login.SendMessage("TaptoStart");
-            login.SendMessage("PressAgreeTermsYes");
-            login.SendMessage("PressLoginSelectGuest");
-            GameObject.Find("InputField_ID").GetComponent<UIInput>().value = game.Account.Id;
-            GameObject.Find("InputField_PASSWORD").GetComponent<UIInput>().value = "wrong";
-            login.SendMessage("PressGuestLogin");
+            GuestLogin(game.Account.Id, "wrong");
             Assert.NotNull(GameObject.Find("Wait"));
 
             TestGame.Until(() => GameObject.Find("Wait") == null);
@@ -69,5 +55,19 @@ public class StartAndLoginTests
             Assert.False(NetworkConnector.IsLogin);
             NetworkConnector.IsNewVersion = false;
         }
+    }
+
+    // The login screen as a player goes through it: start, agree to the terms, choose the guest login, type the id
+    // and password, log in.
+    static void GuestLogin(string id, string password)
+    {
+        EngineHost.Run(1f);
+        GameObject login = GameObject.Find("Login");
+        login.SendMessage("TaptoStart");
+        login.SendMessage("PressAgreeTermsYes");
+        login.SendMessage("PressLoginSelectGuest");
+        GameObject.Find("InputField_ID").GetComponent<UIInput>().value = id;
+        GameObject.Find("InputField_PASSWORD").GetComponent<UIInput>().value = password;
+        login.SendMessage("PressGuestLogin");
     }
 }

@@ -19,18 +19,7 @@ public class TestGame : IDisposable
     // seed: changes to the shipped account.json before the server starts.
     public TestGame(Action<GameServer.Account> seed = null, bool boot = true)
     {
-        System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
-        EngineHost.Reset();
-        EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-        // What a fresh start of the game has: no tables yet and no level loaded.
-        DB.isCreateTables = false;
-        GUILoadingScene.loadingCount = 0;
-        DarkLord.isLoadingLevel = false;
-        foreach (string login in new[] { "IsLogin", "CharEmpty" })
-        {
-            System.Reflection.PropertyInfo p = typeof(NetworkConnector).GetProperty(login);
-            p.SetValue(null, Activator.CreateInstance(p.PropertyType));
-        }
+        FreshStart();
 
         GameServer.Account account = GameServer.Account.Load(Path.Combine(AppContext.BaseDirectory, "account.json"));
         if (seed != null)
@@ -40,6 +29,23 @@ public class TestGame : IDisposable
         {
             Host.BootScene.Build(Server.Prefix);
             Until(() => DB.isCreateTables && Server.Log.Contains("Ping"));
+        }
+    }
+
+    // A clean engine with its own saved-data folder, and the game's statics as a fresh start of the game has them: no
+    // tables yet, no level loaded, not logged in.
+    public static void FreshStart()
+    {
+        System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
+        EngineHost.Reset();
+        EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        DB.isCreateTables = false;
+        GUILoadingScene.loadingCount = 0;
+        DarkLord.isLoadingLevel = false;
+        foreach (string login in new[] { "IsLogin", "CharEmpty" })
+        {
+            System.Reflection.PropertyInfo p = typeof(NetworkConnector).GetProperty(login);
+            p.SetValue(null, Activator.CreateInstance(p.PropertyType));
         }
     }
 
@@ -62,16 +68,24 @@ public class TestGame : IDisposable
         EngineHost.Step(1f / 30f);
     }
 
-    // Logs in with the seed's id and password as the login screen's guest login does.
-    public void Login()
+    // Logs in with the seed's id and password as the login screen's guest login (or the given login type) does.
+    public void Login(byte loginType = NetworkConnector.LoginType_Guest)
     {
-        Send(() => NetworkConnector.Login(NetworkConnector.RecvLogin, NetworkConnector.LoginType_Guest, Account.Id, Account.Password));
+        Send(() => NetworkConnector.Login(NetworkConnector.RecvLogin, loginType, Account.Id, Account.Password));
         Assert.True(NetworkConnector.IsLogin);
     }
 
     public void Dispose()
     {
         Server.Stop();
+    }
+
+    // A new object under parent, as a scene's hierarchy holds the parts the tests build.
+    public static GameObject Child(GameObject parent, string name)
+    {
+        GameObject child = new GameObject(name);
+        child.transform.parent = parent.transform;
+        return child;
     }
 
     static int FreePort()

@@ -31,7 +31,7 @@ namespace AlsaVik
 			get
 			{
 				SqliteConnectionStringBuilder builder = new SqliteConnectionStringBuilder();
-				builder.DataSource = (Type == xDBConnection.eType.SQLite) ? FilePath : ":memory:";
+				builder.DataSource = FilePath ?? ":memory:";
 				// Close really closes: the file is released and an in-memory database is dropped.
 				builder.Pooling = false;
 				return builder.ToString();

@@ -34,11 +34,6 @@ namespace AlsaVik
 			m_Value = (value == null) ? null : Convert.ToString(value, CultureInfo.InvariantCulture);
 		}
 
-		public override string ToString()
-		{
-			return m_Value ?? string.Empty;
-		}
-
 		public static implicit operator xDataString(string value)
 		{
 			return new xDataString(value);

@@ -113,7 +113,7 @@ namespace AlsaVik
 		{
 			FieldInfo[] columns = xDataRow.GetColumns(typeof(T));
 			string sql = string.Format("INSERT OR REPLACE INTO [{0}] ({1}) VALUES ({2})",
-				TableName, ColumnList(columns), ParameterList(0, columns.Length));
+				TableName, ColumnList(columns), ParameterList(columns.Length));
 			return connection.NonQuery(sql, Values(columns, row));
 		}
 
@@ -286,12 +286,12 @@ namespace AlsaVik
 			return list.ToString();
 		}
 
-		private static string ParameterList(int first, int count)
+		private static string ParameterList(int count)
 		{
 			StringBuilder list = new StringBuilder();
 			for (int i = 0; i < count; i++)
 			{
-				list.AppendFormat("{0}@p{1}", (i > 0) ? ", " : string.Empty, first + i);
+				list.AppendFormat("{0}@p{1}", (i > 0) ? ", " : string.Empty, i);
 			}
 			return list.ToString();
 		}
@@ -300,13 +300,13 @@ namespace AlsaVik
 		private static string SqlType(Type wrapperType)
 		{
 			PropertyInfo value = wrapperType.GetProperty("Value", BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);
-			Type type = (value != null) ? value.PropertyType : typeof(object);
+			Type type = value.PropertyType;
 
-			if (type == typeof(float) || type == typeof(double) || type == typeof(decimal))
+			if (type == typeof(float))
 			{
 				return "REAL";
 			}
-			if (type == typeof(string) || type == typeof(object) || type == typeof(DateTime))
+			if (type == typeof(string))
 			{
 				return "TEXT";
 			}

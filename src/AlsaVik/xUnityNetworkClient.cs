@@ -43,21 +43,13 @@ namespace AlsaVik
 			WWWForm form = new WWWForm();
 			for (int i = 0; i < fieldNamesAndValues.Length; i += 2)
 			{
-				string value = (i + 1 < fieldNamesAndValues.Length) ? fieldNamesAndValues[i + 1] : null;
-				form.AddField(fieldNamesAndValues[i], value ?? string.Empty);
+				form.AddField(fieldNamesAndValues[i], fieldNamesAndValues[i + 1] ?? string.Empty);
 			}
 			form.AddField("AccountCode", AccountCode.ToString(CultureInfo.InvariantCulture));
 			form.AddField("AppKey", xUnityNetwork.AppKey ?? string.Empty);
 
 			string url = xUnityNetwork.ServerURL + method;
 			s_Owner.StartCoroutine(Request(url, new WWW(url, form), callback));
-		}
-
-		/// <summary>GETs ServerURL + method.</summary>
-		public static void Get(string method, ActionCallback callback)
-		{
-			string url = xUnityNetwork.ServerURL + method;
-			s_Owner.StartCoroutine(Request(url, new WWW(url), callback));
 		}
 
 		private static IEnumerator Request(string url, WWW www, ActionCallback callback)

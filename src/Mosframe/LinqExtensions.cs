@@ -29,11 +29,6 @@ namespace Mosframe.Linq
             return System.Linq.Enumerable.FirstOrDefault(source);
         }
 
-        public static T FirstOrDefault<T>(this IEnumerable<T> source, Func<T, bool> predicate)
-        {
-            return System.Linq.Enumerable.FirstOrDefault(source, predicate);
-        }
-
         public static T ElementAt<T>(this IEnumerable<T> source, int index)
         {
             return System.Linq.Enumerable.ElementAt(source, index);

@@ -13,17 +13,10 @@ namespace Mosframe
             return t.GetComponentInChildren<T>();
         }
 
-        /// <summary> The first descendant named name, searched depth first, or null. </summary>
+        /// <summary> The descendant named name (Telrolin.FindTransform's search), or null. </summary>
         public static Transform FindTransform(this Transform t, string name)
         {
-            for (int i = 0; i < t.childCount; i++)
-            {
-                Transform child = t.GetChild(i);
-                if (child.name == name) return child;
-                Transform found = child.FindTransform(name);
-                if (found != null) return found;
-            }
-            return null;
+            return Telrolin.FindTransform(t, name);
         }
     }
 }

@@ -74,9 +74,8 @@ namespace GameServer
         public List<RewardItem> TutorialItems = new List<RewardItem>();
         public bool TutorialEquipGiven;
 
-        // The item ids that stand for currencies rather than inventory items.
+        // The item id that stands for gold rather than an inventory item.
         public const uint GoldItemId = 302010101;
-        public const uint SoulStoneItemId = 304010101;
 
         // What the running game is doing now (not seeded): the stage being played, and the battle being prepared.
         [JsonIgnore] public StagePlay CurrentStage;
@@ -108,15 +107,26 @@ namespace GameServer
             return tier;
         }
 
+        // The entry of a treasure in a list of held treasures (the account's or another player's); null when none.
+        public static TreasureCount FindTreasure(List<TreasureCount> treasures, uint treasureId)
+        {
+            return treasures.Find(delegate (TreasureCount c) { return c.TreasureId == treasureId; });
+        }
+
+        public static int TreasureCntIn(List<TreasureCount> treasures, uint treasureId)
+        {
+            TreasureCount t = FindTreasure(treasures, treasureId);
+            return t == null ? 0 : t.Cnt;
+        }
+
         public int TreasureCntOf(uint treasureId)
         {
-            TreasureCount t = Treasures.Find(delegate (TreasureCount c) { return c.TreasureId == treasureId; });
-            return t == null ? 0 : t.Cnt;
+            return TreasureCntIn(Treasures, treasureId);
         }
 
         public void AddTreasure(uint treasureId, int cnt)
         {
-            TreasureCount t = Treasures.Find(delegate (TreasureCount c) { return c.TreasureId == treasureId; });
+            TreasureCount t = FindTreasure(Treasures, treasureId);
             if (t == null)
             {
                 t = new TreasureCount { TreasureId = treasureId };

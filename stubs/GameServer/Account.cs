@@ -104,11 +104,6 @@ namespace GameServer
             return account;
         }
 
-        public string ToJson()
-        {
-            return JsonSerializer.Serialize(this, JsonOptions);
-        }
-
         public ulong NewCode()
         {
             return ++LastCode;
@@ -124,24 +119,36 @@ namespace GameServer
         public void Refill()
         {
             DateTime now = DateTime.UtcNow;
-            DCoin = Refill(DCoin, DCoinMax, ref DCoinTime, now);
-            Dice = Refill(Dice, DiceMax, ref DiceTime, now);
+            DCoin = Recharge(DCoin, DCoinMax, RechargeSeconds, ref DCoinTime, now);
+            Dice = Recharge(Dice, DiceMax, RechargeSeconds, ref DiceTime, now);
         }
 
-        private int Refill(int value, int max, ref DateTime since, DateTime now)
+        // Adds one to value per seconds passed since the time given, up to max, and moves that time on by what was added
+        // (to now when full or not recharging): the soul stones and dice here, the PVP and infinity coins in CoinRefill.
+        public static int Recharge(int value, int max, int seconds, ref DateTime since, DateTime now)
         {
-            if (value >= max || RechargeSeconds <= 0)
+            if (value >= max || seconds <= 0)
             {
                 since = now;
                 return value;
             }
-            int n = (int)((now - since).TotalSeconds / RechargeSeconds);
+            int n = (int)((now - since).TotalSeconds / seconds);
             if (n > 0)
             {
                 value = Math.Min(max, value + n);
-                since = value >= max ? now : since.AddSeconds((double)n * RechargeSeconds);
+                since = value >= max ? now : since.AddSeconds((double)n * seconds);
             }
             return value;
+        }
+
+        // Takes a soul stone, after the recharge; false when there is none.
+        public bool SpendDCoin()
+        {
+            Refill();
+            if (DCoin < 1)
+                return false;
+            DCoin--;
+            return true;
         }
 
         // Seconds until the next soul stone (0 when full or not recharging).

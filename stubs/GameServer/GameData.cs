@@ -87,10 +87,16 @@ namespace GameServer
             return 0;
         }
 
-        public static Dictionary<string, string> Item(uint id)
+        // The table's row whose ID is id (null: none).
+        public static Dictionary<string, string> Row(string table, uint id)
         {
             string key = id.ToString(CultureInfo.InvariantCulture);
-            return Table("Item").Find(delegate (Dictionary<string, string> r) { return Get(r, "ID") == key; });
+            return Table(table).Find(delegate (Dictionary<string, string> r) { return Get(r, "ID") == key; });
+        }
+
+        public static Dictionary<string, string> Item(uint id)
+        {
+            return Row("Item", id);
         }
 
         // The item's '|'-separated Value column (empty when the item or the column is missing).
@@ -136,8 +142,7 @@ namespace GameServer
 
         public static int EquipGrade(uint id)
         {
-            string key = id.ToString(CultureInfo.InvariantCulture);
-            return (int)Num(Table("Equipment").Find(delegate (Dictionary<string, string> r) { return Get(r, "ID") == key; }), "Grade");
+            return (int)Num(Row("Equipment", id), "Grade");
         }
 
         // Level from exp within a grade, as the client counts it: rows of the grade with Need_Xp <= exp (at least 1).
@@ -171,8 +176,7 @@ namespace GameServer
 
         public static int PetGrade(uint id)
         {
-            string key = id.ToString(CultureInfo.InvariantCulture);
-            return (int)Num(Table("PetAbility").Find(delegate (Dictionary<string, string> r) { return Get(r, "ID") == key; }), "Grade");
+            return (int)Num(Row("PetAbility", id), "Grade");
         }
 
         public static Dictionary<string, string> Skill(uint id, int level)

@@ -16,7 +16,7 @@ namespace GameServer
             Reply reply = Reply.Ok().Add(p.BoardSize, p.CurPos, p.PlateArr, p.Zone, p.ReserveTile, p.Checkpoint, p.BuffList, p.DiceType,
                 p.BattleLevel, p.BattleFlag, p.BestScore, p.CurScore);
             for (int i = 0; i < 12; i++)
-                reply.Add(p.Points != null && i < p.Points.Length ? p.Points[i] : 0);
+                reply.Add(At(p.Points, i));
             reply.Add(p.StartTime.HasValue ? Reply.Field(p.StartTime.Value.ToLocalTime()) : string.Empty);
             return reply.Add(r.Str("myinfo"), r.NewAppKey());
         }

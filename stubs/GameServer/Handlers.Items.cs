@@ -95,17 +95,19 @@ namespace GameServer
         // Credits a currency item; false when the id is no currency.
         public static bool Credit(Account a, uint itemId, int cnt)
         {
-            uint kind = itemId / 1000000;
+            uint currency = PackCurrency(itemId);
             int amount = cnt;
-            if (kind >= 501 && kind <= 504)
+            if (currency != 0)
                 amount = cnt * (int)GameData.ItemValueNum(itemId, 4, 1);
-            if (itemId == 301010101 || kind == 501)
+            else
+                currency = itemId;
+            if (currency == 301010101)
                 a.Gem += amount;
-            else if (itemId == 302010101 || kind == 502)
+            else if (currency == 302010101)
                 a.Gold += amount;
-            else if (itemId == 304010101 || kind == 503)
+            else if (currency == 304010101)
                 a.DCoin += amount;
-            else if (itemId == 304030101 || kind == 504)
+            else if (currency == 304030101)
                 a.Dice += amount;
             else
                 return false;

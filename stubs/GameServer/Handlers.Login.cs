@@ -71,19 +71,34 @@ namespace GameServer
             if (c != null)
             {
                 reply.Add(Reply.Success);
-                CharacterFields(reply, c);
-                reply.Add(Reply.Success);
-                ItemList(reply, a);
-                reply.Add(Reply.Success);
-                PetList(reply, a);
-                reply.Add(Reply.Success);
-                SkillList(reply, a);
+                CharacterAndLists(reply, a, c);
             }
             return reply.Add(r.NewAppKey());
         }
 
+        // The character's fields after its CharCode, then each list after a 1: items, pets, skills (RecvLogin and
+        // RecvCreateCharacter read them so).
+        private static void CharacterAndLists(Reply reply, Account a, Character c)
+        {
+            CharacterFields(reply, c);
+            reply.Add(Reply.Success);
+            ItemList(reply, a);
+            reply.Add(Reply.Success);
+            PetList(reply, a);
+            reply.Add(Reply.Success);
+            SkillList(reply, a);
+        }
+
         // A character's fields after its CharCode, in the order RecvLogin and RecvCreateCharacter read them.
         public static void CharacterFields(Reply reply, Character c)
+        {
+            CharacterBody(reply, c);
+            reply.Add(c.TutorialStep, c.SkillPoint);
+        }
+
+        // What every reply about a character carries: active, id, exp, hot slot count, equipped slots and pet, hot slots,
+        // hero upgrade, slot counts, hair and face (RecvGetHiredChar and RecvUseMercenary read no more).
+        public static void CharacterBody(Reply reply, Character c)
         {
             reply.Add(c.Active, c.ItemId, c.Exp, c.HotSlotCnt);
             for (int i = 0; i < 6; i++)
@@ -93,11 +108,11 @@ namespace GameServer
                 reply.Add(At(c.HotSlots, i));
             for (int i = 0; i < 10; i++)
                 reply.Add(At(c.HeroUpgrade, i));
-            reply.Add(c.WeaponSlotCnt, c.ArmorSlotCnt, c.AcceSlotCnt, c.Hair, c.Face, c.TutorialStep, c.SkillPoint);
+            reply.Add(c.WeaponSlotCnt, c.ArmorSlotCnt, c.AcceSlotCnt, c.Hair, c.Face);
         }
 
-        public static ulong At(ulong[] values, int i) { return values != null && i < values.Length ? values[i] : 0UL; }
-        public static float At(float[] values, int i) { return values != null && i < values.Length ? values[i] : 0f; }
+        // The value at i, or the type's zero when the array is missing or shorter.
+        public static T At<T>(T[] values, int i) { return values != null && i < values.Length ? values[i] : default(T); }
 
         // The device's description (answered with the AppKey only).
         static string SendDeviceInfo(Request r)
@@ -187,13 +202,7 @@ namespace GameServer
             }
 
             Reply reply = Reply.Ok().Add(a.Nickname, Reply.Success, c.CharCode);
-            CharacterFields(reply, c);
-            reply.Add(Reply.Success);
-            ItemList(reply, a);
-            reply.Add(Reply.Success);
-            PetList(reply, a);
-            reply.Add(Reply.Success);
-            SkillList(reply, a);
+            CharacterAndLists(reply, a, c);
             return reply.Add(r.NewAppKey());
         }
     }

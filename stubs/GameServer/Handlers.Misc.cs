@@ -47,10 +47,7 @@ namespace GameServer
             uint exp = q.RewardExp;
             if (itemId == 0 && exp == 0)
             {
-                Dictionary<string, string> row = GameData.Table("Quest").Find(delegate (Dictionary<string, string> x)
-                {
-                    return GameData.Get(x, "ID") == q.QuestId.ToString(CultureInfo.InvariantCulture);
-                });
+                Dictionary<string, string> row = GameData.Row("Quest", q.QuestId);
                 for (int n = 1; n <= 3 && itemId == 0; n++)
                 {
                     itemId = (uint)GameData.Num(row, "Reward0" + n + "ID");

@@ -81,18 +81,7 @@ namespace GameServer
         // Gives back the mode's coins: one per CoinSeconds up to NumMax.
         private static void CoinRefill(Account a, ModeStanding m)
         {
-            DateTime now = DateTime.UtcNow;
-            if (m.Num >= m.NumMax || a.CoinSeconds <= 0)
-            {
-                m.NumTime = now;
-                return;
-            }
-            int n = (int)((now - m.NumTime).TotalSeconds / a.CoinSeconds);
-            if (n > 0)
-            {
-                m.Num = (byte)Math.Min(m.NumMax, m.Num + n);
-                m.NumTime = m.Num >= m.NumMax ? now : m.NumTime.AddSeconds((double)n * a.CoinSeconds);
-            }
+            m.Num = (byte)Account.Recharge(m.Num, m.NumMax, a.CoinSeconds, ref m.NumTime, DateTime.UtcNow);
         }
 
         // Seconds until the next coin; -1 when full (the screens show "MAX").
@@ -189,10 +178,8 @@ namespace GameServer
         static string StartPVP(Request r)
         {
             Account a = r.Account;
-            a.Refill();
-            if (a.DCoin < 1)
+            if (!a.SpendDCoin())
                 return Reply.Code(LackEnergy);
-            a.DCoin--;
             if (a.BattleMode == "pvp")
                 SpendCoin(a, a.Pvp);
             return Reply.Ok().Add(a.DCoin, a.DCoinRemainSec(), r.NewAppKey());
@@ -340,8 +327,7 @@ namespace GameServer
 
         private static int PlayerTreasure(Player p, uint treasureId)
         {
-            TreasureCount t = p.Treasures.Find(delegate (TreasureCount c) { return c.TreasureId == treasureId; });
-            return t == null ? 0 : t.Cnt;
+            return Account.TreasureCntIn(p.Treasures, treasureId);
         }
 
         // GetTreasureCnt(ulong oppAccountCode, ulong oppCharCode, uint treasureId): how many the opponent holds; the
@@ -368,7 +354,7 @@ namespace GameServer
             Account a = r.Account;
             Player p = a.FindPlayer(r.ULong("oppAccountCode"));
             uint id = r.UInt("treasureId");
-            TreasureCount theirs = p == null ? null : p.Treasures.Find(delegate (TreasureCount c) { return c.TreasureId == id; });
+            TreasureCount theirs = p == null ? null : Account.FindTreasure(p.Treasures, id);
             a.BattleMode = string.Empty;
             if (theirs == null || theirs.Cnt < 1)
                 return Reply.Ok().Add(0, r.NewAppKey());

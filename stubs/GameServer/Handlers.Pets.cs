@@ -13,6 +13,11 @@ namespace GameServer
             return GameData.LevelRow("PetUpgrade", grade, GameData.Level("PetUpgrade", grade, p.Exp));
         }
 
+        private static bool IsPetEquipped(Account a, ulong petCode)
+        {
+            return a.Character != null && a.Character.EquipPet == petCode;
+        }
+
         static string EquipPet(Request r)
         {
             Account a = r.Account;
@@ -36,7 +41,7 @@ namespace GameServer
         {
             Account a = r.Account;
             Pet p = a.FindPet(r.ULong("PetCode"));
-            if (p == null || (a.Character != null && a.Character.EquipPet == p.PetCode))
+            if (p == null || IsPetEquipped(a, p.PetCode))
                 return Reply.Code(Refused);
             a.Gold += (int)GameData.Num(PetUpgradeRow(p), "Sell_Gold");
             a.Pets.Remove(p);
@@ -55,7 +60,7 @@ namespace GameServer
             {
                 ulong c;
                 Pet m = ulong.TryParse(code.Trim(), out c) ? a.FindPet(c) : null;
-                if (m == null || m == target || materials.Contains(m) || (a.Character != null && a.Character.EquipPet == m.PetCode))
+                if (m == null || m == target || materials.Contains(m) || IsPetEquipped(a, m.PetCode))
                     return Reply.Code(Refused);
                 materials.Add(m);
             }
@@ -76,7 +81,7 @@ namespace GameServer
             Account a = r.Account;
             Pet target = a.FindPet(r.ULong("target_petCode"));
             Pet consumed = a.FindPet(r.ULong("consume_petCode"));
-            if (target == null || consumed == null || target == consumed || (a.Character != null && a.Character.EquipPet == consumed.PetCode))
+            if (target == null || consumed == null || target == consumed || IsPetEquipped(a, consumed.PetCode))
                 return Reply.Code(Refused);
             int cost = MixGold(GameData.PetGrade(target.ItemId), target.Star);
             if (a.Gold < cost)

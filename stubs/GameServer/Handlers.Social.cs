@@ -28,15 +28,8 @@ namespace GameServer
         public static void HiredCharFields(Reply reply, Player p)
         {
             Character c = p.Character ?? new Character();
-            reply.Add(p.Nickname, c.CharCode, c.Active, c.ItemId, c.Exp, c.HotSlotCnt);
-            for (int n = 0; n < 6; n++)
-                reply.Add(SlotAt(c.EquipSlots, n));
-            reply.Add(c.EquipPet);
-            for (int n = 0; n < 6; n++)
-                reply.Add(SlotAt(c.HotSlots, n));
-            for (int n = 0; n < 10; n++)
-                reply.Add(c.HeroUpgrade != null && n < c.HeroUpgrade.Length ? c.HeroUpgrade[n] : 0f);
-            reply.Add(c.WeaponSlotCnt, c.ArmorSlotCnt, c.AcceSlotCnt, c.Hair, c.Face);
+            reply.Add(p.Nickname, c.CharCode);
+            CharacterBody(reply, c);
             reply.Add(p.Items.Count);
             foreach (Item i in p.Items)
                 ItemFields(reply, i);
@@ -44,11 +37,6 @@ namespace GameServer
                 reply.Add(0);
             else
                 reply.Add(p.Pet.PetCode, p.Pet.ItemId, p.Pet.Star, p.Pet.Exp);
-        }
-
-        private static ulong SlotAt(ulong[] slots, int n)
-        {
-            return slots != null && n < slots.Length ? slots[n] : 0;
         }
 
         // Gives what a mail, coupon or reward carries and answers the new item's code (0 for currencies, pets and treasures).

@@ -36,10 +36,8 @@ namespace GameServer
         static string InStage(Request r)
         {
             Account a = r.Account;
-            a.Refill();
-            if (a.DCoin < 1)
+            if (!a.SpendDCoin())
                 return Reply.Code(LackEnergy);
-            a.DCoin--;
 
             StagePlay play = new StagePlay();
             play.StageId = (uint)r.Int("StageId");
@@ -152,11 +150,7 @@ namespace GameServer
         {
             if (play != null)
             {
-                string key = play.StageId.ToString(CultureInfo.InvariantCulture);
-                Dictionary<string, string> row = GameData.Table("TreasureReward").Find(delegate (Dictionary<string, string> x)
-                {
-                    return GameData.Get(x, "ID") == key;
-                });
+                Dictionary<string, string> row = GameData.Row("TreasureReward", play.StageId);
                 string prefix = play.Difficulty > 1 ? "Hard" : "Normal";
                 for (int n = 1; n <= 4 && row != null; n++)
                 {

@@ -25,8 +25,6 @@ namespace GameServer
             return this;
         }
 
-        public int Count { get { return fields.Count; } }
-
         public override string ToString() { return string.Join(Separator.ToString(), fields); }
 
         public static implicit operator string(Reply reply) { return reply.ToString(); }

@@ -31,7 +31,6 @@ namespace GameServer
 
         public int Int(string name) { return int.Parse(Num(name), CultureInfo.InvariantCulture); }
         public uint UInt(string name) { return uint.Parse(Num(name), CultureInfo.InvariantCulture); }
-        public long Long(string name) { return long.Parse(Num(name), CultureInfo.InvariantCulture); }
         public ulong ULong(string name) { return ulong.Parse(Num(name), CultureInfo.InvariantCulture); }
         public byte Byte(string name) { return byte.Parse(Num(name), CultureInfo.InvariantCulture); }
         public ushort UShort(string name) { return ushort.Parse(Num(name), CultureInfo.InvariantCulture); }

@@ -120,35 +120,27 @@ namespace GameServer
                 }
             }
             Console.WriteLine("GameServer: " + method + " -> " + status + " " + (body.Length > 200 ? body.Substring(0, 200) + "…" : body));
-
-            byte[] bytes = Encoding.UTF8.GetBytes(body);
-            context.Response.StatusCode = status;
-            context.Response.ContentType = "text/plain; charset=utf-8";
-            context.Response.ContentLength64 = bytes.Length;
-            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-            context.Response.OutputStream.Close();
+            Respond(context, status, "text/plain; charset=utf-8", Encoding.UTF8.GetBytes(body));
         }
 
-        // Notice images (GET ServerURL + "Notice/<file>"): the bytes come from GameServer.NoticeFiles.Get(fileName) (null: 404).
+        // Notice images (GET ServerURL + "Notice/<file>"): the bytes come from NoticeFiles.Get(fileName) (null: 404).
         private void ServeNotice(HttpListenerContext context, string fileName)
         {
-            byte[] bytes = null;
-            Type files = typeof(Server).Assembly.GetType("GameServer.NoticeFiles");
-            MethodInfo get = files == null ? null : files.GetMethod("Get", new Type[] { typeof(string) });
-            if (get != null)
+            byte[] bytes;
+            lock (gate)
             {
-                lock (gate)
-                {
-                    bytes = (byte[])get.Invoke(null, new object[] { WebUtility.UrlDecode(fileName) });
-                    if (bytes != null)
-                        Log.Add("Notice/" + fileName);
-                }
+                bytes = NoticeFiles.Get(WebUtility.UrlDecode(fileName));
+                if (bytes != null)
+                    Log.Add("Notice/" + fileName);
             }
             Console.WriteLine("GameServer: Notice/" + fileName + " -> " + (bytes == null ? "404" : bytes.Length + " bytes"));
-            context.Response.StatusCode = bytes == null ? 404 : 200;
-            context.Response.ContentType = "image/png";
-            if (bytes == null)
-                bytes = new byte[0];
+            Respond(context, bytes == null ? 404 : 200, "image/png", bytes ?? new byte[0]);
+        }
+
+        private static void Respond(HttpListenerContext context, int status, string contentType, byte[] bytes)
+        {
+            context.Response.StatusCode = status;
+            context.Response.ContentType = contentType;
             context.Response.ContentLength64 = bytes.Length;
             context.Response.OutputStream.Write(bytes, 0, bytes.Length);
             context.Response.OutputStream.Close();

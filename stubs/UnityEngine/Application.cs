@@ -65,10 +65,6 @@ namespace UnityEngine
             }
         }
 
-        public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); } }
-
-        public static string streamingAssetsPath { get { return Path.Combine(dataPath, "StreamingAssets"); } }
-
         public static string loadedLevelName { get { return SceneLoader.s_LoadedLevelName; } }
 
         public static void LoadLevel(string name)

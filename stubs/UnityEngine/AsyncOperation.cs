@@ -7,11 +7,5 @@ namespace UnityEngine
         internal bool m_IsDone;
 
         public bool isDone { get { return m_IsDone; } }
-
-        public float progress { get { return m_IsDone ? 1f : 0f; } }
-
-        public bool allowSceneActivation { get; set; } = true;
-
-        public int priority { get; set; }
     }
 }

@@ -86,8 +86,7 @@ namespace UnityEngine
                         f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
                     else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
                         f.SetValue(target, Activator.CreateInstance(ft));
-                    else if (depth < 7 && IsSerializableClass(ft)
-                        && ft.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+                    else if (depth < 7 && IsSerializableClass(ft) && HasDefaultConstructor(ft))
                     {
                         object value = Activator.CreateInstance(ft, true);
                         FillSerializedDefaults(value, ft, depth + 1);
@@ -101,6 +100,11 @@ namespace UnityEngine
         {
             return t.IsClass && !t.IsAbstract && t.IsSerializable && !typeof(Object).IsAssignableFrom(t)
                 && !typeof(Delegate).IsAssignableFrom(t) && (t.Namespace == null || !t.Namespace.StartsWith("System"));
+        }
+
+        static bool HasDefaultConstructor(Type t)
+        {
+            return t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null;
         }
 
         static GameObject CloneTree(GameObject src, Transform parent, Dictionary<object, object> map,
@@ -142,7 +146,7 @@ namespace UnityEngine
             if (mb != null)
                 ((MonoBehaviour)dst).useGUILayout = mb.useGUILayout;
             for (Type t = src.GetType(); t != null && !IsCoreType(t); t = t.BaseType)
-                CopyFields(t, src, dst, map, 0, true);
+                CopyFields(t, src, dst, map, 0);
         }
 
         static bool IsCoreType(Type t)
@@ -162,7 +166,7 @@ namespace UnityEngine
             return fields;
         }
 
-        static void CopyFields(Type t, object src, object dst, Dictionary<object, object> map, int depth, bool topLevel)
+        static void CopyFields(Type t, object src, object dst, Dictionary<object, object> map, int depth)
         {
             foreach (FieldInfo f in DeclaredFields(t))
             {
@@ -225,17 +229,17 @@ namespace UnityEngine
                 }
                 return copy;
             }
-            if (type.IsSerializable && !typeof(Delegate).IsAssignableFrom(type) && (type.Namespace == null || !type.Namespace.StartsWith("System")))
+            if (IsSerializableClass(type))
             {
                 object copy;
                 if (map.TryGetValue(value, out copy))
                     return copy;
-                copy = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                copy = HasDefaultConstructor(type)
                     ? Activator.CreateInstance(type, true)
                     : RuntimeHelpers.GetUninitializedObject(type);
                 map[value] = copy;
                 for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
-                    CopyFields(t, value, copy, map, depth + 1, false);
+                    CopyFields(t, value, copy, map, depth + 1);
                 return copy;
             }
             copied = false;

@@ -49,11 +49,6 @@ namespace UnityEngine
             set { m_Tag = value ?? "Untagged"; }
         }
 
-        public bool CompareTag(string tag)
-        {
-            return m_Tag == tag;
-        }
-
         public int layer { get; set; }
 
         public bool activeSelf { get { return m_ActiveSelf; } }
@@ -203,7 +198,6 @@ namespace UnityEngine
         public Collider collider { get { return GetComponent<Collider>(); } }
         public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
         public Camera camera { get { return GetComponent<Camera>(); } }
-        public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 
         public static GameObject Find(string name)
         {

@@ -18,17 +18,10 @@ namespace UnityEngine
 
         public static int touchCount { get { return 0; } }
         public static Touch[] touches { get { return new Touch[0]; } }
-        public static bool multiTouchEnabled { get; set; } = true;
-        public static Vector3 acceleration { get { return Vector3.zero; } }
         public static Vector3 mousePosition { get { return s_MousePosition; } }
 
         // The characters typed this frame (EngineHost.TypeText).
         public static string inputString { get { return s_InputString; } }
-
-        public static Touch GetTouch(int index)
-        {
-            throw new System.ArgumentException("Index out of bounds.");
-        }
 
         public static bool GetKey(KeyCode key) { return s_Held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
@@ -39,7 +32,6 @@ namespace UnityEngine
         public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
 
         public static float GetAxis(string axisName) { return 0f; }
-        public static float GetAxisRaw(string axisName) { return 0f; }
 
         public static void ResetInputAxes()
         {
@@ -105,9 +97,7 @@ namespace UnityEngine
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
-        public int tapCount { get; set; }
     }
 
     public enum TouchPhase

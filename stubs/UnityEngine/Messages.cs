@@ -53,17 +53,23 @@ namespace UnityEngine
         {
             if (m == null)
                 return null;
+            return Invoke(mb, m, null);
+        }
+
+        // Calls m on target; an exception inside is logged with Debug.LogException and null is returned.
+        static object Invoke(Component target, MethodInfo m, object[] args)
+        {
             try
             {
-                return m.Invoke(mb, null);
+                return m.Invoke(target, args);
             }
             catch (TargetInvocationException e)
             {
-                Debug.LogException(e.InnerException ?? e, mb);
+                Debug.LogException(e.InnerException ?? e, target);
             }
             catch (Exception e)
             {
-                Debug.LogException(e, mb);
+                Debug.LogException(e, target);
             }
             return null;
         }
@@ -113,18 +119,7 @@ namespace UnityEngine
                         value = Activator.CreateInstance(pt);
                     args = new object[] { value };
                 }
-                try
-                {
-                    m.Invoke(c, args);
-                }
-                catch (TargetInvocationException e)
-                {
-                    Debug.LogException(e.InnerException ?? e, c);
-                }
-                catch (Exception e)
-                {
-                    Debug.LogException(e, c);
-                }
+                Invoke(c, m, args);
             }
             return received;
         }
@@ -143,20 +138,13 @@ namespace UnityEngine
             if (go == null || !go.activeInHierarchy)
                 return;
             List<GameObject> targets = new List<GameObject>();
-            Collect(go, targets);
+            PlayerLoop.CollectTree(go, targets);
             bool received = false;
             foreach (GameObject target in targets)
                 if (!target.m_Destroyed && target.activeInHierarchy)
                     received |= Deliver(target, methodName, value, hasValue);
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-        }
-
-        static void Collect(GameObject go, List<GameObject> list)
-        {
-            list.Add(go);
-            foreach (Transform child in go.transform.m_Children)
-                Collect(child.m_GameObject, list);
         }
     }
 }

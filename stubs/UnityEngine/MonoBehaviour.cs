@@ -31,10 +31,5 @@ namespace UnityEngine
         {
             Coroutines.StopAll(this);
         }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
-        }
     }
 }

@@ -31,11 +31,6 @@ namespace UnityEngine
 
         public HideFlags hideFlags { get; set; }
 
-        public int GetInstanceID()
-        {
-            return m_InstanceID;
-        }
-
         public override string ToString()
         {
             return name + " (" + GetType().FullName + ")";
@@ -88,11 +83,6 @@ namespace UnityEngine
             return copy;
         }
 
-        public static Object Instantiate(Object original)
-        {
-            return Cloner.Instantiate(original, false, Vector3.zero, Quaternion.identity);
-        }
-
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
             return Cloner.Instantiate(original, true, position, rotation);
@@ -118,19 +108,9 @@ namespace UnityEngine
             PlayerLoop.DestroyNow(obj);
         }
 
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
-        {
-            PlayerLoop.DestroyNow(obj);
-        }
-
         public static void DestroyObject(Object obj)
         {
             PlayerLoop.Destroy(obj, 0f);
-        }
-
-        public static void DestroyObject(Object obj, float t)
-        {
-            PlayerLoop.Destroy(obj, t);
         }
 
         public static void DontDestroyOnLoad(Object target)

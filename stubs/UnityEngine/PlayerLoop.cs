@@ -72,11 +72,7 @@ namespace UnityEngine
             AttachComponent(go, c);
             MonoBehaviour mb = c as MonoBehaviour;
             if (mb != null && go.activeInHierarchy)
-            {
-                mb.m_Awoken = true;
-                Messages.Call(mb, Messages.Table(mb).Awake);
-                RefreshEnabled(mb);
-            }
+                Wake(mb);
             return c;
         }
 
@@ -102,12 +98,7 @@ namespace UnityEngine
                     continue;
                 if (active && root.activeInHierarchy)
                 {
-                    if (!mb.m_Awoken)
-                    {
-                        mb.m_Awoken = true;
-                        Messages.Call(mb, Messages.Table(mb).Awake);
-                    }
-                    RefreshEnabled(mb);
+                    Wake(mb);
                 }
                 else
                 {
@@ -117,6 +108,17 @@ namespace UnityEngine
             }
             foreach (Transform child in root.transform.m_Children.ToArray())
                 RefreshTree(child.m_GameObject);
+        }
+
+        // Awake the first time its object is active, then OnEnable if it is enabled.
+        static void Wake(MonoBehaviour mb)
+        {
+            if (!mb.m_Awoken)
+            {
+                mb.m_Awoken = true;
+                Messages.Call(mb, Messages.Table(mb).Awake);
+            }
+            RefreshEnabled(mb);
         }
 
         internal static void RefreshEnabled(MonoBehaviour mb)
@@ -202,7 +204,8 @@ namespace UnityEngine
             obj.m_Destroyed = true;
         }
 
-        static void CollectTree(GameObject go, List<GameObject> list)
+        // The object and everything under it, parents before children (destroys and BroadcastMessage).
+        internal static void CollectTree(GameObject go, List<GameObject> list)
         {
             list.Add(go);
             foreach (Transform child in go.transform.m_Children)

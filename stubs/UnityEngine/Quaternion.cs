@@ -22,12 +22,6 @@ namespace UnityEngine
 
         public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
 
-        public Vector3 eulerAngles
-        {
-            get { return ToEuler(this); }
-            set { this = Euler(value); }
-        }
-
         public static Quaternion operator *(Quaternion lhs, Quaternion rhs)
         {
             return new Quaternion(
@@ -37,25 +31,12 @@ namespace UnityEngine
                 lhs.w * rhs.w - lhs.x * rhs.x - lhs.y * rhs.y - lhs.z * rhs.z);
         }
 
+        // Rotates the point: v + 2w(u × v) + 2u × (u × v), with u the vector part.
         public static Vector3 operator *(Quaternion rotation, Vector3 point)
         {
-            float num = rotation.x * 2f;
-            float num2 = rotation.y * 2f;
-            float num3 = rotation.z * 2f;
-            float num4 = rotation.x * num;
-            float num5 = rotation.y * num2;
-            float num6 = rotation.z * num3;
-            float num7 = rotation.x * num2;
-            float num8 = rotation.x * num3;
-            float num9 = rotation.y * num3;
-            float num10 = rotation.w * num;
-            float num11 = rotation.w * num2;
-            float num12 = rotation.w * num3;
-            Vector3 result;
-            result.x = (1f - (num5 + num6)) * point.x + (num7 - num12) * point.y + (num8 + num11) * point.z;
-            result.y = (num7 + num12) * point.x + (1f - (num4 + num6)) * point.y + (num9 - num10) * point.z;
-            result.z = (num8 - num11) * point.x + (num9 + num10) * point.y + (1f - (num4 + num5)) * point.z;
-            return result;
+            Vector3 u = new Vector3(rotation.x, rotation.y, rotation.z);
+            Vector3 t = 2f * Vector3.Cross(u, point);
+            return point + rotation.w * t + Vector3.Cross(u, t);
         }
 
         private static bool IsEqualUsingDot(float dot) { return dot > 1f - kEpsilon; }
@@ -86,46 +67,6 @@ namespace UnityEngine
                 (float)(sy * cx * cz - cy * sx * sz),
                 (float)(cy * cx * sz - sy * sx * cz),
                 (float)(cy * cx * cz + sy * sx * sz));
-        }
-
-        public static Quaternion Euler(Vector3 euler) { return Euler(euler.x, euler.y, euler.z); }
-
-        private static Vector3 ToEuler(Quaternion q)
-        {
-            double x = q.x, y = q.y, z = q.z, w = q.w;
-            double n = x * x + y * y + z * z + w * w;
-            if (n > 0.0 && Math.Abs(n - 1.0) > 1e-9)
-            {
-                double inv = 1.0 / Math.Sqrt(n);
-                x *= inv; y *= inv; z *= inv; w *= inv;
-            }
-            double m12 = 2.0 * (y * z - w * x);
-            double sinX = -m12;
-            double ex, ey, ez;
-            if (Math.Abs(sinX) >= 0.99999)
-            {
-                // Gimbal lock: x is +-90 degrees, so the roll folds into the yaw.
-                ex = sinX > 0.0 ? Math.PI / 2 : -Math.PI / 2;
-                ey = Math.Atan2(-2.0 * (x * z - w * y), 1.0 - 2.0 * (y * y + z * z));
-                ez = 0.0;
-            }
-            else
-            {
-                ex = Math.Asin(sinX);
-                ey = Math.Atan2(2.0 * (x * z + w * y), 1.0 - 2.0 * (x * x + y * y));
-                ez = Math.Atan2(2.0 * (x * y + w * z), 1.0 - 2.0 * (x * x + z * z));
-            }
-            return new Vector3(WrapDegrees(ex), WrapDegrees(ey), WrapDegrees(ez));
-        }
-
-        private static float WrapDegrees(double radians)
-        {
-            double deg = radians * (180.0 / Math.PI);
-            deg %= 360.0;
-            if (deg < 0.0) deg += 360.0;
-            float f = (float)deg;
-            if (f >= 360f) f = 0f;
-            return f;
         }
 
         public static Quaternion Inverse(Quaternion rotation)

@@ -48,7 +48,6 @@ namespace UnityEngine
         {
             PlayerLoop.DestroyAll(go => go.m_DontDestroyOnLoad);
             s_LoadedLevelName = r.name ?? "";
-            Time.s_LevelLoadTime = Time.s_Time;
             Action build;
             if (r.name != null && s_Scenes.TryGetValue(r.name, out build))
             {

@@ -4,13 +4,11 @@ namespace UnityEngine
 {
     public static class Screen
     {
-        internal static int s_Width = 1280;
-        internal static int s_Height = 720;
+        const int Width = 1280;
+        const int Height = 720;
 
-        public static int width { get { return s_Width; } }
-        public static int height { get { return s_Height; } }
-        public static float dpi { get { return 96f; } }
-        public static bool fullScreen { get; set; }
+        public static int width { get { return Width; } }
+        public static int height { get { return Height; } }
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
 
         public static Resolution currentResolution
@@ -18,18 +16,11 @@ namespace UnityEngine
             get
             {
                 Resolution r = new Resolution();
-                r.width = s_Width;
-                r.height = s_Height;
+                r.width = Width;
+                r.height = Height;
                 r.refreshRate = 60;
                 return r;
             }
-        }
-
-        public static void SetResolution(int width, int height, bool fullscreen)
-        {
-            s_Width = width;
-            s_Height = height;
-            fullScreen = fullscreen;
         }
     }
 

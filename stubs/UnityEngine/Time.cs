@@ -6,13 +6,11 @@ namespace UnityEngine
     {
         internal static float s_Time;
         internal static float s_DeltaTime;
-        internal static float s_UnscaledDeltaTime;
         internal static float s_SmoothDeltaTime;
         internal static float s_FixedTime;
         internal static float s_FixedDeltaTime = 0.02f;
         internal static float s_TimeScale = 1f;
         internal static float s_RealTime;
-        internal static float s_LevelLoadTime;
         internal static int s_FrameCount;
         internal static bool s_InFixedStep;
 
@@ -21,10 +19,6 @@ namespace UnityEngine
         public static float deltaTime { get { return s_InFixedStep ? s_FixedDeltaTime : s_DeltaTime; } }
 
         public static float smoothDeltaTime { get { return s_SmoothDeltaTime; } }
-
-        public static float unscaledDeltaTime { get { return s_UnscaledDeltaTime; } }
-
-        public static float fixedTime { get { return s_FixedTime; } }
 
         public static float fixedDeltaTime
         {
@@ -41,14 +35,11 @@ namespace UnityEngine
         // Unscaled time since start, advanced with each frame's step.
         public static float realtimeSinceStartup { get { return s_RealTime; } }
 
-        public static float timeSinceLevelLoad { get { return time - s_LevelLoadTime; } }
-
         public static int frameCount { get { return s_FrameCount; } }
 
         internal static void BeginFrame(float dt)
         {
             s_FrameCount++;
-            s_UnscaledDeltaTime = dt;
             s_RealTime += dt;
             s_DeltaTime = dt * s_TimeScale;
             s_Time += s_DeltaTime;
@@ -59,13 +50,11 @@ namespace UnityEngine
         {
             s_Time = 0f;
             s_DeltaTime = 0f;
-            s_UnscaledDeltaTime = 0f;
             s_SmoothDeltaTime = 0f;
             s_FixedTime = 0f;
             s_FixedDeltaTime = 0.02f;
             s_TimeScale = 1f;
             s_RealTime = 0f;
-            s_LevelLoadTime = 0f;
             s_FrameCount = 0;
             s_InFixedStep = false;
         }

@@ -23,11 +23,6 @@ namespace UnityEngine
             set { SetParent(value, true); }
         }
 
-        public void SetParent(Transform parent)
-        {
-            SetParent(parent, true);
-        }
-
         public void SetParent(Transform parent, bool worldPositionStays)
         {
             if ((object)parent == (object)m_Parent)
@@ -80,51 +75,6 @@ namespace UnityEngine
         {
             return m_Children[index];
         }
-
-        public Transform root
-        {
-            get
-            {
-                Transform t = this;
-                while (t.m_Parent != null)
-                    t = t.m_Parent;
-                return t;
-            }
-        }
-
-        public bool IsChildOf(Transform parent)
-        {
-            for (Transform t = this; t != null; t = t.m_Parent)
-                if ((object)t == (object)parent)
-                    return true;
-            return false;
-        }
-
-        public void DetachChildren()
-        {
-            foreach (Transform child in m_Children.ToArray())
-                child.parent = null;
-        }
-
-        public int GetSiblingIndex()
-        {
-            return m_Parent != null ? m_Parent.m_Children.IndexOf(this) : 0;
-        }
-
-        public void SetSiblingIndex(int index)
-        {
-            if (m_Parent == null)
-                return;
-            List<Transform> list = m_Parent.m_Children;
-            list.Remove(this);
-            if (index < 0) index = 0;
-            if (index > list.Count) index = list.Count;
-            list.Insert(index, this);
-        }
-
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
-
-        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 
         // Path lookup: "a/b/c" walks direct children by name; inactive children are found too.
         public Transform Find(string name)
@@ -199,18 +149,6 @@ namespace UnityEngine
             get { return m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale); }
         }
 
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
-        }
-
-        public Vector3 localEulerAngles
-        {
-            get { return m_LocalRotation.eulerAngles; }
-            set { m_LocalRotation = Quaternion.Euler(value); }
-        }
-
         public Vector3 forward
         {
             get { return rotation * Vector3.forward; }
@@ -242,16 +180,6 @@ namespace UnityEngine
                 position = position + TransformDirection(translation);
         }
 
-        public void Translate(float x, float y, float z)
-        {
-            Translate(new Vector3(x, y, z), Space.Self);
-        }
-
-        public void Translate(float x, float y, float z, Space relativeTo)
-        {
-            Translate(new Vector3(x, y, z), relativeTo);
-        }
-
         public void Rotate(Vector3 eulerAngles)
         {
             Rotate(eulerAngles, Space.Self);
@@ -276,26 +204,6 @@ namespace UnityEngine
             Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo);
         }
 
-        public void Rotate(Vector3 axis, float angle)
-        {
-            Rotate(axis, angle, Space.Self);
-        }
-
-        public void Rotate(Vector3 axis, float angle, Space relativeTo)
-        {
-            if (relativeTo == Space.Self)
-                m_LocalRotation = m_LocalRotation * Quaternion.AngleAxis(angle, axis);
-            else
-                rotation = Quaternion.AngleAxis(angle, axis) * rotation;
-        }
-
-        public void RotateAround(Vector3 point, Vector3 axis, float angle)
-        {
-            Quaternion q = Quaternion.AngleAxis(angle, axis);
-            position = point + q * (position - point);
-            rotation = q * rotation;
-        }
-
         public void LookAt(Vector3 worldPosition)
         {
             LookAt(worldPosition, Vector3.up);
@@ -309,27 +217,10 @@ namespace UnityEngine
             rotation = Quaternion.LookRotation(dir, worldUp);
         }
 
-        public void LookAt(Transform target)
-        {
-            if (target != null)
-                LookAt(target.position, Vector3.up);
-        }
-
-        public void LookAt(Transform target, Vector3 worldUp)
-        {
-            if (target != null)
-                LookAt(target.position, worldUp);
-        }
-
         public Vector3 TransformPoint(Vector3 point)
         {
             Vector3 p = m_LocalPosition + m_LocalRotation * Vector3.Scale(m_LocalScale, point);
             return m_Parent == null ? p : m_Parent.TransformPoint(p);
-        }
-
-        public Vector3 TransformPoint(float x, float y, float z)
-        {
-            return TransformPoint(new Vector3(x, y, z));
         }
 
         public Vector3 InverseTransformPoint(Vector3 point)
@@ -341,21 +232,6 @@ namespace UnityEngine
         public Vector3 TransformDirection(Vector3 direction)
         {
             return rotation * direction;
-        }
-
-        public Vector3 InverseTransformDirection(Vector3 direction)
-        {
-            return Quaternion.Inverse(rotation) * direction;
-        }
-
-        public Vector3 TransformVector(Vector3 vector)
-        {
-            return TransformPoint(vector) - TransformPoint(Vector3.zero);
-        }
-
-        public Vector3 InverseTransformVector(Vector3 vector)
-        {
-            return InverseTransformPoint(vector) - InverseTransformPoint(Vector3.zero);
         }
 
         static Vector3 Divide(Vector3 a, Vector3 b)

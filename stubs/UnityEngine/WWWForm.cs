@@ -14,11 +14,6 @@ namespace UnityEngine
             m_Fields.Add(new KeyValuePair<string, string>(fieldName, value ?? ""));
         }
 
-        public void AddField(string fieldName, int i)
-        {
-            AddField(fieldName, i.ToString(System.Globalization.CultureInfo.InvariantCulture));
-        }
-
         public Dictionary<string, string> headers
         {
             get

@@ -1,6 +1,5 @@
 // Stand-in for NGUI's BetterList<T>: a list over a backing buffer that the indexer reads and writes directly, so a slot past
 // `size` (still inside the buffer) can be set and read, as the game's callers do. Clear only resets size.
-using System.Collections.Generic;
 
 public class BetterList<T>
 {
@@ -32,47 +31,10 @@ public class BetterList<T>
 		size = 0;
 	}
 
-	public bool Contains(T item)
-	{
-		return IndexOf(item) >= 0;
-	}
-
-	public int IndexOf(T item)
-	{
-		if (buffer == null) return -1;
-		EqualityComparer<T> comparer = EqualityComparer<T>.Default;
-		for (int i = 0; i < size; ++i)
-		{
-			if (comparer.Equals(buffer[i], item)) return i;
-		}
-		return -1;
-	}
-
-	public bool Remove(T item)
-	{
-		int index = IndexOf(item);
-		if (index < 0) return false;
-		RemoveAt(index);
-		return true;
-	}
-
-	public void RemoveAt(int index)
-	{
-		if (buffer == null || index < 0 || index >= size) return;
-		--size;
-		System.Array.Copy(buffer, index + 1, buffer, index, size - index);
-		buffer[size] = default(T);
-	}
-
 	public T[] ToArray()
 	{
 		T[] result = new T[size];
 		if (size > 0) System.Array.Copy(buffer, result, size);
 		return result;
-	}
-
-	public IEnumerator<T> GetEnumerator()
-	{
-		for (int i = 0; i < size; ++i) yield return buffer[i];
 	}
 }

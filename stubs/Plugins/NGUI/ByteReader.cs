@@ -1,7 +1,6 @@
 // Stand-in for NGUI's ByteReader: reads UTF-8 text (a leading byte-order mark skipped) line by line, or as CSV records:
 // cells split on commas, quoted cells may hold commas, doubled quotes and line breaks. ReadCSV returns null at the end.
 using System.Text;
-using UnityEngine;
 
 public class ByteReader
 {
@@ -15,10 +14,6 @@ public class ByteReader
 	{
 		mBuffer = bytes;
 		if (mBuffer != null && mBuffer.Length >= 3 && mBuffer[0] == 0xEF && mBuffer[1] == 0xBB && mBuffer[2] == 0xBF) mOffset = 3;
-	}
-
-	public ByteReader(TextAsset asset) : this(asset.bytes)
-	{
 	}
 
 	/// <summary>Whether unread data is left.</summary>

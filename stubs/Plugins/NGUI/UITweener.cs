@@ -24,13 +24,6 @@ public abstract class UITweener : MonoBehaviour
 	// +1 plays forward, -1 plays in reverse.
 	float mDirection = 1f;
 
-	/// <summary>Where the tween is, 0 (from) to 1 (to).</summary>
-	public float tweenFactor
-	{
-		get { return mFactor; }
-		set { mFactor = Mathf.Clamp01(value); }
-	}
-
 	protected void Update()
 	{
 		float delta = Time.deltaTime;
@@ -87,30 +80,12 @@ public abstract class UITweener : MonoBehaviour
 	/// <summary>Sets the tweened value for the factor (0 = from, 1 = to).</summary>
 	protected abstract void OnUpdate(float factor, bool isFinished);
 
-	public void PlayForward()
-	{
-		Play(true);
-	}
-
-	public void PlayReverse()
-	{
-		Play(false);
-	}
-
 	/// <summary>Plays from where the tween is, towards to (forward) or from.</summary>
 	public void Play(bool forward)
 	{
 		mDirection = forward ? 1f : -1f;
 		mStarted = false;
 		enabled = true;
-	}
-
-	/// <summary>Goes back to the start of the current direction; the value follows on the next sample.</summary>
-	public void ResetToBeginning()
-	{
-		mStarted = false;
-		mFactor = (mDirection < 0f) ? 1f : 0f;
-		Sample(mFactor, false);
 	}
 
 	/// <summary>Gets (or adds) the tween T on go and starts it from the beginning, forward, once over duration.</summary>
