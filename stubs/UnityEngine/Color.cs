@@ -29,24 +29,32 @@ namespace UnityEngine
         public static Color blue { get { return new Color(0f, 0f, 1f, 1f); } }
         public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
         public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
-        public static Color yellow { get { return new Color(1f, 0.921568632f, 0.0156862754f, 1f); } }
+        // Unity's yellow is a little warm: RGBA(1, 0.92, 0.016, 1), that is 235 and 4 of 255 for green and blue.
+        public static Color yellow { get { return new Color(1f, 235f / 255f, 4f / 255f, 1f); } }
         public static Color cyan { get { return new Color(0f, 1f, 1f, 1f); } }
         public static Color magenta { get { return new Color(1f, 0f, 1f, 1f); } }
         public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
 
         public float grayscale { get { return 0.299f * r + 0.587f * g + 0.114f * b; } }
 
+        // Each channel blended on its own, the fraction kept in [0, 1].
         public static Color Lerp(Color a, Color b, float t)
         {
-            t = Mathf.Clamp01(t);
-            return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
+            float f = Mathf.Clamp01(t);
+            return new Color(Mathf.Lerp(a.r, b.r, f), Mathf.Lerp(a.g, b.g, f), Mathf.Lerp(a.b, b.b, f), Mathf.Lerp(a.a, b.a, f));
         }
 
+        // Colours closer than 1e-5 apart, taken as points in RGBA space, count as equal.
+        private const float SameColourDistance = 1E-05f;
 
         public static bool operator ==(Color lhs, Color rhs)
         {
-            float dr = lhs.r - rhs.r, dg = lhs.g - rhs.g, db = lhs.b - rhs.b, da = lhs.a - rhs.a;
-            return dr * dr + dg * dg + db * db + da * da < 9.99999944E-11f;
+            float red = lhs.r - rhs.r;
+            float green = lhs.g - rhs.g;
+            float blue = lhs.b - rhs.b;
+            float alpha = lhs.a - rhs.a;
+            float squared = red * red + green * green + blue * blue + alpha * alpha;
+            return squared < SameColourDistance * SameColourDistance;
         }
 
         public static bool operator !=(Color lhs, Color rhs) { return !(lhs == rhs); }
@@ -60,7 +68,13 @@ namespace UnityEngine
 
         public override int GetHashCode()
         {
-            return r.GetHashCode() ^ (g.GetHashCode() << 2) ^ (b.GetHashCode() >> 2) ^ (a.GetHashCode() >> 1);
+            unchecked
+            {
+                int hash = r.GetHashCode();
+                hash = hash * 397 + g.GetHashCode();
+                hash = hash * 397 + b.GetHashCode();
+                return hash * 397 + a.GetHashCode();
+            }
         }
 
         public override string ToString()

@@ -3,30 +3,25 @@ namespace UnityEngine
 {
     public struct Keyframe
     {
-        private float m_Time;
-        private float m_Value;
-        private float m_InTangent;
-        private float m_OutTangent;
+        private float m_KeyTime;
+        private float m_KeyValue;
+        private float m_SlopeIn;
+        private float m_SlopeOut;
 
-        public Keyframe(float time, float value)
-        {
-            m_Time = time;
-            m_Value = value;
-            m_InTangent = 0f;
-            m_OutTangent = 0f;
-        }
+        // A key with flat tangents.
+        public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
 
         public Keyframe(float time, float value, float inTangent, float outTangent)
         {
-            m_Time = time;
-            m_Value = value;
-            m_InTangent = inTangent;
-            m_OutTangent = outTangent;
+            m_KeyTime = time;
+            m_KeyValue = value;
+            m_SlopeIn = inTangent;
+            m_SlopeOut = outTangent;
         }
 
-        public float time { get { return m_Time; } set { m_Time = value; } }
-        public float value { get { return m_Value; } set { m_Value = value; } }
-        public float inTangent { get { return m_InTangent; } set { m_InTangent = value; } }
-        public float outTangent { get { return m_OutTangent; } set { m_OutTangent = value; } }
+        public float time { get { return m_KeyTime; } set { m_KeyTime = value; } }
+        public float value { get { return m_KeyValue; } set { m_KeyValue = value; } }
+        public float inTangent { get { return m_SlopeIn; } set { m_SlopeIn = value; } }
+        public float outTangent { get { return m_SlopeOut; } set { m_SlopeOut = value; } }
     }
 }

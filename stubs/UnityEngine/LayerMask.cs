@@ -7,7 +7,7 @@ namespace UnityEngine
     {
         private static readonly string[] s_Names = BuildNames();
 
-        private int m_Mask;
+        private int m_Bits;
 
         private static string[] BuildNames()
         {
@@ -23,13 +23,13 @@ namespace UnityEngine
             return names;
         }
 
-        public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
+        public static implicit operator int(LayerMask mask) { return mask.m_Bits; }
 
         public static implicit operator LayerMask(int intVal)
         {
-            LayerMask mask;
-            mask.m_Mask = intVal;
-            return mask;
+            LayerMask result = default(LayerMask);
+            result.m_Bits = intVal;
+            return result;
         }
 
         public static int NameToLayer(string layerName)

@@ -5,9 +5,10 @@ namespace UnityEngine
 {
     public struct Mathf
     {
-        public const float PI = 3.14159274f;
+        public const float PI = (float)Math.PI;
         public const float Infinity = float.PositiveInfinity;
-        public const float Deg2Rad = PI * 2f / 360f;
+        // Degrees per radian and back: a half turn is PI radians, 180 degrees.
+        public const float Deg2Rad = PI / 180f;
         public const float Rad2Deg = 1f / Deg2Rad;
         public static readonly float Epsilon = float.Epsilon;
 
@@ -30,40 +31,39 @@ namespace UnityEngine
         public static int RoundToInt(float f) { return (int)Math.Round(f); }
 
 
+        // Below min gives min, above max gives max; min is tested first, so min wins when min > max.
         public static float Clamp(float value, float min, float max)
         {
-            if (value < min) value = min;
-            else if (value > max) value = max;
-            return value;
+            return value < min ? min : (value > max ? max : value);
         }
 
         public static int Clamp(int value, int min, int max)
         {
-            if (value < min) value = min;
-            else if (value > max) value = max;
-            return value;
+            return value < min ? min : (value > max ? max : value);
         }
 
-        public static float Clamp01(float value)
+        public static float Clamp01(float value) { return Clamp(value, 0f, 1f); }
+
+        // Linear interpolation with the fraction kept in [0, 1].
+        public static float Lerp(float a, float b, float t)
         {
-            if (value < 0f) return 0f;
-            if (value > 1f) return 1f;
-            return value;
+            float f = Clamp01(t);
+            return a + f * (b - a);
         }
 
-        public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
-
+        // The fraction at which value lies between a and b, kept in [0, 1]; 0 for an empty span.
         public static float InverseLerp(float a, float b, float value)
         {
-            if (a != b) return Clamp01((value - a) / (b - a));
-            return 0f;
+            if (a == b) return 0f;
+            return Clamp01((value - a) / (b - a));
         }
 
+        // Hermite ease: the fraction f is eased to 3f^2 - 2f^3 (flat at both ends), then used as a linear blend.
         public static float SmoothStep(float from, float to, float t)
         {
-            t = Clamp01(t);
-            t = -2f * t * t * t + 3f * t * t;
-            return to * t + from * (1f - t);
+            float f = Clamp01(t);
+            float eased = f * f * (3f - 2f * f);
+            return from + (to - from) * eased;
         }
     }
 }

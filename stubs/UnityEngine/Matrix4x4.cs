@@ -1,45 +1,46 @@
 // Stands in for UnityEngine.Matrix4x4: a 4x4 transform matrix (column vectors, as Unity's), computed for real.
 using System;
+using System.Text;
 
 namespace UnityEngine
 {
     public struct Matrix4x4
     {
-        public float m00, m10, m20, m30;
-        public float m01, m11, m21, m31;
-        public float m02, m12, m22, m32;
-        public float m03, m13, m23, m33;
+        public float m00, m01, m02, m03;
+        public float m10, m11, m12, m13;
+        public float m20, m21, m22, m23;
+        public float m30, m31, m32, m33;
 
+        // Element (row, column). The fields are named m<row><column>, and so are the cases below (10 * row + column).
         public float this[int row, int column]
-        {
-            get { return this[row + column * 4]; }
-            set { this[row + column * 4] = value; }
-        }
-
-        private float this[int index]
         {
             get
             {
-                switch (index)
+                switch (CellNumber(row, column))
                 {
-                    case 0: return m00; case 1: return m10; case 2: return m20; case 3: return m30;
-                    case 4: return m01; case 5: return m11; case 6: return m21; case 7: return m31;
-                    case 8: return m02; case 9: return m12; case 10: return m22; case 11: return m32;
-                    case 12: return m03; case 13: return m13; case 14: return m23; case 15: return m33;
-                    default: throw new IndexOutOfRangeException("Invalid matrix index!");
+                    case 0: return m00; case 1: return m01; case 2: return m02; case 3: return m03;
+                    case 10: return m10; case 11: return m11; case 12: return m12; case 13: return m13;
+                    case 20: return m20; case 21: return m21; case 22: return m22; case 23: return m23;
+                    case 30: return m30; case 31: return m31; case 32: return m32; default: return m33;
                 }
             }
             set
             {
-                switch (index)
+                switch (CellNumber(row, column))
                 {
-                    case 0: m00 = value; break; case 1: m10 = value; break; case 2: m20 = value; break; case 3: m30 = value; break;
-                    case 4: m01 = value; break; case 5: m11 = value; break; case 6: m21 = value; break; case 7: m31 = value; break;
-                    case 8: m02 = value; break; case 9: m12 = value; break; case 10: m22 = value; break; case 11: m32 = value; break;
-                    case 12: m03 = value; break; case 13: m13 = value; break; case 14: m23 = value; break; case 15: m33 = value; break;
-                    default: throw new IndexOutOfRangeException("Invalid matrix index!");
+                    case 0: m00 = value; break; case 1: m01 = value; break; case 2: m02 = value; break; case 3: m03 = value; break;
+                    case 10: m10 = value; break; case 11: m11 = value; break; case 12: m12 = value; break; case 13: m13 = value; break;
+                    case 20: m20 = value; break; case 21: m21 = value; break; case 22: m22 = value; break; case 23: m23 = value; break;
+                    case 30: m30 = value; break; case 31: m31 = value; break; case 32: m32 = value; break; default: m33 = value; break;
                 }
             }
+        }
+
+        private static int CellNumber(int row, int column)
+        {
+            if (row < 0 || row > 3 || column < 0 || column > 3)
+                throw new IndexOutOfRangeException("Matrix4x4 element (" + row + ", " + column + ") does not exist");
+            return 10 * row + column;
         }
 
         public static Matrix4x4 identity
@@ -81,13 +82,13 @@ namespace UnityEngine
             return r;
         }
 
-        public Vector3 MultiplyPoint3x4(Vector3 v)
+        // The affine part only: the upper 3x3 block times the point, plus the translation column (no projection).
+        public Vector3 MultiplyPoint3x4(Vector3 point)
         {
-            Vector3 r;
-            r.x = m00 * v.x + m01 * v.y + m02 * v.z + m03;
-            r.y = m10 * v.x + m11 * v.y + m12 * v.z + m13;
-            r.z = m20 * v.x + m21 * v.y + m22 * v.z + m23;
-            return r;
+            return new Vector3(
+                m00 * point.x + m01 * point.y + m02 * point.z + m03,
+                m10 * point.x + m11 * point.y + m12 * point.z + m13,
+                m20 * point.x + m21 * point.y + m22 * point.z + m23);
         }
 
         // General 4x4 inverse by Gauss-Jordan elimination; a singular matrix gives the zero matrix, as in Unity.
@@ -133,10 +134,19 @@ namespace UnityEngine
             }
         }
 
+        // Four lines, one a row, the elements with five decimals and separated by tabs.
         public override string ToString()
         {
-            return string.Format("{0:F5}\t{1:F5}\t{2:F5}\t{3:F5}\n{4:F5}\t{5:F5}\t{6:F5}\t{7:F5}\n{8:F5}\t{9:F5}\t{10:F5}\t{11:F5}\n{12:F5}\t{13:F5}\t{14:F5}\t{15:F5}\n",
-                m00, m01, m02, m03, m10, m11, m12, m13, m20, m21, m22, m23, m30, m31, m32, m33);
+            StringBuilder text = new StringBuilder();
+            for (int row = 0; row < 4; row++)
+            {
+                for (int column = 0; column < 4; column++)
+                {
+                    text.Append(this[row, column].ToString("F5"));
+                    text.Append(column < 3 ? '\t' : '\n');
+                }
+            }
+            return text.ToString();
         }
     }
 }

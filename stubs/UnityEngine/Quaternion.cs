@@ -22,13 +22,14 @@ namespace UnityEngine
 
         public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
 
+        // Hamilton product, rhs applied first: with scalar parts s1, s2 and vector parts v1, v2 it is
+        // (s1 v2 + s2 v1 + v1 × v2, s1 s2 - v1 · v2).
         public static Quaternion operator *(Quaternion lhs, Quaternion rhs)
         {
-            return new Quaternion(
-                lhs.w * rhs.x + lhs.x * rhs.w + lhs.y * rhs.z - lhs.z * rhs.y,
-                lhs.w * rhs.y + lhs.y * rhs.w + lhs.z * rhs.x - lhs.x * rhs.z,
-                lhs.w * rhs.z + lhs.z * rhs.w + lhs.x * rhs.y - lhs.y * rhs.x,
-                lhs.w * rhs.w - lhs.x * rhs.x - lhs.y * rhs.y - lhs.z * rhs.z);
+            Vector3 v1 = new Vector3(lhs.x, lhs.y, lhs.z);
+            Vector3 v2 = new Vector3(rhs.x, rhs.y, rhs.z);
+            Vector3 v = lhs.w * v2 + rhs.w * v1 + Vector3.Cross(v1, v2);
+            return new Quaternion(v.x, v.y, v.z, lhs.w * rhs.w - Vector3.Dot(v1, v2));
         }
 
         // Rotates the point: v + 2w(u × v) + 2u × (u × v), with u the vector part.
@@ -39,9 +40,8 @@ namespace UnityEngine
             return point + rotation.w * t + Vector3.Cross(u, t);
         }
 
-        private static bool IsEqualUsingDot(float dot) { return dot > 1f - kEpsilon; }
-
-        public static bool operator ==(Quaternion lhs, Quaternion rhs) { return IsEqualUsingDot(Dot(lhs, rhs)); }
+        // Same rotation when the unit quaternions are (nearly) the same: their dot product is within kEpsilon of 1.
+        public static bool operator ==(Quaternion lhs, Quaternion rhs) { return Dot(lhs, rhs) > 1f - kEpsilon; }
         public static bool operator !=(Quaternion lhs, Quaternion rhs) { return !(lhs == rhs); }
 
         public static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
@@ -55,25 +55,22 @@ namespace UnityEngine
             return new Quaternion(n.x * s, n.y * s, n.z * s, (float)Math.Cos(half));
         }
 
-        // Unity applies the Euler rotations about z, then x, then y (world axes): q = Ry * Rx * Rz.
+        // Unity applies the Euler rotations about z, then x, then y (world axes), so the product is Ry * Rx * Rz.
         public static Quaternion Euler(float x, float y, float z)
         {
-            double hx = x * Mathf.Deg2Rad * 0.5, hy = y * Mathf.Deg2Rad * 0.5, hz = z * Mathf.Deg2Rad * 0.5;
-            double sx = Math.Sin(hx), cx = Math.Cos(hx);
-            double sy = Math.Sin(hy), cy = Math.Cos(hy);
-            double sz = Math.Sin(hz), cz = Math.Cos(hz);
-            return new Quaternion(
-                (float)(cy * sx * cz + sy * cx * sz),
-                (float)(sy * cx * cz - cy * sx * sz),
-                (float)(cy * cx * sz - sy * sx * cz),
-                (float)(cy * cx * cz + sy * sx * sz));
+            Quaternion aboutY = AngleAxis(y, Vector3.up);
+            Quaternion aboutX = AngleAxis(x, Vector3.right);
+            Quaternion aboutZ = AngleAxis(z, Vector3.forward);
+            return aboutY * aboutX * aboutZ;
         }
 
+        // The conjugate over the squared length (for a unit rotation simply the conjugate).
         public static Quaternion Inverse(Quaternion rotation)
         {
-            float n = Dot(rotation, rotation);
-            if (n <= 0f) return identity;
-            return new Quaternion(-rotation.x / n, -rotation.y / n, -rotation.z / n, rotation.w / n);
+            float lengthSq = Dot(rotation, rotation);
+            if (lengthSq <= 0f) return identity;
+            float k = 1f / lengthSq;
+            return new Quaternion(-rotation.x * k, -rotation.y * k, -rotation.z * k, rotation.w * k);
         }
 
         public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
@@ -121,7 +118,7 @@ namespace UnityEngine
                 float s = Mathf.Sqrt(1f + m22 - m00 - m11) * 2f;
                 q = new Quaternion((m02 + m20) / s, (m12 + m21) / s, 0.25f * s, (m10 - m01) / s);
             }
-            return Normalize(q);
+            return ToUnit(q);
         }
 
         public static Quaternion FromToRotation(Vector3 fromDirection, Vector3 toDirection)
@@ -137,44 +134,46 @@ namespace UnityEngine
                 return AngleAxis(180f, axis.normalized);
             }
             Vector3 c = Vector3.Cross(a, b);
-            return Normalize(new Quaternion(c.x, c.y, c.z, 1f + dot));
+            return ToUnit(new Quaternion(c.x, c.y, c.z, 1f + dot));
         }
 
-        private static Quaternion Normalize(Quaternion q)
+        // Scaled to length 1; the null quaternion has no direction and gives the identity.
+        private static Quaternion ToUnit(Quaternion q)
         {
-            float mag = Mathf.Sqrt(Dot(q, q));
-            if (mag < Mathf.Epsilon) return identity;
-            return new Quaternion(q.x / mag, q.y / mag, q.z / mag, q.w / mag);
+            float length = Mathf.Sqrt(Dot(q, q));
+            if (length == 0f) return identity;
+            return new Quaternion(q.x / length, q.y / length, q.z / length, q.w / length);
         }
 
-        public static Quaternion Slerp(Quaternion a, Quaternion b, float t) { return SlerpUnclamped(a, b, Mathf.Clamp01(t)); }
-
-        private static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t)
+        // Spherical interpolation with t kept in [0, 1]. With theta the angle between the unit quaternions
+        // (cos theta = a . b) the result is a sin((1 - t) theta) / sin theta + b sin(t theta) / sin theta. When
+        // a . b < 0, b is taken negated (the same rotation) so the turn goes the short way; for nearly equal
+        // rotations sin theta is about 0, so they are blended linearly and scaled back to unit length.
+        public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
         {
-            a = Normalize(a);
-            b = Normalize(b);
-            double cos = Dot(a, b);
-            if (cos < 0.0)
+            double f = Mathf.Clamp01(t);
+            Quaternion from = ToUnit(a);
+            Quaternion to = ToUnit(b);
+            double cosTheta = Dot(from, to);
+            double side = 1.0;
+            if (cosTheta < 0.0)
             {
-                cos = -cos;
-                b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
+                cosTheta = -cosTheta;
+                side = -1.0;
             }
-            double k0, k1;
-            if (cos > 0.9995)
+            double weightFrom = 1.0 - f;
+            double weightTo = f;
+            if (cosTheta <= 0.9995)
             {
-                k0 = 1.0 - t;
-                k1 = t;
+                double theta = Math.Acos(cosTheta);
+                double sinTheta = Math.Sin(theta);
+                weightFrom = Math.Sin((1.0 - f) * theta) / sinTheta;
+                weightTo = Math.Sin(f * theta) / sinTheta;
             }
-            else
-            {
-                double theta = Math.Acos(cos);
-                double sin = Math.Sin(theta);
-                k0 = Math.Sin((1.0 - t) * theta) / sin;
-                k1 = Math.Sin(t * theta) / sin;
-            }
-            return Normalize(new Quaternion(
-                (float)(k0 * a.x + k1 * b.x), (float)(k0 * a.y + k1 * b.y),
-                (float)(k0 * a.z + k1 * b.z), (float)(k0 * a.w + k1 * b.w)));
+            weightTo *= side;
+            return ToUnit(new Quaternion(
+                (float)(weightFrom * from.x + weightTo * to.x), (float)(weightFrom * from.y + weightTo * to.y),
+                (float)(weightFrom * from.z + weightTo * to.z), (float)(weightFrom * from.w + weightTo * to.w)));
         }
 
         public override bool Equals(object other)
@@ -186,7 +185,13 @@ namespace UnityEngine
 
         public override int GetHashCode()
         {
-            return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1);
+            unchecked
+            {
+                int hash = x.GetHashCode();
+                hash = hash * 397 + y.GetHashCode();
+                hash = hash * 397 + z.GetHashCode();
+                return hash * 397 + w.GetHashCode();
+            }
         }
 
         public override string ToString()

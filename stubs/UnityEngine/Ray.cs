@@ -3,21 +3,21 @@ namespace UnityEngine
 {
     public struct Ray
     {
-        private Vector3 m_Origin;
-        private Vector3 m_Direction;
+        private Vector3 m_Start;
+        private Vector3 m_Heading;
 
         public Ray(Vector3 origin, Vector3 direction)
         {
-            m_Origin = origin;
-            m_Direction = direction.normalized;
+            m_Start = origin;
+            m_Heading = direction.normalized;
         }
 
-        public Vector3 origin { get { return m_Origin; } set { m_Origin = value; } }
-        public Vector3 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }
+        public Vector3 origin { get { return m_Start; } set { m_Start = value; } }
+        public Vector3 direction { get { return m_Heading; } set { m_Heading = value.normalized; } }
 
         public override string ToString()
         {
-            return string.Format("Origin: {0}, Dir: {1}", m_Origin, m_Direction);
+            return string.Format("Origin: {0}, Dir: {1}", m_Start, m_Heading);
         }
     }
 }

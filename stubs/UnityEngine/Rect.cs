@@ -3,42 +3,46 @@ namespace UnityEngine
 {
     public struct Rect
     {
-        private float m_XMin;
-        private float m_YMin;
-        private float m_Width;
-        private float m_Height;
+        private float m_Left;
+        private float m_Top;
+        private float m_SizeX;
+        private float m_SizeY;
 
         public Rect(float x, float y, float width, float height)
         {
-            m_XMin = x;
-            m_YMin = y;
-            m_Width = width;
-            m_Height = height;
+            m_Left = x;
+            m_Top = y;
+            m_SizeX = width;
+            m_SizeY = height;
         }
 
-        public float x { get { return m_XMin; } set { m_XMin = value; } }
-        public float y { get { return m_YMin; } set { m_YMin = value; } }
-        public float width { get { return m_Width; } set { m_Width = value; } }
-        public float height { get { return m_Height; } set { m_Height = value; } }
+        public float x { get { return m_Left; } set { m_Left = value; } }
+        public float y { get { return m_Top; } set { m_Top = value; } }
+        public float width { get { return m_SizeX; } set { m_SizeX = value; } }
+        public float height { get { return m_SizeY; } set { m_SizeY = value; } }
 
-        private float xMin { get { return Mathf.Min(m_XMin, m_XMin + m_Width); } }
-        private float yMin { get { return Mathf.Min(m_YMin, m_YMin + m_Height); } }
-        private float xMax { get { return Mathf.Max(m_XMin, m_XMin + m_Width); } }
-        private float yMax { get { return Mathf.Max(m_YMin, m_YMin + m_Height); } }
+        public bool Contains(Vector2 point) { return Covers(point.x, point.y); }
 
-        public bool Contains(Vector2 point)
+        public bool Contains(Vector3 point) { return Covers(point.x, point.y); }
+
+        // Inside means from the low edge (included) up to the high edge (excluded) on both axes; a negative
+        // width or height spans back from x or y.
+        private bool Covers(float px, float py)
         {
-            return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
+            return InSpan(px, m_Left, m_Left + m_SizeX) && InSpan(py, m_Top, m_Top + m_SizeY);
         }
 
-        public bool Contains(Vector3 point)
+        private static bool InSpan(float p, float edge, float otherEdge)
         {
-            return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
+            float low = Mathf.Min(edge, otherEdge);
+            float high = Mathf.Max(edge, otherEdge);
+            return p >= low && p < high;
         }
 
         public static bool operator ==(Rect lhs, Rect rhs)
         {
-            return lhs.x == rhs.x && lhs.y == rhs.y && lhs.width == rhs.width && lhs.height == rhs.height;
+            // Exact equality of all four numbers.
+            return lhs.m_Left == rhs.m_Left && lhs.m_Top == rhs.m_Top && lhs.m_SizeX == rhs.m_SizeX && lhs.m_SizeY == rhs.m_SizeY;
         }
 
         public static bool operator !=(Rect lhs, Rect rhs) { return !(lhs == rhs); }
@@ -51,7 +55,13 @@ namespace UnityEngine
 
         public override int GetHashCode()
         {
-            return x.GetHashCode() ^ (width.GetHashCode() << 2) ^ (y.GetHashCode() >> 2) ^ (height.GetHashCode() >> 1);
+            unchecked
+            {
+                int hash = m_Left.GetHashCode();
+                hash = hash * 397 + m_Top.GetHashCode();
+                hash = hash * 397 + m_SizeX.GetHashCode();
+                return hash * 397 + m_SizeY.GetHashCode();
+            }
         }
 
         public override string ToString()

@@ -24,7 +24,7 @@ namespace UnityEngine
             return x.Equals(v.x) && y.Equals(v.y);
         }
 
-        public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2); }
+        public override int GetHashCode() { return unchecked(x.GetHashCode() * 397 + y.GetHashCode()); }
 
         public override string ToString() { return string.Format("({0:F1}, {1:F1})", x, y); }
     }

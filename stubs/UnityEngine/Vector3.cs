@@ -1,10 +1,12 @@
 // Stands in for UnityEngine.Vector3: a 3D vector with Unity's operators and helpers, computed for real.
+using System;
+
 namespace UnityEngine
 {
     public struct Vector3
     {
-        private const float kEpsilon = 1E-05f;
-        private const float kEpsilonNormalSqrt = 1E-15f;
+        // Two vectors closer than this count as equal (==), and a vector shorter than this has no direction.
+        private const float Tolerance = 1E-05f;
 
         public float x;
         public float y;
@@ -41,15 +43,14 @@ namespace UnityEngine
             this = Normalize(this);
         }
 
+        // The unit vector along value; a vector too short to have a direction gives zero.
         public static Vector3 Normalize(Vector3 value)
         {
-            float mag = Magnitude(value);
-            if (mag > kEpsilon) return value / mag;
-            return zero;
+            float length = value.magnitude;
+            return length > Tolerance ? value / length : zero;
         }
 
         public static float Magnitude(Vector3 vector) { return vector.magnitude; }
-        private static float SqrMagnitude(Vector3 vector) { return vector.sqrMagnitude; }
 
         public static float Dot(Vector3 lhs, Vector3 rhs) { return lhs.x * rhs.x + lhs.y * rhs.y + lhs.z * rhs.z; }
 
@@ -60,32 +61,43 @@ namespace UnityEngine
 
         public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
 
+        // The point a fraction t (kept in [0, 1]) of the way from a to b.
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
         {
-            t = Mathf.Clamp01(t);
-            return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
+            float f = Mathf.Clamp01(t);
+            return new Vector3(Mathf.Lerp(a.x, b.x, f), Mathf.Lerp(a.y, b.y, f), Mathf.Lerp(a.z, b.z, f));
         }
 
+        // Steps from current straight at target by maxDistanceDelta, landing on target when it is that close.
         public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
         {
-            Vector3 diff = target - current;
-            float mag = diff.magnitude;
-            if (mag <= maxDistanceDelta || mag == 0f) return target;
-            return current + diff / mag * maxDistanceDelta;
+            float distance = Distance(current, target);
+            if (distance == 0f || distance <= maxDistanceDelta) return target;
+            float fraction = maxDistanceDelta / distance;
+            return current + (target - current) * fraction;
         }
 
+        // The unsigned angle in degrees, 0 when either vector is (nearly) null. |from × to| and from · to are
+        // |from| |to| times the sine and the cosine of the angle, so atan2 of the two gives it, and stays exact
+        // for nearly parallel vectors (products of floats are exact in double).
         public static float Angle(Vector3 from, Vector3 to)
         {
-            float denominator = Mathf.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
-            if (denominator < kEpsilonNormalSqrt) return 0f;
-            float dot = Mathf.Clamp(Dot(from, to) / denominator, -1f, 1f);
-            return Mathf.Acos(dot) * Mathf.Rad2Deg;
+            if (Math.Sqrt((double)from.sqrMagnitude * to.sqrMagnitude) < 1E-15) return 0f;
+            double cx = (double)from.y * to.z - (double)from.z * to.y;
+            double cy = (double)from.z * to.x - (double)from.x * to.z;
+            double cz = (double)from.x * to.y - (double)from.y * to.x;
+            double sine = Math.Sqrt(cx * cx + cy * cy + cz * cz);
+            double cosine = (double)from.x * to.x + (double)from.y * to.y + (double)from.z * to.z;
+            return (float)(Math.Atan2(sine, cosine) * (180.0 / Math.PI));
         }
 
+        // A vector longer than maxLength is shortened to that length, keeping its direction (a negative
+        // maxLength is compared by its size, and the shortened vector then points the other way).
         public static Vector3 ClampMagnitude(Vector3 vector, float maxLength)
         {
-            if (vector.sqrMagnitude > maxLength * maxLength) return vector.normalized * maxLength;
-            return vector;
+            float length = vector.magnitude;
+            if (length <= Mathf.Abs(maxLength)) return vector;
+            return Normalize(vector) * maxLength;
         }
 
         public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
@@ -97,9 +109,10 @@ namespace UnityEngine
         public static Vector3 operator *(float d, Vector3 a) { return new Vector3(a.x * d, a.y * d, a.z * d); }
         public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
 
+        // Equal when the points lie within Tolerance of each other (compared squared, no root needed).
         public static bool operator ==(Vector3 lhs, Vector3 rhs)
         {
-            return SqrMagnitude(lhs - rhs) < kEpsilon * kEpsilon;
+            return (lhs - rhs).sqrMagnitude < Tolerance * Tolerance;
         }
 
         public static bool operator !=(Vector3 lhs, Vector3 rhs) { return !(lhs == rhs); }
@@ -113,7 +126,12 @@ namespace UnityEngine
 
         public override int GetHashCode()
         {
-            return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2);
+            unchecked
+            {
+                int hash = x.GetHashCode();
+                hash = hash * 397 + y.GetHashCode();
+                return hash * 397 + z.GetHashCode();
+            }
         }
 
         public override string ToString()

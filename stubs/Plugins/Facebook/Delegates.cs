@@ -1,7 +1,8 @@
-// Stand-in for the Facebook SDK's callback delegates (namespace Facebook).
+// Stand-in for the Facebook SDK's callback types (namespace Facebook), shaped after the game's handlers in nui_Login:
+// SetInit(), OnHideUnity(bool isGameShown), AuthCallback(FBResult result).
 namespace Facebook
 {
-	public delegate void InitDelegate();
-	public delegate void HideUnityDelegate(bool isUnityShown);
-	public delegate void FacebookDelegate(FBResult result);
+	public delegate void InitDone();
+	public delegate void GameShown(bool isGameShown);
+	public delegate void LoginDone(FBResult result);
 }

@@ -1,9 +1,9 @@
-// Stand-in for the Facebook SDK's FB: the sign-in stand-in. Init answers at once; the user is never logged in, and Login
-// calls back with a result that carries an error.
+// Stand-in for the Facebook SDK's FB: the sign-in stand-in. Init answers at once; nobody is ever logged in, and Login
+// calls back with a result that says so.
 using Facebook;
 using UnityEngine;
 
-public sealed class FB
+public static class FB
 {
 	public static bool IsLoggedIn
 	{
@@ -16,17 +16,17 @@ public sealed class FB
 		get { return string.Empty; }
 	}
 
-	/// <summary>The SDK is "ready" at once: onInitComplete is called.</summary>
-	public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity, string authResponse)
+	/// <summary>Ready at once: whenReady is called; the game is never hidden, so whenShown is not.</summary>
+	public static void Init(InitDone whenReady, GameShown whenShown, string extra)
 	{
 		Debug.Log("FB.Init: no Facebook here");
-		if (onInitComplete != null) onInitComplete();
+		if (whenReady != null) whenReady();
 	}
 
-	/// <summary>No login is possible: callback gets a failed result and IsLoggedIn stays false.</summary>
-	public static void Login(string scope, FacebookDelegate callback)
+	/// <summary>No login is possible: whenDone gets a failed result and IsLoggedIn stays false.</summary>
+	public static void Login(string scope, LoginDone whenDone)
 	{
 		Debug.Log("FB.Login(" + scope + "): no Facebook here, not logged in");
-		if (callback != null) callback(new FBResult("not logged in"));
+		if (whenDone != null) whenDone(new FBResult("not logged in"));
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Facebook SDK's FBResult: the answer handed to a Facebook callback (here always a failure with its error).
+// Stand-in for the Facebook SDK's FBResult: what a Facebook callback is handed (here always a failure and its reason).
 public class FBResult
 {
 	public string Error { get; private set; }

@@ -1,5 +1,5 @@
-// Stand-in for Google Play Games' PlayGamesPlatform: the sign-in stand-in. Nobody is signed in; achievement calls are
-// accepted, call back false and do nothing.
+// Stand-in for Google Play Games' PlayGamesPlatform: the sign-in stand-in. Nobody is signed in; an achievement step is
+// logged, answered with false and goes nowhere.
 using System;
 using UnityEngine;
 
@@ -7,29 +7,29 @@ namespace GooglePlayGames
 {
 	public class PlayGamesPlatform
 	{
-		static PlayGamesPlatform sInstance;
+		static PlayGamesPlatform only;
 
+		/// <summary>The one platform object, made on first use.</summary>
 		public static PlayGamesPlatform Instance
 		{
 			get
 			{
-				if (sInstance == null) sInstance = new PlayGamesPlatform();
-				return sInstance;
+				if (only == null) only = new PlayGamesPlatform();
+				return only;
 			}
 		}
 
-		/// <summary>Would make Play Games the Social platform; Social stays as the engine stand-in sets it.</summary>
-		public static PlayGamesPlatform Activate()
+		/// <summary>Would put Play Games behind Social; Social stays the engine stand-in's.</summary>
+		public static void Activate()
 		{
 			Debug.Log("PlayGamesPlatform.Activate: no Play Games here");
-			return Instance;
 		}
 
-		/// <summary>Not signed in: nothing is reported and callback gets false.</summary>
-		public void IncrementAchievement(string achievementID, int steps, Action<bool> callback)
+		/// <summary>Adds value steps to the achievement key: not signed in, so it is only logged and done hears false.</summary>
+		public void IncrementAchievement(string key, int value, Action<bool> done)
 		{
-			Debug.Log("PlayGamesPlatform.IncrementAchievement(" + achievementID + ", " + steps + "): not signed in");
-			if (callback != null) callback(false);
+			Debug.Log("PlayGamesPlatform.IncrementAchievement(" + key + ", " + value + "): not signed in");
+			if (done != null) done(false);
 		}
 	}
 }

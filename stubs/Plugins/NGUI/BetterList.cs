@@ -1,5 +1,5 @@
-// Stand-in for NGUI's BetterList<T>: a list over a backing buffer that the indexer reads and writes directly, so a slot past
-// `size` (still inside the buffer) can be set and read, as the game's callers do. Clear only resets size.
+// Stand-in for NGUI's BetterList<T>: a growable list whose public `buffer` array the indexer reads and writes directly,
+// so a slot past `size` (still inside the buffer) can be set and read, as the game's callers do. Clear only resets size.
 
 public class BetterList<T>
 {
@@ -12,18 +12,13 @@ public class BetterList<T>
 		set { buffer[i] = value; }
 	}
 
-	/// <summary>Doubles the buffer (32 slots at first) and keeps what it holds.</summary>
-	void AllocateMore()
-	{
-		T[] newList = (buffer != null) ? new T[System.Math.Max(buffer.Length << 1, 32)] : new T[32];
-		if (buffer != null && size > 0) System.Array.Copy(buffer, newList, size);
-		buffer = newList;
-	}
-
+	/// <summary>Puts item after the last one; a full buffer is replaced by one twice as long plus eight slots.</summary>
 	public void Add(T item)
 	{
-		if (buffer == null || size == buffer.Length) AllocateMore();
-		buffer[size++] = item;
+		int room = (buffer == null) ? 0 : buffer.Length;
+		if (size == room) System.Array.Resize(ref buffer, room * 2 + 8);
+		buffer[size] = item;
+		size += 1;
 	}
 
 	public void Clear()
@@ -31,10 +26,11 @@ public class BetterList<T>
 		size = 0;
 	}
 
+	/// <summary>The first size items, in a new array.</summary>
 	public T[] ToArray()
 	{
-		T[] result = new T[size];
-		if (size > 0) System.Array.Copy(buffer, result, size);
-		return result;
+		T[] items = new T[size];
+		for (int n = 0; n < size; n++) items[n] = buffer[n];
+		return items;
 	}
 }

@@ -1,92 +1,76 @@
-// Stand-in for NGUI's ByteReader: reads UTF-8 text (a leading byte-order mark skipped) line by line, or as CSV records:
-// cells split on commas, quoted cells may hold commas, doubled quotes and line breaks. ReadCSV returns null at the end.
+// Stand-in for NGUI's ByteReader: UTF-8 text (a leading byte-order mark dropped) read line by line, or as CSV records:
+// cells split on commas; a quoted cell may hold commas, line breaks and "" for a quote. ReadCSV returns null at the end.
 using System.Text;
 
 public class ByteReader
 {
-	byte[] mBuffer;
-	int mOffset = 0;
-
-	// ReadCSV hands back this one list each time, refilled, as NGUI's does.
-	static BetterList<string> mTemp = new BetterList<string>();
+	string text;
+	int pos = 0;
 
 	public ByteReader(byte[] bytes)
 	{
-		mBuffer = bytes;
-		if (mBuffer != null && mBuffer.Length >= 3 && mBuffer[0] == 0xEF && mBuffer[1] == 0xBB && mBuffer[2] == 0xBF) mOffset = 3;
+		text = (bytes == null) ? string.Empty : Encoding.UTF8.GetString(bytes);
+		if (text.Length > 0 && text[0] == '\uFEFF') pos = 1;
 	}
 
-	/// <summary>Whether unread data is left.</summary>
+	/// <summary>Whether unread text is left.</summary>
 	public bool canRead
 	{
-		get { return mBuffer != null && mOffset < mBuffer.Length; }
+		get { return pos < text.Length; }
 	}
 
-	/// <summary>The next non-empty line without its line break; null at the end.</summary>
+	/// <summary>The next line that is not empty, without its "\n" or "\r\n"; null when the text is used up.</summary>
 	public string ReadLine()
 	{
-		while (canRead)
+		while (pos < text.Length)
 		{
-			string line = ReadRawLine();
+			int stop = text.IndexOf('\n', pos);
+			if (stop < 0) stop = text.Length;
+			string line = text.Substring(pos, stop - pos);
+			pos = stop + 1;
+			if (line.EndsWith("\r")) line = line.Substring(0, line.Length - 1);
 			if (line.Length > 0) return line;
 		}
 		return null;
 	}
 
-	// The next line, empty ones included, without its "\n" or "\r\n".
-	string ReadRawLine()
-	{
-		int start = mOffset;
-		int end = start;
-		while (end < mBuffer.Length && mBuffer[end] != (byte)'\n') ++end;
-		mOffset = (end < mBuffer.Length) ? end + 1 : end;
-		int length = end - start;
-		if (length > 0 && mBuffer[start + length - 1] == (byte)'\r') --length;
-		return Encoding.UTF8.GetString(mBuffer, start, length);
-	}
-
-	/// <summary>The cells of the next CSV record; null at the end of the data. The list is shared and refilled by the next call.</summary>
+	/// <summary>The cells of the next record (empty lines between records are passed over); null when the text is used up.</summary>
 	public BetterList<string> ReadCSV()
 	{
-		mTemp.Clear();
-		string line = ReadLine();
-		if (line == null) return null;
+		while (pos < text.Length && (text[pos] == '\n' || text[pos] == '\r')) pos++;
+		if (pos >= text.Length) return null;
 
+		BetterList<string> cells = new BetterList<string>();
 		StringBuilder cell = new StringBuilder();
-		bool inQuotes = false;
-		for (;;)
+		bool quoted = false;
+		while (pos < text.Length)
 		{
-			for (int i = 0; i < line.Length; ++i)
+			char c = text[pos++];
+			bool lineEnd = c == '\n' || (c == '\r' && pos < text.Length && text[pos] == '\n');
+			if (lineEnd)
 			{
-				char ch = line[i];
-				if (inQuotes)
-				{
-					if (ch == '"')
-					{
-						if (i + 1 < line.Length && line[i + 1] == '"')
-						{
-							cell.Append('"');
-							++i;
-						}
-						else inQuotes = false;
-					}
-					else cell.Append(ch);
-				}
-				else if (ch == '"') inQuotes = true;
-				else if (ch == ',')
-				{
-					mTemp.Add(cell.ToString());
-					cell.Length = 0;
-				}
-				else cell.Append(ch);
+				if (c == '\r') pos++;
+				if (!quoted) break;
+				cell.Append('\n');
 			}
-
-			// A quoted cell that is still open goes on over the line break.
-			if (!inQuotes || !canRead) break;
-			cell.Append('\n');
-			line = ReadRawLine();
+			else if (c == '"')
+			{
+				// Inside quotes a doubled quote stands for one; any other quote opens or closes the quoted part.
+				if (quoted && pos < text.Length && text[pos] == '"')
+				{
+					cell.Append('"');
+					pos++;
+				}
+				else quoted = !quoted;
+			}
+			else if (c == ',' && !quoted)
+			{
+				cells.Add(cell.ToString());
+				cell.Length = 0;
+			}
+			else cell.Append(c);
 		}
-		mTemp.Add(cell.ToString());
-		return mTemp;
+		cells.Add(cell.ToString());
+		return cells;
 	}
 }

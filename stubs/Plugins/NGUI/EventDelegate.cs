@@ -1,34 +1,33 @@
-// Stand-in for NGUI's EventDelegate: a callback held in a list (UIButton.onClick, tween onFinished) and run by Execute.
+// Stand-in for NGUI's EventDelegate: one callback kept in a list (UIButton.onClick, a tween's onFinished) and run by Execute.
 using System.Collections.Generic;
 
 public class EventDelegate
 {
 	public delegate void Callback();
 
-	Callback mCallback;
+	Callback callback;
 
 	public EventDelegate(Callback call)
 	{
-		mCallback = call;
+		callback = call;
 	}
 
-	/// <summary>Calls the callback; false when there is none.</summary>
+	/// <summary>Runs the callback; false when there is none to run.</summary>
 	public bool Execute()
 	{
-		if (mCallback == null) return false;
-		mCallback();
+		if (callback == null) return false;
+		callback();
 		return true;
 	}
 
-	/// <summary>Runs every delegate of the list in order.</summary>
+	/// <summary>Runs the delegates of the list, first to last.</summary>
 	public static void Execute(List<EventDelegate> list)
 	{
 		if (list == null) return;
-		// A callback may replace or change the list it was called from, so the list is copied first.
-		EventDelegate[] copy = list.ToArray();
-		for (int i = 0; i < copy.Length; ++i)
+		// Run from a snapshot: a callback may give its button a new onClick list or change this one.
+		foreach (EventDelegate d in new List<EventDelegate>(list))
 		{
-			if (copy[i] != null) copy[i].Execute();
+			if (d != null) d.Execute();
 		}
 	}
 }

@@ -1,65 +1,66 @@
-// Stand-in for NGUI's Localization: looks keys up in the Resources "Localization" CSV (a KEY column, then one column per
-// language, named in the header row) when there is one; a key without an entry in the current language comes back as itself.
+// Stand-in for NGUI's Localization: texts by key and language, taken from a Resources text asset "Localization" when there
+// is one (a CSV table: the header row names the languages after its first cell; each row is a key and its texts). A key
+// with no text in the current language comes back as itself.
 using System.Collections.Generic;
 using UnityEngine;
 
 public static class Localization
 {
-	static bool mLoaded = false;
-	static string[] mLanguages = new string[0];
-	static Dictionary<string, string[]> mEntries = new Dictionary<string, string[]>();
-	static string mLanguage;
+	// language name -> (key -> text); filled once, on first use.
+	static Dictionary<string, Dictionary<string, string>> tables;
+	static string firstLanguage;
+	static string current;
 
-	/// <summary>The language of the texts Get returns; the first column of the data until it is set.</summary>
+	/// <summary>The language Get answers in; until it is set, the table's first language (English without a table).</summary>
 	public static string language
 	{
 		get
 		{
-			Load();
-			if (mLanguage == null) mLanguage = (mLanguages.Length > 0) ? mLanguages[0] : "English";
-			return mLanguage;
+			if (current == null)
+			{
+				ReadTable();
+				current = firstLanguage ?? "English";
+			}
+			return current;
 		}
-		set
-		{
-			Load();
-			mLanguage = value;
-		}
+		set { current = value; }
 	}
 
 	/// <summary>The text of key in the current language, or key itself when there is none.</summary>
 	public static string Get(string key)
 	{
 		string lang = language;
-		string[] values;
-		if (key == null || !mEntries.TryGetValue(key, out values)) return key;
-		int column = System.Array.IndexOf(mLanguages, lang);
-		if (column < 0 || column >= values.Length || string.IsNullOrEmpty(values[column])) return key;
-		return values[column];
+		ReadTable();
+		Dictionary<string, string> texts;
+		string found;
+		if (key != null && tables.TryGetValue(lang, out texts) && texts.TryGetValue(key, out found) && !string.IsNullOrEmpty(found))
+			return found;
+		return key;
 	}
 
-	// Reads Resources/Localization once; without it the data stays empty.
-	static void Load()
+	static void ReadTable()
 	{
-		if (mLoaded) return;
-		mLoaded = true;
+		if (tables != null) return;
+		tables = new Dictionary<string, Dictionary<string, string>>();
 
 		TextAsset asset = Resources.Load<TextAsset>("Localization");
 		if (asset == null || asset.bytes == null) return;
-
 		ByteReader reader = new ByteReader(asset.bytes);
+
 		BetterList<string> header = reader.ReadCSV();
-		if (header == null || header.size < 2 || header[0] != "KEY") return;
-
-		mLanguages = new string[header.size - 1];
-		for (int i = 1; i < header.size; ++i) mLanguages[i - 1] = header[i];
-
-		BetterList<string> row;
-		while ((row = reader.ReadCSV()) != null)
+		if (header == null) return;
+		string[] names = header.ToArray();
+		for (int col = 1; col < names.Length; col++)
 		{
-			if (row.size < 1 || string.IsNullOrEmpty(row[0])) continue;
-			string[] values = new string[mLanguages.Length];
-			for (int i = 0; i < values.Length && i + 1 < row.size; ++i) values[i] = row[i + 1];
-			mEntries[row[0]] = values;
+			if (!tables.ContainsKey(names[col])) tables.Add(names[col], new Dictionary<string, string>());
+		}
+		if (names.Length > 1) firstLanguage = names[1];
+
+		for (BetterList<string> row = reader.ReadCSV(); row != null; row = reader.ReadCSV())
+		{
+			string key = row[0];
+			if (string.IsNullOrEmpty(key)) continue;
+			for (int col = 1; col < row.size && col < names.Length; col++) tables[names[col]][key] = row[col];
 		}
 	}
 }

@@ -3,63 +3,64 @@ using UnityEngine;
 
 public static class NGUITools
 {
-	/// <summary>A copy of prefab put under parent with an identity local pose and scale and the parent's layer.</summary>
+	/// <summary>A copy of prefab hung under parent: at the parent's origin, unrotated, at scale 1, on the parent's layer.</summary>
 	public static GameObject AddChild(GameObject parent, GameObject prefab)
 	{
-		GameObject go = Object.Instantiate(prefab) as GameObject;
-		if (go != null && parent != null)
-		{
-			Transform t = go.transform;
-			t.parent = parent.transform;
-			t.localPosition = Vector3.zero;
-			t.localRotation = Quaternion.identity;
-			t.localScale = Vector3.one;
-			go.layer = parent.layer;
-		}
-		return go;
+		GameObject copy = (GameObject)Object.Instantiate(prefab);
+		if (copy == null || parent == null) return copy;
+
+		copy.layer = parent.layer;
+		Transform place = copy.transform;
+		place.parent = parent.transform;
+		place.localScale = new Vector3(1f, 1f, 1f);
+		place.localRotation = Quaternion.identity;
+		place.localPosition = new Vector3(0f, 0f, 0f);
+		return copy;
 	}
 
 	/// <summary>Whether go exists and is active in the hierarchy.</summary>
 	public static bool GetActive(GameObject go)
 	{
-		return go != null && go.activeInHierarchy;
+		if (go == null) return false;
+		return go.activeInHierarchy;
 	}
 
-	/// <summary>Whether mb exists, is enabled and its object is active in the hierarchy.</summary>
+	/// <summary>Whether mb exists, is enabled and sits on an object active in the hierarchy.</summary>
 	public static bool GetActive(Behaviour mb)
 	{
-		return mb != null && mb.enabled && mb.gameObject.activeInHierarchy;
+		if (mb == null || !mb.enabled) return false;
+		return GetActive(mb.gameObject);
 	}
 
-	/// <summary>The first T on trans or one of its parents, nearest first; null when there is none.</summary>
+	/// <summary>The T nearest up the hierarchy from trans, trans itself included; null when there is none.</summary>
 	public static T FindInParents<T>(Transform trans) where T : Component
 	{
-		for (Transform t = trans; t != null; t = t.parent)
+		Transform at = trans;
+		while (at != null)
 		{
-			T comp = t.GetComponent<T>();
-			if (comp != null) return comp;
+			T found = at.GetComponent<T>();
+			if (found != null) return found;
+			at = at.parent;
 		}
 		return null;
 	}
 
-	/// <summary>The camera that draws layer: a UI camera first, then the main camera, then any camera; null when none does.</summary>
+	/// <summary>A camera whose culling mask takes layer, looked for among the UI cameras, then Camera.main, then all cameras; null when none does.</summary>
 	public static Camera FindCameraForLayer(int layer)
 	{
-		int mask = 1 << layer;
+		int bit = 1 << layer;
 
-		for (int i = 0; i < UICamera.list.Count; ++i)
+		foreach (UICamera ui in UICamera.list)
 		{
-			Camera cam = UICamera.list[i].cachedCamera;
-			if (cam != null && (cam.cullingMask & mask) != 0) return cam;
+			Camera c = ui.cachedCamera;
+			if (c != null && (c.cullingMask & bit) != 0) return c;
 		}
 
-		Camera main = Camera.main;
-		if (main != null && (main.cullingMask & mask) != 0) return main;
+		if (Camera.main != null && (Camera.main.cullingMask & bit) != 0) return Camera.main;
 
-		Camera[] cameras = Object.FindObjectsOfType<Camera>();
-		for (int i = 0; i < cameras.Length; ++i)
+		foreach (Camera c in Object.FindObjectsOfType<Camera>())
 		{
-			if ((cameras[i].cullingMask & mask) != 0) return cameras[i];
+			if ((c.cullingMask & bit) != 0) return c;
 		}
 		return null;
 	}

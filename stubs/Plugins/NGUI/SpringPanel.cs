@@ -1,36 +1,32 @@
-// Stand-in for NGUI's SpringPanel: while enabled, eases a clipped panel's local position towards target (the clip offset
-// moves the other way, so the clipped region stays put) and stops there.
+// Stand-in for NGUI's SpringPanel: while enabled, glides a clipped panel's local position to target and then switches
+// itself off. The panel's clip offset is shifted back by each move, so the clipped region stays where it was.
 using UnityEngine;
 
 public class SpringPanel : MonoBehaviour
 {
 	public Vector3 target = Vector3.zero;
+	/// <summary>Share of the way left that is covered per second (all of it when a frame is long enough).</summary>
 	public float strength = 10f;
 
 	void Update()
 	{
-		Transform t = transform;
-		Vector3 before = t.localPosition;
-		Vector3 after = SpringStep(before, target, strength, Time.deltaTime);
-		if ((after - target).sqrMagnitude < 0.01f)
+		Vector3 was = transform.localPosition;
+		Vector3 gap = target - was;
+		float share = Mathf.Clamp01(strength * Time.deltaTime);
+		Vector3 now;
+		if (gap.magnitude * (1f - share) < 0.1f)
 		{
-			after = target;
+			now = target;
 			enabled = false;
 		}
-		t.localPosition = after;
+		else now = was + gap * share;
+		transform.localPosition = now;
 
 		UIPanel panel = GetComponent<UIPanel>();
 		if (panel != null)
 		{
-			Vector3 moved = after - before;
-			panel.clipOffset = new Vector2(panel.clipOffset.x - moved.x, panel.clipOffset.y - moved.y);
+			Vector2 clip = panel.clipOffset;
+			panel.clipOffset = new Vector2(clip.x + was.x - now.x, clip.y + was.y - now.y);
 		}
-	}
-
-	/// <summary>One step of the spring: covers the share 1 - e^(-strength * dt) of the distance left.</summary>
-	internal static Vector3 SpringStep(Vector3 from, Vector3 to, float strength, float deltaTime)
-	{
-		float share = 1f - Mathf.Exp(-strength * deltaTime);
-		return from + (to - from) * share;
 	}
 }

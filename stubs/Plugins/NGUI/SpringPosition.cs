@@ -1,21 +1,22 @@
-// Stand-in for NGUI's SpringPosition: while enabled, eases the object's local position towards target and stops there.
+// Stand-in for NGUI's SpringPosition: while enabled, glides the object's local position to target and then switches itself off.
 using UnityEngine;
 
 public class SpringPosition : MonoBehaviour
 {
 	public Vector3 target = Vector3.zero;
-	/// <summary>How fast it closes in: the share of the remaining distance covered per second grows with it.</summary>
+	/// <summary>Share of the way left that is covered per second (all of it when a frame is long enough).</summary>
 	public float strength = 10f;
 
 	void Update()
 	{
-		Transform t = transform;
-		Vector3 pos = SpringPanel.SpringStep(t.localPosition, target, strength, Time.deltaTime);
-		if ((pos - target).sqrMagnitude < 0.01f)
+		Vector3 gap = target - transform.localPosition;
+		float share = Mathf.Clamp01(strength * Time.deltaTime);
+		if (gap.magnitude * (1f - share) < 0.1f)
 		{
-			pos = target;
+			transform.localPosition = target;
 			enabled = false;
+			return;
 		}
-		t.localPosition = pos;
+		transform.localPosition += gap * share;
 	}
 }

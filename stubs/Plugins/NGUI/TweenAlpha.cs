@@ -12,7 +12,8 @@ public class TweenAlpha : UITweener
 		get
 		{
 			UIRect rect = GetComponent<UIRect>();
-			return rect != null ? rect.alpha : 1f;
+			if (rect == null) return 1f;
+			return rect.alpha;
 		}
 		set
 		{
@@ -26,17 +27,12 @@ public class TweenAlpha : UITweener
 		value = Mathf.Lerp(from, to, factor);
 	}
 
-	/// <summary>Tweens go's alpha from what it is to alpha over duration seconds.</summary>
+	/// <summary>Fades go from the alpha it has now to alpha over duration seconds.</summary>
 	public static TweenAlpha Begin(GameObject go, float duration, float alpha)
 	{
-		TweenAlpha comp = UITweener.Begin<TweenAlpha>(go, duration);
-		comp.from = comp.value;
-		comp.to = alpha;
-		if (duration <= 0f)
-		{
-			comp.Sample(1f, true);
-			comp.enabled = false;
-		}
-		return comp;
+		TweenAlpha fade = Begin<TweenAlpha>(go, duration);
+		fade.to = alpha;
+		fade.from = fade.value;
+		return fade;
 	}
 }

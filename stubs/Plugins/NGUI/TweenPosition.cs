@@ -15,20 +15,15 @@ public class TweenPosition : UITweener
 
 	protected override void OnUpdate(float factor, bool isFinished)
 	{
-		value = from * (1f - factor) + to * factor;
+		value = Vector3.Lerp(from, to, factor);
 	}
 
-	/// <summary>Tweens go's local position from where it is to pos over duration seconds.</summary>
+	/// <summary>Moves go from the local position it has now to pos over duration seconds.</summary>
 	public static TweenPosition Begin(GameObject go, float duration, Vector3 pos)
 	{
-		TweenPosition comp = UITweener.Begin<TweenPosition>(go, duration);
-		comp.from = comp.value;
-		comp.to = pos;
-		if (duration <= 0f)
-		{
-			comp.Sample(1f, true);
-			comp.enabled = false;
-		}
-		return comp;
+		TweenPosition move = Begin<TweenPosition>(go, duration);
+		move.to = pos;
+		move.from = move.value;
+		return move;
 	}
 }

@@ -6,6 +6,7 @@ public class TweenScale : UITweener
 	public Vector3 from = Vector3.one;
 	public Vector3 to = Vector3.one;
 
+	/// <summary>The object's local scale.</summary>
 	public Vector3 value
 	{
 		get { return transform.localScale; }
@@ -14,6 +15,6 @@ public class TweenScale : UITweener
 
 	protected override void OnUpdate(float factor, bool isFinished)
 	{
-		value = from * (1f - factor) + to * factor;
+		value = Vector3.Lerp(from, to, factor);
 	}
 }

@@ -1,4 +1,5 @@
-// Stand-in for NGUI's UIButtonMessage: on its trigger it sends functionName to its target (itself when none), with itself as argument; nothing when functionName is empty.
+// Stand-in for NGUI's UIButtonMessage: on its trigger it sends functionName, with its own object as argument, to target (its
+// own object when target is empty), or to target and everything under it; nothing happens when functionName is empty.
 using UnityEngine;
 
 public class UIButtonMessage : MonoBehaviour
@@ -15,7 +16,7 @@ public class UIButtonMessage : MonoBehaviour
 	public Trigger trigger = Trigger.OnClick;
 	public bool includeChildren = false;
 
-	// The handlers are private, as in NGUI: a subclass that declares its own OnClick replaces this one.
+	// Kept private: the game's subclasses declare their own OnClick, which is the one a click then reaches.
 	void OnClick()
 	{
 		if (trigger == Trigger.OnClick) Send();
@@ -23,25 +24,22 @@ public class UIButtonMessage : MonoBehaviour
 
 	void OnPress(bool isPressed)
 	{
-		if ((isPressed && trigger == Trigger.OnPress) || (!isPressed && trigger == Trigger.OnRelease)) Send();
+		Trigger wanted = isPressed ? Trigger.OnPress : Trigger.OnRelease;
+		if (trigger == wanted) Send();
 	}
 
 	void Send()
 	{
 		if (string.IsNullOrEmpty(functionName)) return;
-		if (target == null) target = gameObject;
-
-		if (includeChildren)
+		GameObject receiver = (target != null) ? target : gameObject;
+		if (!includeChildren)
 		{
-			Transform[] transforms = target.GetComponentsInChildren<Transform>();
-			for (int i = 0; i < transforms.Length; ++i)
-			{
-				transforms[i].gameObject.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
-			}
+			receiver.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
+			return;
 		}
-		else
+		foreach (Transform part in receiver.GetComponentsInChildren<Transform>())
 		{
-			target.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
+			part.gameObject.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 }

@@ -1,5 +1,6 @@
-// Stand-in for NGUI's UIGrid: lays its children out in cells (cellWidth x cellHeight, maxPerLine to a line, rows or columns).
-// Enabling the grid (what the game does after adding children) lays them out on its next Update; the grid then turns itself off.
+// Stand-in for NGUI's UIGrid: puts its children in cells of cellWidth x cellHeight, maxPerLine to a row (Horizontal) or a
+// column (Vertical). Enabling the grid (what the game does after adding children) lays them out in its next Update; the grid
+// then switches itself off.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -12,18 +13,13 @@ public class UIGrid : MonoBehaviour
 	}
 
 	public Arrangement arrangement = Arrangement.Horizontal;
-	/// <summary>Cells to a line before the next line starts; 0 puts every child on one line.</summary>
+	/// <summary>Cells to a row (or column) before the next one starts; 0 puts every child in one.</summary>
 	public int maxPerLine = 0;
-	public float cellWidth = 200f;
-	public float cellHeight = 200f;
+	/// <summary>Cell size; 100 by 100 until set (the friend list's rows are laid 100 apart).</summary>
+	public float cellWidth = 100f;
+	public float cellHeight = 100f;
 	/// <summary>Inactive children take no cell.</summary>
 	public bool hideInactive = true;
-
-	void Start()
-	{
-		Reposition();
-		enabled = false;
-	}
 
 	void Update()
 	{
@@ -31,34 +27,23 @@ public class UIGrid : MonoBehaviour
 		enabled = false;
 	}
 
-	/// <summary>Places each child in its cell, in child order: the first at the grid's origin, lines to the right and downwards.</summary>
+	/// <summary>Places the children in child order: the first at the grid's origin, columns going right, rows going down; each keeps its z.</summary>
 	public void Reposition()
 	{
-		Transform t = transform;
-		List<Transform> cells = new List<Transform>();
-		for (int i = 0; i < t.childCount; ++i)
+		List<Transform> placed = new List<Transform>();
+		foreach (Transform child in transform)
 		{
-			Transform child = t.GetChild(i);
-			if (hideInactive && !child.gameObject.activeSelf) continue;
-			cells.Add(child);
+			if (!hideInactive || child.gameObject.activeSelf) placed.Add(child);
 		}
 
-		int x = 0;
-		int y = 0;
-		for (int i = 0; i < cells.Count; ++i)
+		for (int n = 0; n < placed.Count; n++)
 		{
-			Transform child = cells[i];
-			float depth = child.localPosition.z;
-			if (arrangement == Arrangement.Horizontal)
-				child.localPosition = new Vector3(cellWidth * x, -cellHeight * y, depth);
-			else
-				child.localPosition = new Vector3(cellWidth * y, -cellHeight * x, depth);
-
-			if (++x >= maxPerLine && maxPerLine > 0)
-			{
-				x = 0;
-				++y;
-			}
+			int line = (maxPerLine > 0) ? n / maxPerLine : 0;
+			int along = (maxPerLine > 0) ? n % maxPerLine : n;
+			int column = (arrangement == Arrangement.Horizontal) ? along : line;
+			int row = (arrangement == Arrangement.Horizontal) ? line : along;
+			Transform child = placed[n];
+			child.localPosition = new Vector3(column * cellWidth, -row * cellHeight, child.localPosition.z);
 		}
 	}
 }

@@ -4,8 +4,9 @@ using UnityEngine;
 public class UILabel : UIWidget
 {
 	public string text = string.Empty;
-	public int fontSize = 16;
+	public int fontSize;
+	/// <summary>Colours of the text's top and bottom (the game sets them per damage kind); plain white until set.</summary>
 	public Color gradientTop = Color.white;
-	public Color gradientBottom = new Color(0.7f, 0.7f, 0.7f);
+	public Color gradientBottom = Color.white;
 	public UIFont bitmapFont;
 }

@@ -7,9 +7,10 @@ public class UIRoot : MonoBehaviour
 	/// <summary>Every enabled UIRoot, in the order they were enabled.</summary>
 	public static List<UIRoot> list = new List<UIRoot>();
 
-	public int manualHeight = 720;
-	public int minimumHeight = 320;
-	public int maximumHeight = 1536;
+	// Set by the game (Telrolin) and only kept: the screen is not scaled here.
+	public int manualHeight;
+	public int minimumHeight;
+	public int maximumHeight;
 
 	void OnEnable()
 	{

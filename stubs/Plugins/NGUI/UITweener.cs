@@ -1,5 +1,6 @@
-// Stand-in for NGUI's UITweener: the base of the tweens. While enabled it moves its factor from 0 to 1 (or back) over
-// duration seconds of game time after delay, samples its value at each step, and at the end stops and runs onFinished.
+// Stand-in for NGUI's UITweener, the base of the tweens: while enabled, after delay seconds of game time, its factor is the
+// time played over duration (Once: clamped to 0-1; Loop: starts over; PingPong: goes back and forth), the subclass sets its
+// value for that factor, and a Once tween that gets to its end switches itself off and then runs onFinished.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -18,60 +19,46 @@ public abstract class UITweener : MonoBehaviour
 	public int tweenGroup = 0;
 	public List<EventDelegate> onFinished = new List<EventDelegate>();
 
-	bool mStarted = false;
-	float mStartTime = 0f;
-	float mFactor = 0f;
-	// +1 plays forward, -1 plays in reverse.
-	float mDirection = 1f;
+	// Seconds since this run began (the delay included), the factor the run began at, its way, the last factor set.
+	float elapsed = 0f;
+	float origin = 0f;
+	bool forward = true;
+	float shown = 0f;
 
 	protected void Update()
 	{
-		float delta = Time.deltaTime;
-		float time = Time.time;
+		elapsed += Time.deltaTime;
+		if (elapsed < delay) return;
 
-		if (!mStarted)
-		{
-			mStarted = true;
-			mStartTime = time + delay;
-		}
-		if (time < mStartTime) return;
-
-		mFactor += (duration > 0f) ? mDirection * delta / duration : mDirection;
-
+		float run = (duration > 0f) ? (elapsed - delay) / duration : 1f;
+		float reach = forward ? origin + run : origin - run;
+		float factor;
+		bool done = false;
 		if (style == Style.Loop)
 		{
-			if (mFactor > 1f) mFactor -= Mathf.Floor(mFactor);
-			else if (mFactor < 0f) mFactor -= Mathf.Floor(mFactor);
+			factor = reach - Mathf.Floor(reach);
 		}
 		else if (style == Style.PingPong)
 		{
-			if (mFactor > 1f)
-			{
-				mFactor = 1f - (mFactor - Mathf.Floor(mFactor));
-				mDirection = -mDirection;
-			}
-			else if (mFactor < 0f)
-			{
-				mFactor = -mFactor;
-				mFactor -= Mathf.Floor(mFactor);
-				mDirection = -mDirection;
-			}
-		}
-
-		if (style == Style.Once && (mDirection > 0f ? mFactor >= 1f : mFactor <= 0f))
-		{
-			mFactor = Mathf.Clamp01(mFactor);
-			Sample(mFactor, true);
-			enabled = false;
-			EventDelegate.Execute(onFinished);
+			float lap = reach - 2f * Mathf.Floor(reach / 2f);
+			factor = (lap <= 1f) ? lap : 2f - lap;
 		}
 		else
 		{
-			Sample(mFactor, false);
+			factor = Mathf.Clamp01(reach);
+			done = forward ? reach >= 1f : reach <= 0f;
+		}
+
+		shown = factor;
+		Sample(factor, done);
+		if (done)
+		{
+			enabled = false;
+			EventDelegate.Execute(onFinished);
 		}
 	}
 
-	/// <summary>Puts the value where the factor says.</summary>
+	/// <summary>Sets the value for factor (kept between 0 and 1).</summary>
 	public void Sample(float factor, bool isFinished)
 	{
 		OnUpdate(Mathf.Clamp01(factor), isFinished);
@@ -80,25 +67,27 @@ public abstract class UITweener : MonoBehaviour
 	/// <summary>Sets the tweened value for the factor (0 = from, 1 = to).</summary>
 	protected abstract void OnUpdate(float factor, bool isFinished);
 
-	/// <summary>Plays from where the tween is, towards to (forward) or from.</summary>
+	/// <summary>Runs again from the factor it is at, towards to (forward) or towards from, after the delay.</summary>
 	public void Play(bool forward)
 	{
-		mDirection = forward ? 1f : -1f;
-		mStarted = false;
+		this.forward = forward;
+		origin = shown;
+		elapsed = 0f;
 		enabled = true;
 	}
 
-	/// <summary>Gets (or adds) the tween T on go and starts it from the beginning, forward, once over duration.</summary>
+	/// <summary>Gets (or adds) the tween T on go and runs it once, forward from its start, over duration seconds.</summary>
 	public static T Begin<T>(GameObject go, float duration) where T : UITweener
 	{
-		T comp = go.GetComponent<T>();
-		if (comp == null) comp = go.AddComponent<T>();
-		comp.mStarted = false;
-		comp.mFactor = 0f;
-		comp.mDirection = 1f;
-		comp.duration = duration;
-		comp.style = Style.Once;
-		comp.enabled = true;
-		return comp;
+		T tween = go.GetComponent<T>();
+		if (tween == null) tween = go.AddComponent<T>();
+		tween.style = Style.Once;
+		tween.duration = duration;
+		tween.forward = true;
+		tween.origin = 0f;
+		tween.shown = 0f;
+		tween.elapsed = 0f;
+		tween.enabled = true;
+		return tween;
 	}
 }

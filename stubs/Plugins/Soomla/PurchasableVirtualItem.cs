@@ -1,14 +1,16 @@
-// Stand-in for Soomla's PurchasableVirtualItem: a store item with the way it is bought.
+// Stand-in for Soomla's PurchasableVirtualItem: a catalogue entry that is bought in the platform store (the store's
+// purchase events hand one over). It keeps its item id and the market offer it is bought through.
 namespace Soomla.Store
 {
-	public abstract class PurchasableVirtualItem : VirtualItem
+	public abstract class PurchasableVirtualItem
 	{
-		public PurchaseType PurchaseType;
+		internal readonly string itemId;
+		internal readonly PurchaseWithMarket offer;
 
-		protected PurchasableVirtualItem(string name, string description, string itemId, PurchaseType purchaseType)
-			: base(name, description, itemId)
+		protected PurchasableVirtualItem(string itemId, PurchaseWithMarket offer)
 		{
-			PurchaseType = purchaseType;
+			this.itemId = itemId;
+			this.offer = offer;
 		}
 	}
 }

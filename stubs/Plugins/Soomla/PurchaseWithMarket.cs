@@ -1,15 +1,15 @@
-// Stand-in for Soomla's PurchaseWithMarket: an item paid for in the platform store, by product id and price.
+// Stand-in for Soomla's PurchaseWithMarket: how a catalogue entry is paid for in the platform store: its product id and price.
 namespace Soomla.Store
 {
-	public class PurchaseWithMarket : PurchaseType
+	public class PurchaseWithMarket
 	{
-		public string ProductId;
-		public double Price;
+		internal readonly string productId;
+		internal readonly double price;
 
 		public PurchaseWithMarket(string productId, double price)
 		{
-			ProductId = productId;
-			Price = price;
+			this.productId = productId;
+			this.price = price;
 		}
 	}
 }

@@ -1,5 +1,6 @@
-// Stand-in for Soomla's SoomlaStore: the billing stand-in. It takes the catalogue and reports itself initialized, but no
+// Stand-in for Soomla's SoomlaStore: the billing stand-in. It takes the catalogue, logs it and says it is set up, but no
 // billing service exists here: nothing is ever paid.
+using System.Text;
 using UnityEngine;
 
 namespace Soomla.Store
@@ -8,13 +9,21 @@ namespace Soomla.Store
 	{
 		public static bool Initialized { get; private set; }
 
-		/// <summary>Takes the catalogue and raises OnSoomlaStoreInitialized, as the store does once it is set up.</summary>
-		public static bool Initialize(IStoreAssets storeAssets)
+		/// <summary>Takes the catalogue, logs its packs and raises OnSoomlaStoreInitialized.</summary>
+		public static void Initialize(IStoreAssets storeAssets)
 		{
+			StringBuilder packs = new StringBuilder();
+			foreach (VirtualCurrencyPack pack in storeAssets.GetCurrencyPacks())
+			{
+				if (packs.Length > 0) packs.Append(", ");
+				packs.Append(pack.itemId).Append(" (").Append(pack.amount).Append(' ').Append(pack.currencyItemId);
+				if (pack.offer != null) packs.Append(", ").Append(pack.offer.price);
+				packs.Append(')');
+			}
+			Debug.Log("SoomlaStore.Initialize: catalogue version " + storeAssets.GetVersion() + ": " + packs + "; no billing service here");
+
 			Initialized = true;
-			Debug.Log("SoomlaStore.Initialize: catalogue version " + storeAssets.GetVersion() + ", " + storeAssets.GetCurrencyPacks().Length + " packs; no billing service here");
-			StoreEvents.OnSoomlaStoreInitialized();
-			return true;
+			if (StoreEvents.OnSoomlaStoreInitialized != null) StoreEvents.OnSoomlaStoreInitialized();
 		}
 
 		/// <summary>Would start the platform billing service; there is none here.</summary>
@@ -23,6 +32,7 @@ namespace Soomla.Store
 			Debug.Log("SoomlaStore.StartIabServiceInBg: no billing service here");
 		}
 
+		/// <summary>Would stop the platform billing service; there is none here.</summary>
 		public static void StopIabServiceInBg()
 		{
 			Debug.Log("SoomlaStore.StopIabServiceInBg: no billing service here");

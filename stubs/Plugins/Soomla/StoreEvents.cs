@@ -1,5 +1,6 @@
-// Stand-in for Soomla's StoreEvents: the store's event fields the game subscribes to. The billing stand-in never raises a
-// purchase on its own; a test that wants a completed purchase invokes OnMarketPurchase itself.
+// Stand-in for Soomla's StoreEvents: the store's events the game subscribes to. The billing stand-in raises only
+// OnSoomlaStoreInitialized; a purchase is never reported on its own (a test that wants one completed calls
+// OnMarketPurchase itself, after the shop has subscribed).
 using System;
 using System.Collections.Generic;
 
@@ -7,8 +8,8 @@ namespace Soomla.Store
 {
 	public class StoreEvents
 	{
-		public static Action OnSoomlaStoreInitialized = delegate { };
-		public static Action<PurchasableVirtualItem, string, Dictionary<string, string>> OnMarketPurchase = delegate { };
-		public static Action<PurchasableVirtualItem> OnMarketPurchaseCancelled = delegate { };
+		public static Action OnSoomlaStoreInitialized;
+		public static Action<PurchasableVirtualItem, string, Dictionary<string, string>> OnMarketPurchase;
+		public static Action<PurchasableVirtualItem> OnMarketPurchaseCancelled;
 	}
 }

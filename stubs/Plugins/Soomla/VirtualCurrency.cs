@@ -1,11 +1,13 @@
-// Stand-in for Soomla's VirtualCurrency: a currency of the catalogue (the game's gems).
+// Stand-in for Soomla's VirtualCurrency: a currency of the catalogue (the game's gems), known by its item id.
 namespace Soomla.Store
 {
-	public class VirtualCurrency : VirtualItem
+	public class VirtualCurrency
 	{
+		internal readonly string itemId;
+
 		public VirtualCurrency(string name, string description, string itemId)
-			: base(name, description, itemId)
 		{
+			this.itemId = itemId;
 		}
 	}
 }

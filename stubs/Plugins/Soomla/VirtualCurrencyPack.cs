@@ -1,16 +1,16 @@
-// Stand-in for Soomla's VirtualCurrencyPack: a pack that credits an amount of a currency when bought.
+// Stand-in for Soomla's VirtualCurrencyPack: a bought pack that would credit an amount of a currency.
 namespace Soomla.Store
 {
 	public class VirtualCurrencyPack : PurchasableVirtualItem
 	{
-		public int CurrencyAmount;
-		public string CurrencyItemId;
+		internal readonly int amount;
+		internal readonly string currencyItemId;
 
-		public VirtualCurrencyPack(string name, string description, string itemId, int currencyAmount, string currencyItemId, PurchaseType purchaseType)
-			: base(name, description, itemId, purchaseType)
+		public VirtualCurrencyPack(string name, string description, string itemId, int amount, string currencyItemId, PurchaseWithMarket offer)
+			: base(itemId, offer)
 		{
-			CurrencyAmount = currencyAmount;
-			CurrencyItemId = currencyItemId;
+			this.amount = amount;
+			this.currencyItemId = currencyItemId;
 		}
 	}
 }

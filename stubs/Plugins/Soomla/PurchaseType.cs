@@ -1,7 +1,0 @@
-// Stand-in for Soomla's PurchaseType: how an item is paid for.
-namespace Soomla.Store
-{
-	public abstract class PurchaseType
-	{
-	}
-}
