@@ -23,7 +23,6 @@ namespace UnityEngine
         public static bool isEditor { get { return true; } }
         public static bool isPlaying { get { return true; } }
         public static bool isWebPlayer { get { return false; } }
-        public static RuntimePlatform platform { get { return RuntimePlatform.WindowsEditor; } }
 
         public static int targetFrameRate { get; set; } = -1;
         public static bool runInBackground { get; set; }
@@ -90,17 +89,6 @@ namespace UnityEngine
             PlayerPrefs.Save();
             EngineHost.QuitRequested = true;
         }
-    }
-
-    public enum RuntimePlatform
-    {
-        OSXEditor = 0,
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
-        WindowsEditor = 7,
-        IPhonePlayer = 8,
-        Android = 11,
-        LinuxPlayer = 13
     }
 
     public enum SystemLanguage

@@ -37,19 +37,6 @@ namespace UnityEngine
             return co;
         }
 
-        internal static void Stop(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (Coroutine co in s_Running.ToArray())
-                if (co.m_Owner == (object)owner && co.m_Routine == routine)
-                    Finish(co);
-        }
-
-        internal static void Stop(MonoBehaviour owner, Coroutine routine)
-        {
-            if (routine != null && routine.m_Owner == (object)owner)
-                Finish(routine);
-        }
-
         internal static void StopAll(MonoBehaviour owner)
         {
             foreach (Coroutine co in s_Running.ToArray())

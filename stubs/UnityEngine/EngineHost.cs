@@ -1,5 +1,5 @@
 // For the host program and the tests only: this class is not Unity's API. It plays the part of the Unity player
-// around the game's scripts: runs frames, registers what a scene name builds, resets everything between tests, and
+// around the game's scripts: runs frames, resets everything between tests, and
 // lets the host press keys or move the pointer.
 using System;
 using System.Threading;
@@ -51,15 +51,8 @@ namespace UnityEngine
             return true;
         }
 
-        // What loading the scene of that name builds (Application.LoadLevel/LoadLevelAsync run it after the old
-        // scene is gone). Loading a name nothing is registered under gives an empty scene.
-        public static void RegisterScene(string name, Action build)
-        {
-            SceneLoader.Register(name, build);
-        }
-
-        // Destroys every object (OnDisable/OnDestroy are sent), stops every coroutine, and clears the registered
-        // scenes, time, input, loaded resources, the in-memory PlayerPrefs and the quit flag.
+        // Destroys every object (OnDisable/OnDestroy are sent), stops every coroutine, and clears the scene loads,
+        // time, input, loaded resources, the in-memory PlayerPrefs and the quit flag.
         public static void Reset()
         {
             PlayerLoop.Reset();

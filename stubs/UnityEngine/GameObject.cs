@@ -173,26 +173,6 @@ namespace UnityEngine
             Messages.Send(this, methodName, null, false, options);
         }
 
-        public void BroadcastMessage(string methodName)
-        {
-            Messages.Broadcast(this, methodName, null, false, SendMessageOptions.RequireReceiver);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter)
-        {
-            Messages.Broadcast(this, methodName, parameter, true, SendMessageOptions.RequireReceiver);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-        {
-            Messages.Broadcast(this, methodName, parameter, true, options);
-        }
-
-        public void BroadcastMessage(string methodName, SendMessageOptions options)
-        {
-            Messages.Broadcast(this, methodName, null, false, options);
-        }
-
         // Unity 4 shortcut properties.
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
         public Collider collider { get { return GetComponent<Collider>(); } }
@@ -228,11 +208,6 @@ namespace UnityEngine
                 if (go.name == name && go.activeInHierarchy)
                     return go;
             return null;
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            return FindGameObjectWithTag(tag);
         }
 
         public static GameObject FindGameObjectWithTag(string tag)

@@ -74,7 +74,7 @@ namespace UnityEngine
             return null;
         }
 
-        // ---- SendMessage / BroadcastMessage ----
+        // ---- SendMessage ----
 
         static MethodInfo FindReceiver(Type type, string name, object value, bool hasValue)
         {
@@ -131,20 +131,6 @@ namespace UnityEngine
             bool received = Deliver(go, methodName, value, hasValue);
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
-
-        internal static void Broadcast(GameObject go, string methodName, object value, bool hasValue, SendMessageOptions options)
-        {
-            if (go == null || !go.activeInHierarchy)
-                return;
-            List<GameObject> targets = new List<GameObject>();
-            PlayerLoop.CollectTree(go, targets);
-            bool received = false;
-            foreach (GameObject target in targets)
-                if (!target.m_Destroyed && target.activeInHierarchy)
-                    received |= Deliver(target, methodName, value, hasValue);
-            if (!received && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
         }
     }
 }

@@ -16,20 +16,5 @@ namespace UnityEngine
         {
             return Coroutines.Start(this, routine);
         }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            Coroutines.Stop(this, routine);
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            Coroutines.Stop(this, routine);
-        }
-
-        public void StopAllCoroutines()
-        {
-            Coroutines.StopAll(this);
-        }
     }
 }

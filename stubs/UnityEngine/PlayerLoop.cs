@@ -62,10 +62,9 @@ namespace UnityEngine
                 return go.transform;
             foreach (object attr in type.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                RequireComponent req = (RequireComponent)attr;
-                foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                    if (t != null && go.GetComponent(t) == null)
-                        AddComponent(go, t);
+                Type t = ((RequireComponent)attr).m_Type0;
+                if (go.GetComponent(t) == null)
+                    AddComponent(go, t);
             }
             Component c = (Component)Activator.CreateInstance(type, true);
             Cloner.FillSerializedDefaults(c, type, 0);
@@ -204,7 +203,7 @@ namespace UnityEngine
             obj.m_Destroyed = true;
         }
 
-        // The object and everything under it, parents before children (destroys and BroadcastMessage).
+        // The object and everything under it, parents before children (destroys).
         internal static void CollectTree(GameObject go, List<GameObject> list)
         {
             list.Add(go);

@@ -1,7 +1,6 @@
 // Part of the Unity engine stand-in (not Unity API): scene loads. A load destroys every object not kept by
-// DontDestroyOnLoad (children of a kept object stay with it), then runs what the host registered under the
-// scene's name (nothing registered: the scene is empty). Asked for during a frame, it happens at the end of it.
-using System;
+// DontDestroyOnLoad (children of a kept object stay with it); the new scene is empty, as no scene is written.
+// Asked for during a frame, it happens at the end of it.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -15,13 +14,7 @@ namespace UnityEngine
         }
 
         internal static string s_LoadedLevelName = "";
-        static readonly Dictionary<string, Action> s_Scenes = new Dictionary<string, Action>();
         static readonly List<Request_> s_Pending = new List<Request_>();
-
-        internal static void Register(string name, Action build)
-        {
-            s_Scenes[name] = build;
-        }
 
         internal static void Request(string name, AsyncOperation op)
         {
@@ -48,29 +41,13 @@ namespace UnityEngine
         {
             PlayerLoop.DestroyAll(go => go.m_DontDestroyOnLoad);
             s_LoadedLevelName = r.name ?? "";
-            Action build;
-            if (r.name != null && s_Scenes.TryGetValue(r.name, out build))
-            {
-                try
-                {
-                    build();
-                }
-                catch (Exception e)
-                {
-                    Debug.LogException(e);
-                }
-            }
-            else
-            {
-                Debug.Log("Scene '" + r.name + "' has nothing registered to build: loaded as an empty scene");
-            }
+            Debug.Log("Scene '" + r.name + "' is not written: loaded as an empty scene");
             if (r.op != null)
                 r.op.m_IsDone = true;
         }
 
         internal static void Reset()
         {
-            s_Scenes.Clear();
             s_Pending.Clear();
             s_LoadedLevelName = "";
         }

@@ -1,5 +1,5 @@
 // Stands in for UnityEngine.Social: the game-services front. There is no game service here and nobody signs in:
-// Authenticate, ReportScore and ReportProgress call back false, and the UI calls show nothing.
+// Authenticate, ReportScore and ReportProgress call back false, and the UI calls show nothing but a log line.
 using System;
 using UnityEngine.SocialPlatforms;
 
@@ -25,10 +25,12 @@ namespace UnityEngine
 
         public static void ShowAchievementsUI()
         {
+            Debug.Log("Social.ShowAchievementsUI: not signed in");
         }
 
         public static void ShowLeaderboardUI()
         {
+            Debug.Log("Social.ShowLeaderboardUI: not signed in");
         }
     }
 }

@@ -10,7 +10,6 @@ namespace UnityEngine
         internal static float s_FixedTime;
         internal static float s_FixedDeltaTime = 0.02f;
         internal static float s_TimeScale = 1f;
-        internal static float s_RealTime;
         internal static int s_FrameCount;
         internal static bool s_InFixedStep;
 
@@ -32,15 +31,11 @@ namespace UnityEngine
             set { s_TimeScale = value < 0f ? 0f : value; }
         }
 
-        // Unscaled time since start, advanced with each frame's step.
-        public static float realtimeSinceStartup { get { return s_RealTime; } }
-
         public static int frameCount { get { return s_FrameCount; } }
 
         internal static void BeginFrame(float dt)
         {
             s_FrameCount++;
-            s_RealTime += dt;
             s_DeltaTime = dt * s_TimeScale;
             s_Time += s_DeltaTime;
             s_SmoothDeltaTime = s_FrameCount <= 1 ? s_DeltaTime : s_SmoothDeltaTime + (s_DeltaTime - s_SmoothDeltaTime) * 0.2f;
@@ -54,7 +49,6 @@ namespace UnityEngine
             s_FixedTime = 0f;
             s_FixedDeltaTime = 0.02f;
             s_TimeScale = 1f;
-            s_RealTime = 0f;
             s_FrameCount = 0;
             s_InFixedStep = false;
         }

@@ -13,12 +13,6 @@ public class ByteReader
 		if (text.Length > 0 && text[0] == '\uFEFF') pos = 1;
 	}
 
-	/// <summary>Whether unread text is left.</summary>
-	public bool canRead
-	{
-		get { return pos < text.Length; }
-	}
-
 	/// <summary>The next line that is not empty, without its "\n" or "\r\n"; null when the text is used up.</summary>
 	public string ReadLine()
 	{
