@@ -44,12 +44,12 @@ public class cMyEquip {
     /// Covers weapons, armor and accessories in one inclusive range; ids are not split by slot
     /// here.
     /// </summary>
-    static public bool isEquipItem(uint id) { return isEquipItem((int)id); }
     static public bool isEquipItem(int id) {
         if(id >= 201000000 && id <= 203050000)	
             return true;
         return false;
     }
+    static public bool isEquipItem(uint id) { return isEquipItem((int)id); }
     // return true , false
     static public bool isWeaponId(int id) {
         //¡±i¢¯a C¡Æ¡Æ A¨¡¢¥¢¬¨Ï¢¯AC¢¬¨Ï
@@ -109,12 +109,12 @@ public class cMyEquip {
     /// <summary>
     /// Only ids in this inclusive range are treated as consumables; anything outside it is not.
     /// </summary>
-    static public bool isConsume(uint id) { return isConsume((int)id); }
     static public bool isConsume(int id) {
 		if(id >= 403070201 && id <= 403090201)	// potion
             return true;
         return false;
     }
+    static public bool isConsume(uint id) { return isConsume((int)id); }
 
     /// <summary>
     /// Returns the first weapon in list order, or null when none is equipped or the list is empty.

@@ -277,7 +277,6 @@ namespace DataBase
 		}
 
 		/// <summary> 장비 타입 번호 기준으로 장비 타입 형변환 ( 장비 ) </summary>
-		public static EquipType GetEquipType(uint ID) { return GetEquipType((int)ID); }
 		public static EquipType GetEquipType(int ID)
 		{
             if (ID >= 204000000)
@@ -299,6 +298,7 @@ namespace DataBase
 			if(ID >= 201000000)		return EquipType.Weapon;
 			return EquipType.Null;
 		}
+		public static EquipType GetEquipType(uint ID) { return GetEquipType((int)ID); }
 
 		public enum EquipGrade
 		{
