@@ -60,9 +60,7 @@ namespace Host
         public static void Build(string serverUrl)
         {
             NetworkConnector.ServerURL = serverUrl;
-
-            new GameObject("DB").AddComponent<DB>();
-            new GameObject("Language").AddComponent<Language>();
+            Tables(DB.Type.Linq);
 
             // Fields are set before Awake runs, as the scene's serialized values are.
             GameObject nc = new GameObject("NetworkConnector");
@@ -90,7 +88,18 @@ namespace Host
             login.SetActive(true);
         }
 
-        static GameObject Child(GameObject parent, string name, bool active)
+        // The tables: DB (its DBType set before it wakes, as the scene's serialized value is) and Language.
+        public static void Tables(DB.Type mode)
+        {
+            GameObject db = new GameObject("DB");
+            db.SetActive(false);
+            db.AddComponent<DB>().DBType = mode;
+            db.SetActive(true);
+            new GameObject("Language").AddComponent<Language>();
+        }
+
+        // A new object under parent, as the scene's hierarchy holds it.
+        public static GameObject Child(GameObject parent, string name, bool active = true)
         {
             GameObject child = new GameObject(name);
             child.transform.parent = parent.transform;

@@ -2,11 +2,12 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 using static TestGame;
+using static Host.BootScene;
 using ItemInfo = NetworkConnector.ItemInfo;
 
-// Jobs 3–7: create character, equip/unequip, inventory, equipment upgrade, compose. Each goes through the real
+// Create character, equip/unequip, inventory, equipment upgrade, compose. Each goes through the real
 // NetworkConnector Send… → server stand-in → Recv… path; the screens that start them need the lobby scene's player
-// and prefabs, which are not written, so the tests call the Send… the screen calls (see JOBS.md).
+// and prefabs, which are not written, so the tests call the Send… the screen calls.
 public class CharacterAndItemJobsTests
 {
     [Fact]
@@ -14,14 +15,15 @@ public class CharacterAndItemJobsTests
     {
         using (TestGame game = new TestGame(a => { a.Character = null; a.Items.Clear(); a.Pets.Clear(); a.Skills.Clear(); a.Nickname = ""; }))
         {
-            JobCalls.LogIn(game);
+            game.Login();
             Assert.Null(game.Account.Character);
 
-            JobCalls.Refused(game, () => NetworkConnector.SendCheckCharacterName("DarkLord"), -9);
+            game.Send(() => NetworkConnector.SendCheckCharacterName("DarkLord"));
+            Assert.Equal(-9, NetworkConnector.ResultCode);
 
             // nui_CreateCharacter.Press_Create sends the name check; its reply handler then sends the create.
-            JobCalls.Ok(game, () => NetworkConnector.SendCheckCharacterName("Hero"));
-            JobCalls.Ok(game, () => NetworkConnector.SendCreateCharacter(101010101, 2, 1, "Hero"));
+            game.Send(() => NetworkConnector.SendCheckCharacterName("Hero"));
+            game.Send(() => NetworkConnector.SendCreateCharacter(101010101, 2, 1, "Hero"));
 
             Assert.Equal("Hero", NetworkConnector.Nickname);
             Assert.Equal(game.Account.Character.CharCode, NetworkConnector.characterInfo.CharCode);
@@ -38,14 +40,14 @@ public class CharacterAndItemJobsTests
     {
         using (TestGame game = new TestGame())
         {
-            JobCalls.LogIn(game);
+            game.Login();
             // Player.changeRightWeapon / changeRing (from nui_inventory.DoEquip) and Player.unEquip send these.
-            JobCalls.Ok(game, () => NetworkConnector.Instance.SendEquipItem(2003));
-            JobCalls.Ok(game, () => NetworkConnector.Instance.SendEquipItem(2004));
-            JobCalls.Ok(game, () => NetworkConnector.Instance.SendUnequipItem(DataBase.Defines.GetEquipType(203010101u)));
+            game.Send(() => NetworkConnector.Instance.SendEquipItem(2003));
+            game.Send(() => NetworkConnector.Instance.SendEquipItem(2004));
+            game.Send(() => NetworkConnector.Instance.SendUnequipItem(DataBase.Defines.GetEquipType(203010101u)));
             Assert.Equal(new ulong[] { 2003, 2002, 0, 0, 0, 0 }, game.Account.Character.EquipSlots);
 
-            JobCalls.LogIn(game);
+            game.Login();
             ulong[] equipped = NetworkConnector.EquipItems.Select(i => i.ItemCode).OrderBy(c => c).ToArray();
             Assert.Equal(new ulong[] { 2002, 2003 }, equipped);
             Assert.False(NetworkConnector.Inven.First(i => i.ItemCode == 2001).isEquiped);
@@ -59,26 +61,26 @@ public class CharacterAndItemJobsTests
         using (TestGame game = new TestGame(a => a.Items.Add(new GameServer.Item { ItemCode = 2006, ItemId = 201010201, Cnt = 1, Star = 1, Active = 0 })))
         {
             LobbyParts.Build();
-            JobCalls.LogIn(game);
+            game.Login();
             int gem = game.Account.Gem;
 
-            JobCalls.Ok(game, () => NetworkConnector.SendEquipSell(2004, "nui_inventory"));
+            game.Send(() => NetworkConnector.SendEquipSell(2004, "nui_inventory"));
             Assert.True(game.Account.Gold > 5000);
             Assert.Equal(game.Account.Gold, cPlayerBox.sThis.gold);
 
-            JobCalls.Ok(game, () => NetworkConnector.SendDeleteItem(2003, "TrashYes"));
+            game.Send(() => NetworkConnector.SendDeleteItem(2003, "TrashYes"));
 
             // SetEnableItem's reply fetches the item again ("Last"), which updates the inventory's copy.
-            JobCalls.Ok(game, () => NetworkConnector.SendSetEnableItem(2006, "Last"));
+            game.Send(() => NetworkConnector.SendSetEnableItem(2006, "Last"));
             TestGame.Until(() => NetworkConnector.Inven.First(i => i.ItemCode == 2006).Active == 1);
 
-            JobCalls.Ok(game, () => NetworkConnector.SendUseInstantItem(402050101, 1, 0, 0, "nui_inventory"));
+            game.Send(() => NetworkConnector.SendUseInstantItem(402050101, 1, 0, 0, "nui_inventory"));
             Assert.Equal(15, NetworkConnector.characterInfo.WeaponSlotCnt);
             Assert.Equal(15, NetworkConnector.characterInfo.AcceSlotCnt);
             Assert.Equal(gem - 20, NetworkConnector.accountInfo.Gem);
             Assert.Equal(game.Account.Gem, cPlayerBox.sThis.gem);
 
-            JobCalls.Ok(game, () => NetworkConnector.Instance.SendGetItemList("nui_inventory"));
+            game.Send(() => NetworkConnector.Instance.SendGetItemList("nui_inventory"));
             ulong[] held = NetworkConnector.Inven.Select(i => i.ItemCode).OrderBy(c => c).ToArray();
             Assert.Equal(new ulong[] { 2001, 2002, 2005, 2006 }, held);
         }
@@ -90,12 +92,12 @@ public class CharacterAndItemJobsTests
         using (TestGame game = new TestGame())
         {
             LobbyParts.Build();
-            JobCalls.LogIn(game);
+            game.Login();
 
             // nui_EquipUpgrade.Press_Upgrade sends the target and its materials; the screen then refreshes the list.
-            JobCalls.Ok(game, () => NetworkConnector.SendEquipUpgrade(2003, "2004"));
+            game.Send(() => NetworkConnector.SendEquipUpgrade(2003, "2004"));
             Assert.Equal(game.Account.Gold, cPlayerBox.sThis.gold);
-            JobCalls.Ok(game, () => NetworkConnector.Instance.SendGetItemList("RecvEquipUpgrade"));
+            game.Send(() => NetworkConnector.Instance.SendGetItemList("RecvEquipUpgrade"));
 
             ItemInfo target = NetworkConnector.Inven.First(i => i.ItemCode == 2003);
             Assert.True(target.exp > 0);
@@ -110,44 +112,16 @@ public class CharacterAndItemJobsTests
         using (TestGame game = new TestGame(a => a.Items.Add(new GameServer.Item { ItemCode = 2006, ItemId = 201010201, Cnt = 1, Star = 1 })))
         {
             LobbyParts.Build();
-            JobCalls.LogIn(game);
+            game.Login();
 
             // nGUIPop_Compare.Press_UpgradeStar_Yes sends the compose; its reply fetches the item ("RecvEquipUpStar").
-            JobCalls.Ok(game, () => NetworkConnector.SendEquipCompose(2003, 2006));
+            game.Send(() => NetworkConnector.SendEquipCompose(2003, 2006));
             TestGame.Until(() => NetworkConnector.Inven.First(i => i.ItemCode == 2003).Star == 2);
 
             Assert.DoesNotContain(NetworkConnector.Inven, i => i.ItemCode == 2006);
             Assert.Equal(game.Account.Gold, cPlayerBox.sThis.gold);
             Assert.Equal(2, game.Account.FindItem(2003).Star);
         }
-    }
-}
-
-// Sends through the game's NetworkConnector and runs frames until the reply is parsed. A success rotates the AppKey, so
-// it is parsed when the client holds the server's new key; a refusal carries only its code. LogIn logs in as
-// TestGame.Login does (its whole chain: with a character, up to RecvGetDropItemRate), then reads the account as the
-// login screen does.
-static class JobCalls
-{
-    public static void Ok(TestGame game, System.Action send)
-    {
-        string before = AlsaVik.xUnityNetwork.AppKey;
-        send();
-        TestGame.Until(() => AlsaVik.xUnityNetwork.AppKey != before && AlsaVik.xUnityNetwork.AppKey == game.Account.AppKey);
-        Assert.Equal(1, NetworkConnector.ResultCode);
-    }
-
-    public static void Refused(TestGame game, System.Action send, int code)
-    {
-        int answered = game.Server.Log.Count;
-        send();
-        TestGame.Until(() => game.Server.Log.Count > answered && NetworkConnector.ResultCode == code);
-    }
-
-    public static void LogIn(TestGame game)
-    {
-        game.Login();
-        Ok(game, () => NetworkConnector.GetAccount(NetworkConnector.RecvGetAccount));
     }
 }
 
@@ -176,6 +150,13 @@ static class LobbyParts
         GameObject dices = Child(top, "Dices");
         Label(dices, "Label_Num_Dices", "0/10");
         Label(dices, "Time", "");
+    }
+
+    // The GUI root with its system message line, where a reply handler shows a refusal.
+    public static void SystemMessage()
+    {
+        new GameObject("SystemMessage").AddComponent<cGUISystemMessage>();
+        new GameObject("GUI").AddComponent<cGUI>();
     }
 
     // The player box the reward parsers write gold and exp into (its Awake reads two OwnEquips children).

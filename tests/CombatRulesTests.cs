@@ -4,8 +4,9 @@ using UnityEngine;
 using Random = UnityEngine.Random;
 using Xunit;
 using static TestGame;
+using static Host.BootScene;
 
-// Issue #6 and job 31: the combat rules on actors built as a stage scene has them, frames run by the engine
+// The combat rules on actors built as a stage scene has them, frames run by the engine
 // stand-in: damage taken through cActor.DoDamageReceiver and the hero's DamageReceiver (hit, dodge, defence), a
 // critical hit dealt by Player's normal attack and taken by a monster, a debuff's effect and its end, equipment stats from an item's options, and the stage's wave counting.
 public class CombatRulesTests

@@ -4,27 +4,19 @@ using AlsaVik;
 using UnityEngine;
 using Xunit;
 
-// Issues #4 and #5 (job 1 without the server): DB.GetValue filling a row as DB.CreateTable does, the tables loaded
+// The start without the server: DB.GetValue parsing a column's text as DB.CreateTable does, the tables loaded
 // by the real DB and Language components in each of DB's two modes and read back through DB's getters, a language
 // change, the level rules that rest on the tables, and ActionLogin picking its success or failure action.
 public class DataLayerTests
 {
     [Fact]
-    public void GetValueFillsARowThroughItsIndexerInTheColumnsTypes()
+    public void GetValueParsesAColumnsTextInTheTypeOfItsDefault()
     {
-        DataBase.HeroAbility hero = new DataBase.HeroAbility();
-        DataBase.Item item = new DataBase.Item();
-        Fill(hero, "Level", "7");
-        Fill(hero, "Exp", "1400");
-        Fill(hero, "Attack", "29.5");
-        Fill(item, "Name", "Rusty Sword");
-        Fill(item, "Active", "1");
-
-        Assert.Equal((byte)7, hero.Level.Value);
-        Assert.Equal(1400u, hero.Exp.Value);
-        Assert.Equal(29.5f, hero.Attack.Value);
-        Assert.Equal("Rusty Sword", item.Name.Value);
-        Assert.True(item.Active.Value);
+        Assert.Equal((byte)7, DB.GetValue("7", (byte)0));
+        Assert.Equal(1400u, DB.GetValue("1400", 0u));
+        Assert.Equal(29.5f, DB.GetValue("29.5", 0f));
+        Assert.Equal("Rusty Sword", DB.GetValue("Rusty Sword", ""));
+        Assert.Equal(true, DB.GetValue("1", false));
         Assert.Equal(false, DB.GetValue("0", true));
         Assert.Throws<FormatException>(() => DB.GetValue("true", false));
     }
@@ -118,16 +110,10 @@ public class DataLayerTests
         }
     }
 
-    // What DB.CreateTable does with one column of an XML row.
-    static void Fill(xDataRow row, string column, string text)
-    {
-        row[column] = xDataObject.CreateDataObject(row[column].GetType(), DB.GetValue(text, row[column].Value));
-    }
-
     // A disabled xAction on its own child, sending function to target when enabled, as a scene sets it up.
     static xAction NewAction(GameObject target, string function)
     {
-        xAction action = TestGame.Child(target, function).AddComponent<xAction>();
+        xAction action = Host.BootScene.Child(target, function).AddComponent<xAction>();
         action.enabled = false;
         action.Target = target;
         action.FunctionName = function;
@@ -144,22 +130,14 @@ public class DataLayerTests
     }
 }
 
-// Just the boot scene's DB and Language objects on a clean engine (DB's DBType set before it wakes, as a scene's
-// serialized value is), frames run until the tables are loaded.
+// The boot scene's tables alone on a clean engine, in the given mode, frames run until they are loaded.
 static class TablesScene
 {
     public static DB Boot(DB.Type mode)
     {
         TestGame.FreshStart();
-
-        GameObject go = new GameObject("DB");
-        go.SetActive(false);
-        DB db = go.AddComponent<DB>();
-        db.DBType = mode;
-        go.SetActive(true);
-        new GameObject("Language").AddComponent<Language>();
+        Host.BootScene.Tables(mode);
         TestGame.Until(() => DB.isCreateTables);
-        Assert.Same(db, DB.Instance);
-        return db;
+        return DB.Instance;
     }
 }

@@ -32,8 +32,9 @@ public class DiceJobTests : System.IDisposable
     [Fact]
     public void Job17_BoardIsSavedWithADieSpentLoadedBackAndFinished()
     {
-        using (TestGame game = SocialJobsTests.LoggedIn())
+        using (TestGame game = new TestGame())
         {
+            game.Login();
             // The tile odds come with the login.
             Assert.Equal(game.Account.DiceProbMin[2], NetworkConnector.diceProb.min.Battle);
             Assert.Equal(game.Account.DiceProbItem[5], NetworkConnector.diceProb.itemProb.Gold);

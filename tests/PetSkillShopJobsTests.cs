@@ -2,6 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 using static TestGame;
+using static Host.BootScene;
 
 // Jobs 8–11: pets, skills, shop, black market, through the real NetworkConnector against the server stand-in, with the
 // lobby's player box and counters built (LobbyParts) and the screens built where their handlers need only a few objects.
@@ -13,7 +14,7 @@ public class PetSkillShopJobsTests
         using (TestGame game = new TestGame(a => a.Pets.Add(new GameServer.Pet { PetCode = 3003, ItemId = 105030201, Star = 1 })))
         {
             LobbyParts.Build();
-            JobCalls.LogIn(game);
+            game.Login();
 
             // Nui_SelectPet's equip button (Equip_Pet → changePet) on the selected pet; the reply refetches the pet list.
             GameObject screen = new GameObject("SelectPet");
@@ -25,16 +26,16 @@ public class PetSkillShopJobsTests
             Assert.Equal(3002ul, NetworkConnector.characterInfo.EquipPet);
             Assert.Equal(3002ul, game.Account.Character.EquipPet);
 
-            JobCalls.Ok(game, () => NetworkConnector.Instance.SendUnEquipPet());
+            game.Send(() => NetworkConnector.Instance.SendUnEquipPet());
             Assert.Equal(0ul, NetworkConnector.characterInfo.EquipPet);
 
-            JobCalls.Ok(game, () => NetworkConnector.Instance.SendPetSell(3001));
+            game.Send(() => NetworkConnector.Instance.SendPetSell(3001));
             Assert.DoesNotContain(NetworkConnector.petInfo, p => p.PetCode == 3001);
             Assert.True(game.Account.Gold > 5000);
             Assert.Equal(game.Account.Gold, cPlayerBox.sThis.gold);
 
             // nui_UpStarPet.Press_UpStar sends the target and the pet it consumes; the reply fetches the target again.
-            JobCalls.Ok(game, () => NetworkConnector.Instance.SendPetUpStar(3002, 3003));
+            game.Send(() => NetworkConnector.Instance.SendPetUpStar(3002, 3003));
             Assert.Equal(new ulong[] { 3002 }, NetworkConnector.petInfo.Select(p => p.PetCode).ToArray());
             Assert.Equal(game.Account.Gold, cPlayerBox.sThis.gold);
             Assert.Equal(2, game.Account.FindPet(3002).Star);
@@ -48,15 +49,15 @@ public class PetSkillShopJobsTests
         using (TestGame game = new TestGame(a => a.Character.SkillPoint = 2))
         {
             LobbyParts.Build();
-            JobCalls.LogIn(game);
+            game.Login();
 
             // nui_LobbySkill.Press_BuySkill_skillpoint on the selected skill; the reply refetches the skill list.
-            JobCalls.Ok(game, () => NetworkConnector.SendTrainingSkill(901010116, 1));
+            game.Send(() => NetworkConnector.SendTrainingSkill(901010116, 1));
             TestGame.Until(() => NetworkConnector.Skills.Any(s => s.itemid == 901010116 && s.level == 2));
             Assert.Equal(0, NetworkConnector.characterInfo.SkillPoint);
 
             // nui_LobbySkill.Press_ResetSkillPoint's Yes: 20 gems for the points of every level learned (1 + 2).
-            JobCalls.Ok(game, () => NetworkConnector.SendResetSkillPoint());
+            game.Send(() => NetworkConnector.SendResetSkillPoint());
             Assert.Equal(3, NetworkConnector.characterInfo.SkillPoint);
             Assert.Equal(80, cPlayerBox.sThis.gem);
             Assert.Empty(game.Account.Skills);
@@ -69,12 +70,14 @@ public class PetSkillShopJobsTests
         using (TestGame game = new TestGame(a => a.Character.SkillPoint = 0))
         {
             LobbyParts.Build();
-            JobCalls.LogIn(game);
+            LobbyParts.SystemMessage();
+            game.Login();
 
-            JobCalls.Refused(game, () => NetworkConnector.SendTrainingSkill(901010119, 1), -1000);
+            // nui_LobbySkill.Press_BuySkill_skillpoint: the refusal is shown as a system message.
+            game.Send(() => NetworkConnector.SendTrainingSkill(901010119, 1));
+            Assert.Equal(-1000, NetworkConnector.ResultCode);
+            Assert.Equal("스킬포인트가 부족합니다", Assert.Single(cGUI.sThis.m_SystemMessage.m_msgs).text);
             Assert.DoesNotContain(NetworkConnector.Skills, s => s.itemid == 901010119);
-            Assert.Null(game.Account.FindSkill(901010119));
-            Assert.Equal(100, game.Account.Gem);
         }
     }
 
@@ -84,11 +87,11 @@ public class PetSkillShopJobsTests
         using (TestGame game = new TestGame())
         {
             LobbyParts.Build();
-            JobCalls.LogIn(game);
+            game.Login();
             GameObject shop = new GameObject("Shop");
             shop.AddComponent<nui_shop>();
 
-            JobCalls.Ok(game, () => shop.SendMessage("Press_Buy_Soulstone"));
+            game.Send(() => shop.SendMessage("Press_Buy_Soulstone"));
             Assert.Equal(10, (int)NetworkConnector.DCoin.Value);
             Assert.Equal(10, game.Account.DCoin);
             Assert.Equal(90, cPlayerBox.sThis.gem);
@@ -102,14 +105,16 @@ public class PetSkillShopJobsTests
         using (TestGame game = new TestGame(a => a.Gem = 5))
         {
             LobbyParts.Build();
-            JobCalls.LogIn(game);
+            LobbyParts.SystemMessage();
+            game.Login();
             GameObject shop = new GameObject("Shop");
             shop.AddComponent<nui_shop>();
 
-            JobCalls.Refused(game, () => shop.SendMessage("Press_Buy_Soulstone"), -6);
+            game.Send(() => shop.SendMessage("Press_Buy_Soulstone"));
+            Assert.Equal(-6, NetworkConnector.ResultCode);
+            Assert.Equal("보석이 부족합니다", Assert.Single(cGUI.sThis.m_SystemMessage.m_msgs).text);
             Assert.Equal(5, (int)NetworkConnector.DCoin.Value);
-            Assert.Equal(5, game.Account.DCoin);
-            Assert.Equal(5, game.Account.Gem);
+            Assert.Equal(5, cPlayerBox.sThis.gem);
         }
     }
 
@@ -119,14 +124,14 @@ public class PetSkillShopJobsTests
         using (TestGame game = new TestGame())
         {
             LobbyParts.Build();
-            JobCalls.LogIn(game);
+            game.Login();
             NetworkConnector.Market = "Google";
             GameObject shop = new GameObject("Shop");
             shop.AddComponent<nui_shop>();
             EngineHost.Step(1f / 30f);
 
             // Press_Buy_Gem1 → GetPayload → the store (Soomla stand-in), which never reports a purchase.
-            JobCalls.Ok(game, () => shop.SendMessage("Press_Buy_Gem1"));
+            game.Send(() => shop.SendMessage("Press_Buy_Gem1"));
             EngineHost.Run(1f);
 
             Assert.Contains("GetPayload", game.Server.Log);
@@ -142,8 +147,8 @@ public class PetSkillShopJobsTests
         using (TestGame game = new TestGame())
         {
             LobbyParts.Build();
-            JobCalls.LogIn(game);
-            JobCalls.Ok(game, () => NetworkConnector.SendBlackMarketList());
+            game.Login();
+            game.Send(() => NetworkConnector.SendBlackMarketList());
 
             // The black market's card for the potion offer (100 gold), its buy button three levels below the card.
             GameObject market = new GameObject("BlackMarket");

@@ -2,7 +2,7 @@ using DataBase;
 using UnityEngine;
 using Xunit;
 
-// Issue #2: the first commit's rules that combat rests on: the damage formula, the monster power rates of the two
+// The rules that combat rests on: the damage formula, the monster power rates of the two
 // tables that carry them, the equipment type read from an item id, and the facing test hits use.
 public class RulesTests
 {

@@ -2,8 +2,9 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 using static TestGame;
+using static Host.BootScene;
 
-// Issue #3: the screen parts every screen uses: the message boxes calling back the delegate of the button pressed,
+// The screen parts every screen uses: the message boxes calling back the delegate of the button pressed,
 // and an inventory button (nui_click_* on NGUI's UIButtonMessage) handing its click on to its screen and the server.
 public class ScreenPartsTests
 {

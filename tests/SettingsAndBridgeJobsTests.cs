@@ -4,6 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 using static TestGame;
+using static Host.BootScene;
 
 // Jobs 27–29: the settings popup and the language switch, the Google Play reports and buttons behind the sign-in
 // stand-in, and the Android bridge (replies delivered as the Android side delivers them, by OnAndroidMessage).

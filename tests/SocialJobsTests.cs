@@ -3,24 +3,18 @@ using AlsaVik;
 using UnityEngine;
 using Xunit;
 using static TestGame;
+using static Host.BootScene;
 
 // Jobs 18–26: mail, friends, mercenaries, quests, rankings, chat, notices, coupons and the tutorial, each through the
 // game's own NetworkConnector (or the screen handler that starts it) against the server stand-in's seed.
 public class SocialJobsTests
 {
-    // Logs in as the login screen's guest login does (the reply carries the character, inventory, pets and skills).
-    internal static TestGame LoggedIn(System.Action<GameServer.Account> seed = null)
-    {
-        TestGame game = new TestGame(seed);
-        game.Login();
-        return game;
-    }
-
     [Fact]
     public void Job18_MailListIsReadAndAMailedSwordArrivesInTheInventory()
     {
-        using (TestGame game = LoggedIn())
+        using (TestGame game = new TestGame())
         {
+            game.Login();
             // The mail popup with the row of mail 2, as nui_mail.DrawMail names it.
             GameObject mail = new GameObject("Mail");
             mail.AddComponent<nui_mail>();
@@ -55,8 +49,9 @@ public class SocialJobsTests
     [Fact]
     public void Job19_FriendListsAreReadAndAcceptingARequestMakesAFriend()
     {
-        using (TestGame game = LoggedIn())
+        using (TestGame game = new TestGame())
         {
+            game.Login();
             game.Send(() => NetworkConnector.SendGetFriendList("mercenary"));
             Assert.Equal(new[] { "Aria", "Borin" }, NetworkConnector.friendList.Select(f => f.nickname).ToArray());
             Assert.Equal(-1, NetworkConnector.friendList[0].soulStoneTime);
@@ -83,8 +78,9 @@ public class SocialJobsTests
     [Fact]
     public void Job20_MercenaryListIsReadAndAHiredMercenaryJoins()
     {
-        using (TestGame game = LoggedIn())
+        using (TestGame game = new TestGame())
         {
+            game.Login();
             cPlayerBox box = LobbyParts.PlayerBox();
 
             game.Send(() => NetworkConnector.SendGetMercenary());
@@ -110,8 +106,9 @@ public class SocialJobsTests
     [Fact]
     public void Job21_QuestsAreSplitIntoNormalAndDailyAndAFinishedOneIsRewarded()
     {
-        using (TestGame game = LoggedIn())
+        using (TestGame game = new TestGame())
         {
+            game.Login();
             cPlayerBox box = LobbyParts.PlayerBox();
 
             game.Send(() => NetworkConnector.SendGetNewQuestCnt());
@@ -138,8 +135,9 @@ public class SocialJobsTests
     [Fact]
     public void Job22_DungeonRankingsAndRankingRewardsAreRead()
     {
-        using (TestGame game = LoggedIn())
+        using (TestGame game = new TestGame())
         {
+            game.Login();
             game.Send(() => NetworkConnector.SendGetDungeonRanking(1));
             Assert.Equal(new[] { "Dorn", "Cyra", "Aria", "Fenn", "Tester", "Borin", "Elin" },
                 NetworkConnector.sDungeonRank_All.Select(r => r.nickname).ToArray());
@@ -166,8 +164,9 @@ public class SocialJobsTests
     [Fact]
     public void Job23_ChatRoomIsEnteredAndASentLineComesBack()
     {
-        using (TestGame game = LoggedIn())
+        using (TestGame game = new TestGame())
         {
+            game.Login();
             game.Send(() => NetworkConnector.SendInRedisChatRoom());
             Assert.Equal(0ul, NetworkConnector.chatIdx);
 
@@ -192,8 +191,9 @@ public class SocialJobsTests
     [Fact]
     public void Job24_NoticeListIsReadAndEachImageIsShownUntilConfirmed()
     {
-        using (TestGame game = LoggedIn())
+        using (TestGame game = new TestGame())
         {
+            game.Login();
             // The notice screen: the panel with its image and the "don't show again" check box.
             GameObject notice = new GameObject("Notice");
             nui_notice screen = notice.AddComponent<nui_notice>();
@@ -222,8 +222,9 @@ public class SocialJobsTests
     [Fact]
     public void Job25_ACouponIsRedeemedOnceAndRefusedWhenUsed()
     {
-        using (TestGame game = LoggedIn())
+        using (TestGame game = new TestGame())
         {
+            game.Login();
             // The settings popup's code entry, as nui_setting.Press_EnterCode reads it.
             GameObject setting = new GameObject("Setting");
             nui_setting screen = setting.AddComponent<nui_setting>();
@@ -247,8 +248,9 @@ public class SocialJobsTests
     [Fact]
     public void Job26_TutorialItemsAreGivenAndSkippingSavesTheStep()
     {
-        using (TestGame game = LoggedIn())
+        using (TestGame game = new TestGame())
         {
+            game.Login();
             // The tutorial overlay with the shadow panels its Awake sizes.
             GameObject tutorial = new GameObject("Tutorial");
             GameObject dummy = Child(tutorial, "dummy_tut");

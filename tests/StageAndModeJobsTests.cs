@@ -28,8 +28,7 @@ public class StageAndModeJobsTests : System.IDisposable
     // wave loader with the stage's wave file.
     static cPlayerBox StageScene(int soulStones)
     {
-        new GameObject("SystemMessage").AddComponent<cGUISystemMessage>();
-        new GameObject("GUI").AddComponent<cGUI>();
+        LobbyParts.SystemMessage();
         cPlayerBox player = LobbyParts.PlayerBox();
         player.SoulStone = soulStones;
         cStageWave waves = new GameObject("StageWave").AddComponent<cStageWave>();
@@ -46,8 +45,9 @@ public class StageAndModeJobsTests : System.IDisposable
     [Fact]
     public void Job12_StageListIsReadAndEnteringAStageTakesASoulStoneAndLoadsTheStage()
     {
-        using (TestGame game = SocialJobsTests.LoggedIn())
+        using (TestGame game = new TestGame())
         {
+            game.Login();
             game.Send(() => NetworkConnector.Instance.SendGetStageList());
             Assert.Equal(new byte[] { 1, 2 }, NetworkConnector.stageInfo.Select(s => s.Difficulty).ToArray());
             Assert.Equal(3, NetworkConnector.stageInfo[0].StageStar);
@@ -73,8 +73,9 @@ public class StageAndModeJobsTests : System.IDisposable
     [Fact]
     public void Job12_WithoutASoulStoneTheStageIsRefused()
     {
-        using (TestGame game = SocialJobsTests.LoggedIn(a => a.DCoin = 0))
+        using (TestGame game = new TestGame(a => a.DCoin = 0))
         {
+            game.Login();
             // No stone shown in the lobby: the entry is refused before anything is sent.
             cPlayerBox box = StageScene(0);
             DarkLord.InStage("Scene_Campthief", 0);
@@ -96,8 +97,9 @@ public class StageAndModeJobsTests : System.IDisposable
     [Fact]
     public void Job13_ClearingAStageGivesTheCollectedGoldAndDropsExpAndTheClearReward()
     {
-        using (TestGame game = SocialJobsTests.LoggedIn())
+        using (TestGame game = new TestGame())
         {
+            game.Login();
             GameObject clear = new GameObject("StageClear");
             clear.AddComponent<cStageClear>();
             cPlayerBox box = StageScene(5);
@@ -135,8 +137,9 @@ public class StageAndModeJobsTests : System.IDisposable
     [Fact]
     public void Job14_InfinityRankingStartResultCoinsAndWeeklyReward()
     {
-        using (TestGame game = SocialJobsTests.LoggedIn())
+        using (TestGame game = new TestGame())
         {
+            game.Login();
             cPlayerBox box = StageScene(5);
             game.Send(() => NetworkConnector.SendGetInfinityRanking());
             Assert.Equal(new[] { "Dorn", "Aria", "Fenn", "Tester", "Borin", "Cyra", "Elin" },
@@ -173,8 +176,9 @@ public class StageAndModeJobsTests : System.IDisposable
     [Fact]
     public void Job15_PvpRankingOpponentDuelResultCoinsAndWeeklyReward()
     {
-        using (TestGame game = SocialJobsTests.LoggedIn())
+        using (TestGame game = new TestGame())
         {
+            game.Login();
             cPlayerBox box = StageScene(5);
             game.Send(() => NetworkConnector.SendGetPVPRanking());
             Assert.Equal(4u, NetworkConnector.pvpCharInfo.ranking);
@@ -217,8 +221,9 @@ public class StageAndModeJobsTests : System.IDisposable
     [Fact]
     public void Job16_PillageTakesATreasureThatCompletesASetForItsReward()
     {
-        using (TestGame game = SocialJobsTests.LoggedIn())
+        using (TestGame game = new TestGame())
         {
+            game.Login();
             cPlayerBox box = StageScene(5);
             game.Send(() => NetworkConnector.SendGetTreasureList(0, "x"));
             NetworkConnector.TreasureSet set = Assert.Single(NetworkConnector.treasureSet);

@@ -32,13 +32,28 @@ public class TestGame : IDisposable
         }
     }
 
-    // A clean engine with its own saved-data folder, and the game's statics as a fresh start of the game has them: no
+    // The run's saved-data folder: emptied at each fresh start, removed when the run ends.
+    static readonly string SavedData = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+
+    static TestGame()
+    {
+        AppDomain.CurrentDomain.ProcessExit += (sender, e) => RemoveSavedData();
+    }
+
+    static void RemoveSavedData()
+    {
+        if (Directory.Exists(SavedData))
+            Directory.Delete(SavedData, true);
+    }
+
+    // A clean engine with an empty saved-data folder, and the game's statics as a fresh start of the game has them: no
     // tables yet, no level loaded, not logged in.
     public static void FreshStart()
     {
         System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
         EngineHost.Reset();
-        EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        RemoveSavedData();
+        EngineHost.PersistentDataPath = SavedData;
         DB.isCreateTables = false;
         GUILoadingScene.loadingCount = 0;
         DarkLord.isLoadingLevel = false;
@@ -68,24 +83,18 @@ public class TestGame : IDisposable
         EngineHost.Step(1f / 30f);
     }
 
-    // Logs in with the seed's id and password as the login screen's guest login (or the given login type) does.
+    // Logs in with the seed's id and password as the login screen's guest login (or the given login type) does, then
+    // reads the account as the login screen goes on to (the replies carry the character, inventory, pets, skills).
     public void Login(byte loginType = NetworkConnector.LoginType_Guest)
     {
         Send(() => NetworkConnector.Login(NetworkConnector.RecvLogin, loginType, Account.Id, Account.Password));
         Assert.True(NetworkConnector.IsLogin);
+        Send(() => NetworkConnector.GetAccount(NetworkConnector.RecvGetAccount));
     }
 
     public void Dispose()
     {
         Server.Stop();
-    }
-
-    // A new object under parent, as a scene's hierarchy holds the parts the tests build.
-    public static GameObject Child(GameObject parent, string name)
-    {
-        GameObject child = new GameObject(name);
-        child.transform.parent = parent.transform;
-        return child;
     }
 
     static int FreePort()
