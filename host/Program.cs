@@ -61,12 +61,15 @@ namespace Host
         {
             NetworkConnector.ServerURL = serverUrl;
 
-            new GameObject("DB").AddComponent<DB>();
-            new GameObject("Language").AddComponent<Language>();
+            // The boot singletons outlive scene loads, as the game's own long-lived objects do (DarkLord and
+            // AndroidConnector keep themselves; these three are kept here).
+            UnityEngine.Object.DontDestroyOnLoad(new GameObject("DB").AddComponent<DB>());
+            UnityEngine.Object.DontDestroyOnLoad(new GameObject("Language").AddComponent<Language>());
 
             // Fields are set before Awake runs, as the scene's serialized values are.
             GameObject nc = new GameObject("NetworkConnector");
             nc.SetActive(false);
+            UnityEngine.Object.DontDestroyOnLoad(nc);
             NetworkConnector connector = nc.AddComponent<NetworkConnector>();
             connector.m_Market = "Test";
             connector.m_ServerURL = string.Empty;

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -10,23 +11,40 @@ using ItemInfo = NetworkConnector.ItemInfo;
 public class CharacterAndItemJobsTests
 {
     [Fact]
-    public void CreateCharacter_TakenNameIsRefused_FreeNameCreatesTheStarterCharacter()
+    public void CreateCharacter_FromTheStartThroughThePrologueLoad_TakenNameIsRefused_FreeNameCreatesTheStarterCharacter()
     {
         using (TestGame game = new TestGame(a => { a.Character = null; a.Items.Clear(); a.Pets.Clear(); a.Skills.Clear(); a.Nickname = ""; }))
         {
-            JobCalls.LogIn(game);
+            // The login screen's account reply sends an account with no character to the prologue: a scene load.
+            game.Login();
+            game.Send(() => NetworkConnector.GetAccount(GameObject.Find("Login").GetComponent<nui_Login>().RecvGetAccount));
+            Until(() => Application.loadedLevelName == "00_Prologue");
+
+            // The creation screen (its scene is not written): the name input, the player box, an empty costume box
+            // and a stand-in for the preview model the screen waits for.
+            LobbyParts.PlayerBox();
+            new GameObject("ItemBox").AddComponent<cItembox>().m_costume = new List<Transform>();
+            GameObject preview = new GameObject("Char_Xeon");
+            preview.SetActive(false);
+            Player.sThis = preview.AddComponent<Player>();
+            GameObject screen = new GameObject("CreateCharacter");
+            UIInput name = Child(Child(screen, "nickname"), "input_nickname").AddComponent<UIInput>();
+            screen.AddComponent<nui_CreateCharacter>();
+            EngineHost.Run(0.2f);
+
+            name.value = "DarkLord";
+            game.Send(() => screen.SendMessage("Press_Create"));
+            Assert.Equal(-9, NetworkConnector.ResultCode);
             Assert.Null(game.Account.Character);
 
-            JobCalls.Refused(game, () => NetworkConnector.SendCheckCharacterName("DarkLord"), -9);
-
-            // nui_CreateCharacter.Press_Create sends the name check; its reply handler then sends the create.
-            JobCalls.Ok(game, () => NetworkConnector.SendCheckCharacterName("Hero"));
-            JobCalls.Ok(game, () => NetworkConnector.SendCreateCharacter(101010101, 2, 1, "Hero"));
-
+            // Press_Create sends the name check; its reply handler then sends the create.
+            name.value = "Hero";
+            game.Send(() => screen.SendMessage("Press_Create"));
+            Assert.Equal(1, NetworkConnector.ResultCode);
             Assert.Equal("Hero", NetworkConnector.Nickname);
             Assert.Equal(game.Account.Character.CharCode, NetworkConnector.characterInfo.CharCode);
             Assert.Equal(101010101u, NetworkConnector.characterInfo.ItemId);
-            Assert.Equal(2, NetworkConnector.characterInfo.Hair);
+            Assert.Equal(1, NetworkConnector.characterInfo.Hair);
             Assert.Equal(new uint[] { 201010101, 202010101 }, NetworkConnector.Inven.Select(i => i.ItemId).OrderBy(i => i).ToArray());
             Assert.Equal(2, NetworkConnector.EquipItems.Count);
             Assert.Equal(game.Account.AppKey, AlsaVik.xUnityNetwork.AppKey);
