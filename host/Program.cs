@@ -22,6 +22,8 @@ namespace Host
         public static int Main(string[] args)
         {
             Console.OutputEncoding = Encoding.UTF8;
+            // The data tables are read with the current culture: the same numbers on every machine, as in the tests.
+            System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
             BootScene.Build(args.Length > 0 ? args[0] : "http://127.0.0.1:8080/darklord/web/");
 
             // Standard input is read on its own thread; each line is carried out between two frames.
