@@ -52,6 +52,8 @@ namespace Host
                 }
                 Frame();
             }
+            // Unity writes the prefs when play mode ends; so does the host.
+            PlayerPrefs.Save();
             return 0;
         }
     }
