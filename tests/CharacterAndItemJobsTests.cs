@@ -6,8 +6,9 @@ using static TestGame;
 using ItemInfo = NetworkConnector.ItemInfo;
 
 // Jobs 3–7: create character, equip/unequip, inventory, equipment upgrade, compose. Each goes through the real
-// NetworkConnector Send… → server stand-in → Recv… path; the screens that start them need the lobby scene's player
-// and prefabs, which are not written, so the tests call the Send… the screen calls (see JOBS.md).
+// NetworkConnector Send… → server stand-in → Recv… path; job 3 starts from its screen's Press_Create after the
+// prologue load; the screens of jobs 4–7 need the lobby scene's player and prefabs, which are not written, so those
+// tests call the Send… the screen calls (see JOBS.md).
 public class CharacterAndItemJobsTests
 {
     [Fact]
