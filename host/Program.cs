@@ -22,6 +22,8 @@ namespace Host
         public static int Main(string[] args)
         {
             Console.OutputEncoding = Encoding.UTF8;
+            // The data tables are read with the current culture: the same numbers on every machine, as in the tests.
+            System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
             BootScene.Build(args.Length > 0 ? args[0] : "http://127.0.0.1:8080/darklord/web/");
 
             // Standard input is read on its own thread; each line is carried out between two frames.
@@ -50,6 +52,8 @@ namespace Host
                 }
                 Frame();
             }
+            // Unity writes the prefs when play mode ends; so does the host.
+            PlayerPrefs.Save();
             return 0;
         }
     }
@@ -65,6 +69,7 @@ namespace Host
             // Fields are set before Awake runs, as the scene's serialized values are.
             GameObject nc = new GameObject("NetworkConnector");
             nc.SetActive(false);
+            UnityEngine.Object.DontDestroyOnLoad(nc);
             NetworkConnector connector = nc.AddComponent<NetworkConnector>();
             connector.m_Market = "Test";
             connector.m_ServerURL = string.Empty;
@@ -88,14 +93,17 @@ namespace Host
             login.SetActive(true);
         }
 
-        // The tables: DB (its DBType set before it wakes, as the scene's serialized value is) and Language.
+        // The tables: DB (its DBType set before it wakes, as the scene's serialized value is) and Language. The boot
+        // singletons outlive scene loads, as the game's own long-lived objects do (DarkLord and AndroidConnector keep
+        // themselves; the host keeps these and NetworkConnector).
         public static void Tables(DB.Type mode)
         {
             GameObject db = new GameObject("DB");
             db.SetActive(false);
             db.AddComponent<DB>().DBType = mode;
             db.SetActive(true);
-            new GameObject("Language").AddComponent<Language>();
+            UnityEngine.Object.DontDestroyOnLoad(db);
+            UnityEngine.Object.DontDestroyOnLoad(new GameObject("Language").AddComponent<Language>());
         }
 
         // A new object under parent, as the scene's hierarchy holds it.

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -6,29 +7,46 @@ using static Host.BootScene;
 using ItemInfo = NetworkConnector.ItemInfo;
 
 // Create character, equip/unequip, inventory, equipment upgrade, compose. Each goes through the real
-// NetworkConnector Send… → server stand-in → Recv… path; the screens that start them need the lobby scene's player
-// and prefabs, which are not written, so the tests call the Send… the screen calls.
+// NetworkConnector Send… → server stand-in → Recv… path; the character is created from its screen's Press_Create
+// after the prologue load; the other screens need the lobby scene's player and prefabs, which are not written, so
+// those tests call the Send… the screen calls.
 public class CharacterAndItemJobsTests
 {
     [Fact]
-    public void CreateCharacter_TakenNameIsRefused_FreeNameCreatesTheStarterCharacter()
+    public void CreateCharacter_FromTheStartThroughThePrologueLoad_TakenNameIsRefused_FreeNameCreatesTheStarterCharacter()
     {
         using (TestGame game = new TestGame(a => { a.Character = null; a.Items.Clear(); a.Pets.Clear(); a.Skills.Clear(); a.Nickname = ""; }))
         {
+            // The login screen's account reply sends an account with no character to the prologue: a scene load.
             game.Login();
+            game.Send(() => NetworkConnector.GetAccount(GameObject.Find("Login").GetComponent<nui_Login>().RecvGetAccount));
+            Until(() => Application.loadedLevelName == "00_Prologue");
+
+            // The creation screen (its scene is not written): the name input, the player box, an empty costume box
+            // and a stand-in for the preview model the screen waits for.
+            LobbyParts.PlayerBox();
+            new GameObject("ItemBox").AddComponent<cItembox>().m_costume = new List<Transform>();
+            GameObject preview = new GameObject("Char_Xeon");
+            preview.SetActive(false);
+            Player.sThis = preview.AddComponent<Player>();
+            GameObject screen = new GameObject("CreateCharacter");
+            UIInput name = Child(Child(screen, "nickname"), "input_nickname").AddComponent<UIInput>();
+            screen.AddComponent<nui_CreateCharacter>();
+            EngineHost.Run(0.2f);
+
+            name.value = "DarkLord";
+            game.Send(() => screen.SendMessage("Press_Create"));
+            Assert.Equal(-9, NetworkConnector.ResultCode);
             Assert.Null(game.Account.Character);
 
-            game.Send(() => NetworkConnector.SendCheckCharacterName("DarkLord"));
-            Assert.Equal(-9, NetworkConnector.ResultCode);
-
-            // nui_CreateCharacter.Press_Create sends the name check; its reply handler then sends the create.
-            game.Send(() => NetworkConnector.SendCheckCharacterName("Hero"));
-            game.Send(() => NetworkConnector.SendCreateCharacter(101010101, 2, 1, "Hero"));
-
+            // Press_Create sends the name check; its reply handler then sends the create.
+            name.value = "Hero";
+            game.Send(() => screen.SendMessage("Press_Create"));
+            Assert.Equal(1, NetworkConnector.ResultCode);
             Assert.Equal("Hero", NetworkConnector.Nickname);
             Assert.Equal(game.Account.Character.CharCode, NetworkConnector.characterInfo.CharCode);
             Assert.Equal(101010101u, NetworkConnector.characterInfo.ItemId);
-            Assert.Equal(2, NetworkConnector.characterInfo.Hair);
+            Assert.Equal(1, NetworkConnector.characterInfo.Hair);
             Assert.Equal(new uint[] { 201010101, 202010101 }, NetworkConnector.Inven.Select(i => i.ItemId).OrderBy(i => i).ToArray());
             Assert.Equal(2, NetworkConnector.EquipItems.Count);
             Assert.Equal(game.Account.AppKey, AlsaVik.xUnityNetwork.AppKey);
