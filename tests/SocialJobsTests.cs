@@ -132,6 +132,11 @@ public class SocialJobsTests
 
             game.Send(() => NetworkConnector.SendGetQuestList());
             Assert.Equal(new ulong[] { 2 }, NetworkConnector.normalQuest.Select(q => q.questCode).ToArray());
+
+            // The daily quest's row holds gems, gold and a box, as nui_quest lists them: all three come by mail.
+            game.Send(() => NetworkConnector.SendRewardQuest(3));
+            game.Send(() => NetworkConnector.Instance.SendGetMailList(0, 100));
+            Assert.Equal(new uint[] { 503010101, 302010101, 301010101, 302010101 }, NetworkConnector.mailInfo.Take(4).Select(m => m.itemID).ToArray());
         }
     }
 

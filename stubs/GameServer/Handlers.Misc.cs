@@ -32,9 +32,9 @@ namespace GameServer
             return Reply.Ok().Add(cnt, r.NewAppKey());
         }
 
-        // RewardQuest(ulong questCode): a finished quest's reward: the item by mail, exp and skill points at once. The
-        // quest's own reward fields, or else the Quest table's first reward item and its RewardEXP. Answers the exp, skill
-        // points, the quest's kind and code.
+        // RewardQuest(ulong questCode): a finished quest's reward: the items by mail, exp and skill points at once. The
+        // quest's own reward fields, or else every reward item of its Quest row (as nui_quest lists them) and its
+        // RewardEXP. Answers the exp, skill points, the quest's kind and code.
         static string RewardQuest(Request r)
         {
             Account a = r.Account;
@@ -42,22 +42,19 @@ namespace GameServer
             Quest q = a.Quests.Find(delegate (Quest x) { return x.QuestCode == code; });
             if (q == null || q.State != 1 || a.Character == null)
                 return Reply.Code(Refused);
-            uint itemId = q.RewardItemId;
-            uint cnt = q.RewardCnt;
             uint exp = q.RewardExp;
-            if (itemId == 0 && exp == 0)
-            {
-                Dictionary<string, string> row = GameData.Row("Quest", q.QuestId);
-                for (int n = 1; n <= 3 && itemId == 0; n++)
-                {
-                    itemId = (uint)GameData.Num(row, "Reward0" + n + "ID");
-                    cnt = (uint)GameData.Num(row, "Reward0" + n + "Count");
-                }
+            Dictionary<string, string> row = q.RewardItemId == 0 && exp == 0 ? GameData.Row("Quest", q.QuestId) : null;
+            if (row != null)
                 exp = (uint)GameData.Num(row, "RewardEXP");
-            }
             q.State = 2;
-            if (itemId != 0)
-                a.SendMail("Quest Reward", "Quest Reward", itemId, Math.Max(1u, cnt), 0, "GM");
+            if (q.RewardItemId != 0)
+                a.SendMail("Quest Reward", "Quest Reward", q.RewardItemId, Math.Max(1u, q.RewardCnt), 0, "GM");
+            for (int n = 1; n <= 3 && row != null; n++)
+            {
+                uint itemId = (uint)GameData.Num(row, "Reward0" + n + "ID");
+                if (itemId != 0)
+                    a.SendMail("Quest Reward", "Quest Reward", itemId, Math.Max(1u, (uint)GameData.Num(row, "Reward0" + n + "Count")), 0, "GM");
+            }
             a.Character.Exp += exp;
             a.Character.SkillPoint = (byte)Math.Min(byte.MaxValue, a.Character.SkillPoint + q.RewardSkillPoint);
             return Reply.Ok().Add(a.Character.Exp, a.Character.SkillPoint, q.Kind, q.QuestCode, r.NewAppKey());
