@@ -143,7 +143,12 @@ public class SocialJobsTests
     [Fact]
     public void Job22_DungeonRankingsAndRankingRewardsAreRead()
     {
-        using (TestGame game = LoggedIn())
+        // A "Percent" band ahead of the others: last week's rank 5 of 7 players is the top 71%.
+        using (TestGame game = LoggedIn(a =>
+        {
+            a.LastWeekDungeonRank = 5;
+            a.RankingRewards.Insert(0, new GameServer.RankingRewardBand { Name = "60%-80%", RangeType = "Percent", Min = 60, Max = 80, ItemId = 301010101, Count = 15 });
+        }))
         {
             game.Send(() => NetworkConnector.SendGetDungeonRanking(1));
             Assert.Equal(new[] { "Dorn", "Cyra", "Aria", "Fenn", "Tester", "Borin", "Elin" },
@@ -157,13 +162,13 @@ public class SocialJobsTests
             Assert.Equal(new[] { "Aria", "Tester", "Borin" }, NetworkConnector.sDungeonRank_Friends.Select(r => r.nickname).ToArray());
 
             game.Send(() => NetworkConnector.SendGetRankingRewardList());
-            Assert.Equal(new[] { "1st", "2nd-3rd", "4th-10th" }, NetworkConnector.sRankingRewardList.Select(r => r.name).ToArray());
-            Assert.Equal(2000, NetworkConnector.sRankingRewardList[2].count);
+            Assert.Equal(new[] { "60%-80%", "1st", "2nd-3rd", "4th-10th" }, NetworkConnector.sRankingRewardList.Select(r => r.name).ToArray());
+            Assert.Equal(2000, NetworkConnector.sRankingRewardList[3].count);
 
-            // Last week's rank 3 is in the second band: its 30 gems come by mail, once.
+            // Rank 5 pays by its share in the Percent band (not as ranks 60-80): its 15 gems come by mail, once.
             game.Send(() => NetworkConnector.SendGetRankingReward());
             Assert.Equal(1, NetworkConnector.ResultCode);
-            Assert.Contains(game.Account.Mails, m => m.ItemId == 301010101 && m.Count == 30 && m.Title == "2nd-3rd");
+            Assert.Contains(game.Account.Mails, m => m.ItemId == 301010101 && m.Count == 15 && m.Title == "60%-80%");
             Assert.False(game.Account.RankingRewardPending);
         }
     }

@@ -204,13 +204,19 @@ namespace GameServer
             return reply.Add(r.NewAppKey());
         }
 
-        // GetRankingReward: last week's reward, once: the first band holding last week's rank; "1", its item and count, sent
-        // by mail — or "0" when there is none to take.
+        // GetRankingReward: last week's reward, once: the first band holding last week's rank — a "Percent" band by the
+        // rank's share of all players (rank / players * 100, as nui_dice_ranking reckons it), any other by the rank itself;
+        // "1", its item and count, sent by mail — or "0" when there is none to take.
         static string GetRankingReward(Request r)
         {
             Account a = r.Account;
+            int rank = a.LastWeekDungeonRank;
+            float share = (float)rank / (float)DungeonRanking(a).Count * 100;
             RankingRewardBand band = a.RankingRewardPending
-                ? a.RankingRewards.Find(delegate (RankingRewardBand b) { return a.LastWeekDungeonRank >= b.Min && a.LastWeekDungeonRank <= b.Max; })
+                ? a.RankingRewards.Find(delegate (RankingRewardBand b)
+                {
+                    return b.RangeType == "Percent" ? share >= b.Min && share <= b.Max : rank >= b.Min && rank <= b.Max;
+                })
                 : null;
             if (band == null)
                 return Reply.Ok().Add("0", r.NewAppKey());
