@@ -217,13 +217,13 @@ public class StageAndModeJobsTests : System.IDisposable
     [Fact]
     public void Job16_PillageTakesATreasureThatCompletesASetForItsReward()
     {
-        using (TestGame game = SocialJobsTests.LoggedIn())
+        using (TestGame game = SocialJobsTests.LoggedIn(a => a.Treasures[0].Cnt = 2))
         {
             cPlayerBox box = StageScene(5);
             game.Send(() => NetworkConnector.SendGetTreasureList(0, "x"));
             NetworkConnector.TreasureSet set = Assert.Single(NetworkConnector.treasureSet);
             Assert.Equal("Ancient Relics", set.name);
-            Assert.Equal(new[] { 1, 1, 1, -1 }, set.treasure.Select(t => t.treasureCnt).ToArray());
+            Assert.Equal(new[] { 2, 1, 1, -1 }, set.treasure.Select(t => t.treasureCnt).ToArray());
             uint missing = set.treasure[3].treasureId;
 
             game.Send(() => NetworkConnector.SendGetTreasureUser(missing));
@@ -240,14 +240,15 @@ public class StageAndModeJobsTests : System.IDisposable
             Assert.Equal(1, NetworkConnector.ResultCode);
 
             game.Send(() => NetworkConnector.SendGetTreasureList(0, "x"));
-            Assert.Equal(new[] { 1, 1, 1, 1 }, NetworkConnector.treasureSet[0].treasure.Select(t => t.treasureCnt).ToArray());
+            Assert.Equal(new[] { 2, 1, 1, 1 }, NetworkConnector.treasureSet[0].treasure.Select(t => t.treasureCnt).ToArray());
 
             // The complete set is spent for its reward, sent by mail.
             game.Send(() => NetworkConnector.SendRewardTreasure(1));
             Assert.Equal(1, NetworkConnector.ResultCode);
             Assert.Contains(game.Account.Mails, m => m.ItemId == set.rewardId);
+            // Spent pieces read 0, not -1 (never found): nui_click_treasure lets a 0 be clicked while its set holds another.
             game.Send(() => NetworkConnector.SendGetTreasureList(0, "x"));
-            Assert.Equal(new[] { -1, -1, -1, -1 }, NetworkConnector.treasureSet[0].treasure.Select(t => t.treasureCnt).ToArray());
+            Assert.Equal(new[] { 1, 0, 0, 0 }, NetworkConnector.treasureSet[0].treasure.Select(t => t.treasureCnt).ToArray());
         }
     }
 }

@@ -288,7 +288,7 @@ namespace GameServer
         // ----- pillage and treasures -----
 
         // GetTreasureList(byte startIdx, string myinfo): the treasure sets from startIdx, each with its four treasures and
-        // how many of each I hold (-1: none).
+        // how many of each I hold (0 once had and spent; -1 never had).
         static string GetTreasureList(Request r)
         {
             Account a = r.Account;
@@ -301,8 +301,8 @@ namespace GameServer
                 for (int t = 0; t < 4; t++)
                 {
                     TreasureSlot slot = t < set.Treasures.Count ? set.Treasures[t] : new TreasureSlot();
-                    int cnt = a.TreasureCntOf(slot.TreasureId);
-                    reply.Add(slot.TreasureId, cnt > 0 ? cnt : -1, slot.Idx, slot.Icon);
+                    TreasureCount held = Account.FindTreasure(a.Treasures, slot.TreasureId);
+                    reply.Add(slot.TreasureId, held == null ? -1 : held.Cnt, slot.Idx, slot.Icon);
                 }
             }
             return reply.Add(r.Str("myinfo"), r.NewAppKey());
