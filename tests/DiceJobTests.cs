@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 // Job 17: the dice board — the tile odds read at login, the board saved by dice_root.SaveDiceNet (a die spent) and loaded
-// back for the lobby, dice added, gold from a tile, and the round's end — through the game's own NetworkConnector.
+// back for the lobby, the board kept through a lap's end, dice added and gold from a tile — through the game's own NetworkConnector.
 public class DiceJobTests : System.IDisposable
 {
     // The board lives in the game's statics: leave it empty for the tests that follow.
@@ -30,7 +30,7 @@ public class DiceJobTests : System.IDisposable
     }
 
     [Fact]
-    public void Job17_BoardIsSavedWithADieSpentLoadedBackAndFinished()
+    public void Job17_BoardIsSavedWithADieSpentLoadedBackAndKeptAfterALap()
     {
         using (TestGame game = SocialJobsTests.LoggedIn())
         {
@@ -57,7 +57,10 @@ public class DiceJobTests : System.IDisposable
             Assert.Equal(2, game.Account.Plate.CurPos);
             Assert.Equal(700, game.Account.Plate.BestScore);
 
-            // The lobby loads the board back.
+            // A lap's end saves the board and finishes the lap in the same frame, as nui_dice does; the lobby loads the
+            // board back.
+            game.Send(() => { dice_root.SaveDiceNet(false, false, false); NetworkConnector.SendFinishDicePlate(); });
+            Assert.Contains("FinishDicePlate", game.Server.Log);
             ClearBoard();
             game.Send(() => NetworkConnector.SendLoadDice("Lobby"));
            
@@ -77,14 +80,6 @@ public class DiceJobTests : System.IDisposable
             game.Send(() => NetworkConnector.SendCTChangeGoods(2, 300, "x"));
             Assert.Equal(5300, player.gold);
             Assert.Equal(5300, game.Account.Gold);
-
-            // The round's end clears the board; the best score stays.
-            game.Send(() => NetworkConnector.SendFinishDicePlate());
-            game.Send(() => NetworkConnector.SendLoadDice("Lobby"));
-           
-            Assert.Equal(0, nui_dice.s_BoardSize);
-            Assert.Equal(0, nui_dice.cur_score);
-            Assert.Equal(700, nui_dice.best_score);
         }
     }
 }

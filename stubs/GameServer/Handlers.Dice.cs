@@ -82,17 +82,10 @@ namespace GameServer
             return Reply.Ok().Add(a.AccountCode, a.Dice, a.DiceRemainSec(), r.Str("info"), r.NewAppKey());
         }
 
-        // FinishDicePlate: the round is over; the board is cleared for the next one (the best score stays).
+        // FinishDicePlate: a lap of the board is done. The client sends it in the same frame as the SaveDicePlate that saves
+        // the board after the lap, and goes on playing that board: the saved board and score stay as they are.
         static string FinishDicePlate(Request r)
         {
-            DicePlate p = r.Account.Plate;
-            p.BoardSize = 0;
-            p.CurPos = 0;
-            p.PlateArr = string.Empty;
-            p.ReserveTile = 0;
-            p.CurScore = 0;
-            p.Points = new int[12];
-            p.StartTime = null;
             return Reply.Ok().Add(r.NewAppKey());
         }
 
