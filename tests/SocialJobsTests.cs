@@ -86,17 +86,34 @@ public class SocialJobsTests
         using (TestGame game = LoggedIn())
         {
             cPlayerBox box = LobbyParts.PlayerBox();
+            box.level = 1;
+
+            // The hire popup's list with its row template, as nui_mercenary.RecvGetMercenary fills it.
+            GameObject pop = Child(new GameObject("Mercenary").AddComponent<nui_mercenary>().gameObject, "Pop_Mercenary");
+            nui_mercenary.sMat = pop.transform;
+            GameObject scroll = Child(pop, "HireList_Scroll");
+            scroll.AddComponent<UIScrollView>();
+            UIGrid grid = Child(scroll, "Grid").AddComponent<UIGrid>();
+            GameObject line = Child(scroll, "1Line_MercenaryFriend");
+            line.AddComponent<nui_click_mercenary>();
+            GameObject button = Child(line, "New_Button_Common");
+            Child(button, "Hire_Friend");
+            Child(line, "FriendTag");
+            foreach (GameObject label in new[] { Child(line, "PlayID"), Child(line, "CoolTime"), Child(Child(line, "Icon_Player"), "Label"), Child(Child(button, "Hire_Gold"), "Label") })
+                label.AddComponent<UILabel>();
 
             game.Send(() => NetworkConnector.SendGetMercenary());
             Assert.Equal(6, NetworkConnector.hiredCharList.Count);
             Assert.Equal(new byte[] { 1, 1, 0, 0, 0, 0 }, NetworkConnector.hiredCharList.Select(h => h.frInfo.type).ToArray());
             Assert.Equal("Elin", NetworkConnector.hiredCharList[4].frInfo.nickname);
 
-            // Elin is no friend: hiring her costs her price in gold, then the hired list is fetched.
+            // Elin (level 2) is no friend: her row shows her price for my level 1; hiring her costs that, then the hired
+            // list is fetched.
+            Assert.Equal("165", Telrolin.Find_UILabel(grid.transform.GetChild(4), "New_Button_Common", "Hire_Gold", "Label").text);
             game.Send(() => NetworkConnector.SendHireMercenary(1205));
             Assert.Contains("SendGetHiredMercenary", game.Server.Log);
-            Assert.Equal(4900, box.gold);
-            Assert.Equal(4900, game.Account.Gold);
+            Assert.Equal(4835, box.gold);
+            Assert.Equal(4835, game.Account.Gold);
 
             game.Send(() => NetworkConnector.SendUseMercenary());
             Assert.Equal("Elin", NetworkConnector.hiredChar.NickName);

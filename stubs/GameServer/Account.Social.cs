@@ -207,12 +207,11 @@ namespace GameServer
         public Character Character = new Character();
         public List<Item> Items = new List<Item>();
         public Pet Pet;
-        // The summary GetHiredCharList shows, and the gold a non-friend costs to hire.
+        // The summary GetHiredCharList shows.
         public float Vitality;
         public float Attack;
         public float Defence;
         public float PetAttack;
-        public int HireCost = 100;
         public DateTime LastHired = DateTime.MinValue;
         public DateTime SoulStoneSent = DateTime.MinValue;
         public uint PvpPoint;

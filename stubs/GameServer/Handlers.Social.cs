@@ -234,7 +234,7 @@ namespace GameServer
         }
 
         // SendHireMercenary(ulong charCode): a friend is free once FriendHireSeconds have passed since the last hire; anyone
-        // else costs their HireCost in gold. Answers the gold left.
+        // else costs the gold nui_mercenary shows for them (HirePrice). Answers the gold left.
         static string SendHireMercenary(Request r)
         {
             Account a = r.Account;
@@ -248,13 +248,29 @@ namespace GameServer
             }
             else
             {
-                if (a.Gold < p.HireCost)
+                int price = HirePrice(HeroLevel(a.Character == null ? 0 : a.Character.Exp), HeroLevel(p.Character.Exp));
+                if (a.Gold < price)
                     return Reply.Code(LackGold);
-                a.Gold -= p.HireCost;
+                a.Gold -= price;
             }
             p.LastHired = DateTime.UtcNow;
             a.Hired.Add(p.Character.CharCode);
             return Reply.Ok().Add(a.Gold, r.NewAppKey());
+        }
+
+        // The hire price nui_mercenary.RecvGetMercenary computes from my level and the mercenary's, in the same float steps.
+        private static int HirePrice(int myLv, int hireLv)
+        {
+            if (myLv >= hireLv)
+                return (int)(100 * (1 + (float)(myLv) / 10.0f) * (1 / (float)(myLv - hireLv + 1)) * 5);
+            return (int)((hireLv - myLv) * 100 * (1 + (float)(myLv) / 10.0f) * 1.5f);
+        }
+
+        // A character's level from its exp as the client's DB.GetHeroLevel counts it: the HeroAbility rows whose Exp is at
+        // or below it (at least 1).
+        private static int HeroLevel(uint exp)
+        {
+            return Math.Max(1, GameData.Table("HeroAbility").FindAll(delegate (Dictionary<string, string> row) { return GameData.Num(row, "Exp") <= exp; }).Count);
         }
 
         // SendGetHiredMercenary: the hired mercenaries; the parser takes the key from the second-to-last field, so the
