@@ -60,6 +60,9 @@ public class PetSkillShopJobsTests
             Assert.Equal(3, NetworkConnector.characterInfo.SkillPoint);
             Assert.Equal(80, cPlayerBox.sThis.gem);
             Assert.Empty(game.Account.Skills);
+            // The hot slots stay: signing in again reads the character with the skill still on the first.
+            game.Login();
+            Assert.Equal(901010116ul, NetworkConnector.characterInfo.HotSlot1);
         }
     }
 

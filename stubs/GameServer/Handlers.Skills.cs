@@ -60,7 +60,8 @@ namespace GameServer
             return Reply.Ok().Add(a.Gem, a.Gold, s.ItemId, s.Level, c.SkillPoint, r.NewAppKey());
         }
 
-        // Forgets every skill and gives back the skill points their levels cost, for 20 gems.
+        // Forgets every skill and gives back the skill points their levels cost, for 20 gems; the hot slots stay as they are
+        // (the client keeps showing them).
         static string ResetSkillPoint(Request r)
         {
             Account a = r.Account;
@@ -77,8 +78,6 @@ namespace GameServer
                     points += SkillPointCost(s.ItemId, level);
             }
             a.Skills.Clear();
-            for (int i = 0; i < c.HotSlots.Length; i++)
-                c.HotSlots[i] = 0;
             c.SkillPoint = (byte)Math.Min(255, points);
             return Reply.Ok().Add(c.SkillPoint, a.Gold, a.Gem, r.NewAppKey());
         }
