@@ -46,14 +46,15 @@ public class StageAndModeJobsTests : System.IDisposable
     [Fact]
     public void Job12_StageListIsReadAndEnteringAStageTakesASoulStoneAndLoadsTheStage()
     {
-        using (TestGame game = SocialJobsTests.LoggedIn())
+        using (TestGame game = SocialJobsTests.LoggedIn(a => a.Stages.RemoveAt(1)))
         {
             game.Send(() => NetworkConnector.Instance.SendGetStageList());
-            Assert.Equal(new byte[] { 1, 2 }, NetworkConnector.stageInfo.Select(s => s.Difficulty).ToArray());
-            Assert.Equal(3, NetworkConnector.stageInfo[0].StageStar);
+            Assert.Equal(3, Assert.Single(NetworkConnector.stageInfo).StageStar);
             Assert.False(NetworkConnector.isGetStageList);
 
+            // A try of the cleared stage 1-1 on hard.
             cPlayerBox box = StageScene(game.Account.DCoin);
+            cStageWave.sThis.stage_level = 2;
             EnterFirstStage(game);
             Assert.Equal(1, NetworkConnector.ResultCode);
             Assert.Equal(4, game.Account.DCoin);
@@ -66,7 +67,12 @@ public class StageAndModeJobsTests : System.IDisposable
             Assert.True(DarkLord.isLoadingLevel);
             Assert.Equal(0, DarkLord.sThis.m_mapid);
             Assert.Equal(1001010101, DarkLord.sThis.m_mapid_db);
-            Assert.Equal(3, game.Account.Stages[0].InCnt);
+            Assert.Equal(1, game.Account.Stages[1].InCnt);
+
+            // It fails: the list still counts one cleared stage, so nui_AdventureMode unlocks nothing more.
+            game.Send(() => NetworkConnector.Instance.SendFailStage());
+            game.Send(() => NetworkConnector.Instance.SendGetStageList());
+            Assert.Single(NetworkConnector.stageInfo);
         }
     }
 

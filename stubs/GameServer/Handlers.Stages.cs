@@ -8,12 +8,18 @@ namespace GameServer
 {
     public static partial class Handlers
     {
-        // GetStageList: the account, the dice-board reset count, then each stage played.
+        // GetStageList: the account, the dice-board reset count, then each stage cleared, once (its first cleared record):
+        // the client counts the rows as cleared stages and unlocks the next one, so a stage only entered or failed is not
+        // listed, nor a stage again for another difficulty.
         static string GetStageList(Request r)
         {
             Account a = r.Account;
-            Reply reply = Reply.Ok().Add(a.AccountCode, a.DiceInitCnt, a.Stages.Count);
+            List<StageRecord> cleared = new List<StageRecord>();
             foreach (StageRecord s in a.Stages)
+                if (s.Star > 0 && !cleared.Exists(delegate (StageRecord c) { return c.StageId == s.StageId; }))
+                    cleared.Add(s);
+            Reply reply = Reply.Ok().Add(a.AccountCode, a.DiceInitCnt, cleared.Count);
+            foreach (StageRecord s in cleared)
                 reply.Add(s.StageId, s.Difficulty, s.Star, s.InCnt);
             return reply.Add(r.NewAppKey());
         }
