@@ -243,6 +243,11 @@ public class SocialJobsTests
             screen.Press_Confirm();
             TestGame.Until(() => nui_notice.isShown);
             Assert.True(panel == null);
+
+            // A file no notice lists is refused, where nui_notice loads the images from.
+            WWW other = new WWW(xUnityNetwork.ServerURL + "Notice/not_a_notice.png");
+            TestGame.Until(() => other.isDone);
+            Assert.StartsWith("404", other.error);
         }
     }
 

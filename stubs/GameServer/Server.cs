@@ -123,13 +123,15 @@ namespace GameServer
             Respond(context, status, "text/plain; charset=utf-8", Encoding.UTF8.GetBytes(body));
         }
 
-        // Notice images (GET ServerURL + "Notice/<file>"): the bytes come from NoticeFiles.Get(fileName) (null: 404).
+        // Notice images (GET ServerURL + "Notice/<file>"): a file of a listed notice (GetNotice) gets its bytes from
+        // NoticeFiles.Get(fileName); any other name, 404.
         private void ServeNotice(HttpListenerContext context, string fileName)
         {
             byte[] bytes;
             lock (gate)
             {
-                bytes = NoticeFiles.Get(WebUtility.UrlDecode(fileName));
+                string name = WebUtility.UrlDecode(fileName);
+                bytes = Account.Notices.Exists(delegate (Notice n) { return n.FileName == name; }) ? NoticeFiles.Get(name) : null;
                 if (bytes != null)
                     Log.Add("Notice/" + fileName);
             }
