@@ -119,11 +119,12 @@ public class SettingsAndBridgeJobsTests
     }
 
     // Job 29: the Naver login button asks Android; Android's reply reaches AndroidConnector's Naver handler, which logs
-    // in through NetworkConnector with the id; the same message again finds no waiting request and is dropped.
+    // in through NetworkConnector with the id (another id is no account here: refused); the same message again finds no
+    // waiting request and is dropped.
     [Fact]
     public void Bridge_NaverLoginReplyLogsInOnce()
     {
-        using (TestGame game = new TestGame())
+        using (TestGame game = new TestGame(a => a.Id = "naver-user-7"))
         using (LogLines log = new LogLines())
         {
             NetworkConnector.Market = "Naver";
@@ -132,6 +133,12 @@ public class SettingsAndBridgeJobsTests
             Assert.Contains(log.Lines, l => l.StartsWith("xAndroidConnector.Send : NaverLogin("));
             Assert.DoesNotContain("Login", game.Server.Log);
 
+            AndroidConnector.Instance.gameObject.SendMessage("OnAndroidMessage", "NaverLogin\tnaver-user-8");
+            TestGame.Until(() => game.Server.Log.Contains("Login") && GameObject.Find("Wait") == null);
+            Assert.Equal(-2, NetworkConnector.ResultCode);
+            Assert.False(NetworkConnector.IsLogin);
+
+            login.SendMessage("PressLoginSelectNaver");
             AndroidConnector.Instance.gameObject.SendMessage("OnAndroidMessage", "NaverLogin\tnaver-user-7");
             TestGame.Until(() => game.Server.Log.Contains("GetAccount") && DarkLord.isLoadingLevel);
             Assert.True(NetworkConnector.IsLogin);
@@ -140,7 +147,7 @@ public class SettingsAndBridgeJobsTests
 
             AndroidConnector.Instance.gameObject.SendMessage("OnAndroidMessage", "NaverLogin\tnaver-user-7");
             EngineHost.Run(0.5f);
-            Assert.Equal(1, game.Server.Log.Count(m => m == "Login"));
+            Assert.Equal(2, game.Server.Log.Count(m => m == "Login"));
             Assert.Contains(log.Lines, l => l.Contains("AndroidConnector.OnAndroid : Key=NaverLogin"));
         }
     }

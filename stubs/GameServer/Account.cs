@@ -8,7 +8,8 @@ namespace GameServer
 {
     public partial class Account
     {
-        // Sign-in: IDPW logins must match Id and Password; the other login types sign in to this account.
+        // Sign-in: IDPW logins must match Id and Password, Google, Facebook and Naver logins Id; a guest login (by device)
+        // signs in to this account.
         public string Id = "tester";
         public string Password = "tester";
         public string Email = string.Empty;

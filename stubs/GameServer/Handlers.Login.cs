@@ -18,13 +18,14 @@ namespace GameServer
         public const int Refused = -1;
         public const int NoSuchAccount = -2;
 
-        // Login(byte loginType, string loginId, string password): 0 IDPW checks the id and password; 1 Google, 2 Facebook,
-        // 3 Naver and 4 Guest sign in to the one account.
+        // Login(byte loginType, string loginId, string password): 0 IDPW checks the id and password; 1 Google, 2 Facebook
+        // and 3 Naver check the id; 4 Guest signs in to the one account.
         static string Login(Request r)
         {
-            if (r.Byte("loginType") == 0)
+            byte type = r.Byte("loginType");
+            if (type == 0)
                 return SignIn(r, r.Str("loginId"), r.Str("password"));
-            return SignIn(r, null, null);
+            return SignIn(r, type <= 3 ? r.Str("loginId") : null, null);
         }
 
         // The test login: ID and PW.
@@ -42,7 +43,7 @@ namespace GameServer
         // Google (1) or Facebook (2) by user id.
         static string LoginGlobal(Request r)
         {
-            return SignIn(r, null, null);
+            return SignIn(r, r.Str("userId"), null);
         }
 
         // Checks id and password when given (null: a sign-in that needs none), then answers what RecvLogin reads.
