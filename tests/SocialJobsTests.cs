@@ -82,17 +82,34 @@ public class SocialJobsTests
         {
             game.Login();
             cPlayerBox box = LobbyParts.PlayerBox();
+            box.level = 1;
+
+            // The hire popup's list with its row template, as nui_mercenary.RecvGetMercenary fills it.
+            GameObject pop = Child(new GameObject("Mercenary").AddComponent<nui_mercenary>().gameObject, "Pop_Mercenary");
+            nui_mercenary.sMat = pop.transform;
+            GameObject scroll = Child(pop, "HireList_Scroll");
+            scroll.AddComponent<UIScrollView>();
+            UIGrid grid = Child(scroll, "Grid").AddComponent<UIGrid>();
+            GameObject line = Child(scroll, "1Line_MercenaryFriend");
+            line.AddComponent<nui_click_mercenary>();
+            GameObject button = Child(line, "New_Button_Common");
+            Child(button, "Hire_Friend");
+            Child(line, "FriendTag");
+            foreach (GameObject label in new[] { Child(line, "PlayID"), Child(line, "CoolTime"), Child(Child(line, "Icon_Player"), "Label"), Child(Child(button, "Hire_Gold"), "Label") })
+                label.AddComponent<UILabel>();
 
             game.Send(() => NetworkConnector.SendGetMercenary());
             Assert.Equal(6, NetworkConnector.hiredCharList.Count);
             Assert.Equal(new byte[] { 1, 1, 0, 0, 0, 0 }, NetworkConnector.hiredCharList.Select(h => h.frInfo.type).ToArray());
             Assert.Equal("Elin", NetworkConnector.hiredCharList[4].frInfo.nickname);
 
-            // Elin is no friend: hiring her costs her price in gold, then the hired list is fetched.
+            // Elin (level 2) is no friend: her row shows her price for my level 1; hiring her costs that, then the hired
+            // list is fetched.
+            Assert.Equal("165", Telrolin.Find_UILabel(grid.transform.GetChild(4), "New_Button_Common", "Hire_Gold", "Label").text);
             game.Send(() => NetworkConnector.SendHireMercenary(1205));
             Assert.Contains("SendGetHiredMercenary", game.Server.Log);
-            Assert.Equal(4900, box.gold);
-            Assert.Equal(4900, game.Account.Gold);
+            Assert.Equal(4835, box.gold);
+            Assert.Equal(4835, game.Account.Gold);
 
             game.Send(() => NetworkConnector.SendUseMercenary());
             Assert.Equal("Elin", NetworkConnector.hiredChar.NickName);
@@ -129,13 +146,23 @@ public class SocialJobsTests
 
             game.Send(() => NetworkConnector.SendGetQuestList());
             Assert.Equal(new ulong[] { 2 }, NetworkConnector.normalQuest.Select(q => q.questCode).ToArray());
+
+            // The daily quest's row holds gems, gold and a box, as nui_quest lists them: all three come by mail.
+            game.Send(() => NetworkConnector.SendRewardQuest(3));
+            game.Send(() => NetworkConnector.Instance.SendGetMailList(0, 100));
+            Assert.Equal(new uint[] { 503010101, 302010101, 301010101, 302010101 }, NetworkConnector.mailInfo.Take(4).Select(m => m.itemID).ToArray());
         }
     }
 
     [Fact]
     public void Job22_DungeonRankingsAndRankingRewardsAreRead()
     {
-        using (TestGame game = new TestGame())
+        // A "Percent" band ahead of the others: last week's rank 5 of 7 players is the top 71%.
+        using (TestGame game = new TestGame(a =>
+        {
+            a.LastWeekDungeonRank = 5;
+            a.RankingRewards.Insert(0, new GameServer.RankingRewardBand { Name = "60%-80%", RangeType = "Percent", Min = 60, Max = 80, ItemId = 301010101, Count = 15 });
+        }))
         {
             game.Login();
             game.Send(() => NetworkConnector.SendGetDungeonRanking(1));
@@ -150,13 +177,13 @@ public class SocialJobsTests
             Assert.Equal(new[] { "Aria", "Tester", "Borin" }, NetworkConnector.sDungeonRank_Friends.Select(r => r.nickname).ToArray());
 
             game.Send(() => NetworkConnector.SendGetRankingRewardList());
-            Assert.Equal(new[] { "1st", "2nd-3rd", "4th-10th" }, NetworkConnector.sRankingRewardList.Select(r => r.name).ToArray());
-            Assert.Equal(2000, NetworkConnector.sRankingRewardList[2].count);
+            Assert.Equal(new[] { "60%-80%", "1st", "2nd-3rd", "4th-10th" }, NetworkConnector.sRankingRewardList.Select(r => r.name).ToArray());
+            Assert.Equal(2000, NetworkConnector.sRankingRewardList[3].count);
 
-            // Last week's rank 3 is in the second band: its 30 gems come by mail, once.
+            // Rank 5 pays by its share in the Percent band (not as ranks 60-80): its 15 gems come by mail, once.
             game.Send(() => NetworkConnector.SendGetRankingReward());
             Assert.Equal(1, NetworkConnector.ResultCode);
-            Assert.Contains(game.Account.Mails, m => m.ItemId == 301010101 && m.Count == 30 && m.Title == "2nd-3rd");
+            Assert.Contains(game.Account.Mails, m => m.ItemId == 301010101 && m.Count == 15 && m.Title == "60%-80%");
             Assert.False(game.Account.RankingRewardPending);
         }
     }
@@ -216,6 +243,11 @@ public class SocialJobsTests
             screen.Press_Confirm();
             TestGame.Until(() => nui_notice.isShown);
             Assert.True(panel == null);
+
+            // A file no notice lists is refused, where nui_notice loads the images from.
+            WWW other = new WWW(xUnityNetwork.ServerURL + "Notice/not_a_notice.png");
+            TestGame.Until(() => other.isDone);
+            Assert.StartsWith("404", other.error);
         }
     }
 

@@ -45,15 +45,16 @@ public class StageAndModeJobsTests : System.IDisposable
     [Fact]
     public void Job12_StageListIsReadAndEnteringAStageTakesASoulStoneAndLoadsTheStage()
     {
-        using (TestGame game = new TestGame())
+        using (TestGame game = new TestGame(a => a.Stages.RemoveAt(1)))
         {
             game.Login();
             game.Send(() => NetworkConnector.Instance.SendGetStageList());
-            Assert.Equal(new byte[] { 1, 2 }, NetworkConnector.stageInfo.Select(s => s.Difficulty).ToArray());
-            Assert.Equal(3, NetworkConnector.stageInfo[0].StageStar);
+            Assert.Equal(3, Assert.Single(NetworkConnector.stageInfo).StageStar);
             Assert.False(NetworkConnector.isGetStageList);
 
+            // A try of the cleared stage 1-1 on hard.
             cPlayerBox box = StageScene(game.Account.DCoin);
+            cStageWave.sThis.stage_level = 2;
             EnterFirstStage(game);
             Assert.Equal(1, NetworkConnector.ResultCode);
             Assert.Equal(4, game.Account.DCoin);
@@ -66,7 +67,12 @@ public class StageAndModeJobsTests : System.IDisposable
             Assert.True(DarkLord.isLoadingLevel);
             Assert.Equal(0, DarkLord.sThis.m_mapid);
             Assert.Equal(1001010101, DarkLord.sThis.m_mapid_db);
-            Assert.Equal(3, game.Account.Stages[0].InCnt);
+            Assert.Equal(1, game.Account.Stages[1].InCnt);
+
+            // It fails: the list still counts one cleared stage, so nui_AdventureMode unlocks nothing more.
+            game.Send(() => NetworkConnector.Instance.SendFailStage());
+            game.Send(() => NetworkConnector.Instance.SendGetStageList());
+            Assert.Single(NetworkConnector.stageInfo);
         }
     }
 
@@ -221,14 +227,14 @@ public class StageAndModeJobsTests : System.IDisposable
     [Fact]
     public void Job16_PillageTakesATreasureThatCompletesASetForItsReward()
     {
-        using (TestGame game = new TestGame())
+        using (TestGame game = new TestGame(a => a.Treasures[0].Cnt = 2))
         {
             game.Login();
             cPlayerBox box = StageScene(5);
             game.Send(() => NetworkConnector.SendGetTreasureList(0, "x"));
             NetworkConnector.TreasureSet set = Assert.Single(NetworkConnector.treasureSet);
             Assert.Equal("Ancient Relics", set.name);
-            Assert.Equal(new[] { 1, 1, 1, -1 }, set.treasure.Select(t => t.treasureCnt).ToArray());
+            Assert.Equal(new[] { 2, 1, 1, -1 }, set.treasure.Select(t => t.treasureCnt).ToArray());
             uint missing = set.treasure[3].treasureId;
 
             game.Send(() => NetworkConnector.SendGetTreasureUser(missing));
@@ -245,14 +251,15 @@ public class StageAndModeJobsTests : System.IDisposable
             Assert.Equal(1, NetworkConnector.ResultCode);
 
             game.Send(() => NetworkConnector.SendGetTreasureList(0, "x"));
-            Assert.Equal(new[] { 1, 1, 1, 1 }, NetworkConnector.treasureSet[0].treasure.Select(t => t.treasureCnt).ToArray());
+            Assert.Equal(new[] { 2, 1, 1, 1 }, NetworkConnector.treasureSet[0].treasure.Select(t => t.treasureCnt).ToArray());
 
             // The complete set is spent for its reward, sent by mail.
             game.Send(() => NetworkConnector.SendRewardTreasure(1));
             Assert.Equal(1, NetworkConnector.ResultCode);
             Assert.Contains(game.Account.Mails, m => m.ItemId == set.rewardId);
+            // Spent pieces read 0, not -1 (never found): nui_click_treasure lets a 0 be clicked while its set holds another.
             game.Send(() => NetworkConnector.SendGetTreasureList(0, "x"));
-            Assert.Equal(new[] { -1, -1, -1, -1 }, NetworkConnector.treasureSet[0].treasure.Select(t => t.treasureCnt).ToArray());
+            Assert.Equal(new[] { 1, 0, 0, 0 }, NetworkConnector.treasureSet[0].treasure.Select(t => t.treasureCnt).ToArray());
         }
     }
 }
