@@ -144,6 +144,8 @@ public class PetSkillShopJobsTests
             LobbyParts.Build();
             JobCalls.LogIn(game);
             JobCalls.Ok(game, () => NetworkConnector.SendBlackMarketList());
+            // Each offer is an item of the tables (the bought item's name is read from them).
+            Assert.All(game.Account.BlackMarket, o => Assert.NotNull(DB.Instance.GetItem_data(o.ItemId)));
 
             // The black market's card for the potion offer (100 gold), its buy button three levels below the card.
             GameObject market = new GameObject("BlackMarket");
