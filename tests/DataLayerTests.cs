@@ -38,7 +38,7 @@ public class DataLayerTests
 
         Assert.Equal(250u, db.GetHeroAbility(3).Exp.Value);
         Assert.Equal(26f, db.GetHeroAbility(3).Attack.Value);
-        Assert.Null(db.GetHeroAbility(11));
+        Assert.Null(db.GetHeroAbility(101));
         Assert.Equal("Rusty Sword", db.GetItem_data(201010101).Name.Value);
         Assert.Null(db.GetItem_data(999));
         Assert.Equal(33.6f, db.GetMonsterAbility(2, 3).Attack.Value);
@@ -62,8 +62,10 @@ public class DataLayerTests
     {
         DB db = TablesScene.Boot(DB.Type.Linq);
 
-        Assert.Equal(10, db.GetHeroLevel(99999));
+        Assert.Equal(100, db.GetHeroLevel(999999));
         Assert.Equal(0.5f, db.GetHeroLevelBar(2, 175));
+        // The level below the top reads the top row (level 100 itself reads none).
+        Assert.Equal(0.5f, db.GetHeroLevelBar(99, 470850));
 
         // Equipment (grade 1 steps at 0, 100, 250, 450, 700, 1000).
         Assert.Equal(1, db.GetLevel_EquipUpgrade(1, 99));
