@@ -107,7 +107,7 @@ public class CharacterAndItemJobsTests
     [Fact]
     public void EquipmentCompose_TheFirstItemGainsAStarAndTheSecondIsUsedUp()
     {
-        using (TestGame game = new TestGame(a => a.Items.Add(new GameServer.Item { ItemCode = 2006, ItemId = 201010201, Cnt = 1, Star = 1 })))
+        using (TestGame game = new TestGame(a => { a.Items.Add(new GameServer.Item { ItemCode = 2006, ItemId = 201010201, Cnt = 1, Star = 1 }); a.FindItem(2004).Star = 2; }))
         {
             LobbyParts.Build();
             JobCalls.LogIn(game);
@@ -119,6 +119,10 @@ public class CharacterAndItemJobsTests
             Assert.DoesNotContain(NetworkConnector.Inven, i => i.ItemCode == 2006);
             Assert.Equal(game.Account.Gold, cPlayerBox.sThis.gold);
             Assert.Equal(2, game.Account.FindItem(2003).Star);
+
+            // The ring (grade 1) is at its last star, 2: a compose past it is refused.
+            game.Send(() => NetworkConnector.SendEquipCompose(2004, 2003));
+            Assert.Equal(-1, NetworkConnector.ResultCode);
         }
     }
 }

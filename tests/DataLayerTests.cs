@@ -67,14 +67,16 @@ public class DataLayerTests
         // The level below the top reads the top row (level 100 itself reads none).
         Assert.Equal(0.5f, db.GetHeroLevelBar(99, 470850));
 
-        // Equipment (grade 1 steps at 0, 100, 250, 450, 700, 1000).
+        // Equipment (grade 1 steps at 0, 100, 250, 450, ... ten levels a star, two stars).
         Assert.Equal(1, db.GetLevel_EquipUpgrade(1, 99));
         Assert.Equal(3, db.GetLevel_EquipUpgrade(1, 250));
-        Assert.Equal(6, db.GetLevel_EquipUpgrade(1, 50000));
+        Assert.Equal(20, db.GetLevel_EquipUpgrade(1, 50000));
+        // Star 1's top exp is level 10, where nui_EquipUpgrade.isCurMaxLevel ends star 1.
+        Assert.Equal(10, db.GetLevel_EquipUpgrade(1, db.GetExpMaxStar_EquipUpgrade(1, 1)));
         Assert.Equal(1.2f, db.GetEquipUpgrade2(1, 260).Stat.Value);
         Assert.Equal(450, db.GetNextExp_EquipUpgrade(1, 260));
         Assert.Equal(0, db.GetNextExp_EquipUpgrade(1, 50000));
-        Assert.Equal(3, db.GetMaxStar_EquipUpgrade(1));
+        Assert.Equal(2, db.GetMaxStar_EquipUpgrade(1));
 
         // Pets (grade 2 steps at 0, 200, 500; grades outside 2-5 read the nearest).
         Assert.Equal(1, db.GetPetLevel(2, 199));
@@ -86,7 +88,7 @@ public class DataLayerTests
         // Composite keys with no row.
         Assert.Equal(800u, db.GetDungeonReward(66, 1).RoundCount.Value);
         Assert.Null(db.GetDungeonReward(77, 1));
-        Assert.Null(db.GetEquipUpgrade(1, 7));
+        Assert.Null(db.GetEquipUpgrade(1, 21));
     }
 
     [Fact]

@@ -288,13 +288,15 @@ namespace GameServer
             return Reply.Ok().Add(a.Gold, target.ItemCode, target.Exp, r.NewAppKey());
         }
 
-        // EquipCompose(ulong itemCode1, ulong itemCode2): the second item goes, the first gains a star, for Mix_Gold.
+        // EquipCompose(ulong itemCode1, ulong itemCode2): the second item goes, the first gains a star, for Mix_Gold; refused
+        // when the first is at its grade's last star already (grade + 1, where the client clamps the star).
         static string EquipCompose(Request r)
         {
             Account a = r.Account;
             Item first = a.FindItem(r.ULong("itemCode1"));
             Item second = a.FindItem(r.ULong("itemCode2"));
-            if (first == null || second == null || first == second || IsEquipped(a, second.ItemCode))
+            if (first == null || second == null || first == second || IsEquipped(a, second.ItemCode)
+                || first.Star > GameData.EquipGrade(first.ItemId))
                 return Reply.Code(Refused);
             int cost = MixGold(GameData.EquipGrade(first.ItemId), first.Star);
             if (a.Gold < cost)
@@ -305,12 +307,13 @@ namespace GameServer
             return Reply.Ok().Add(a.Gold, first.ItemCode, first.Star, second.ItemCode, r.NewAppKey());
         }
 
-        // EquipUpStar(ulong itemCode): a star for Mix_Gold; answers the star and options.
+        // EquipUpStar(ulong itemCode): a star for Mix_Gold (refused at the grade's last star, as a compose); answers the star
+        // and options.
         static string EquipUpStar(Request r)
         {
             Account a = r.Account;
             Item item = a.FindItem(r.ULong("itemCode"));
-            if (item == null)
+            if (item == null || item.Star > GameData.EquipGrade(item.ItemId))
                 return Reply.Code(Refused);
             int cost = MixGold(GameData.EquipGrade(item.ItemId), item.Star);
             if (a.Gold < cost)
