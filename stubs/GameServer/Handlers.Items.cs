@@ -298,12 +298,9 @@ namespace GameServer
             if (first == null || second == null || first == second || IsEquipped(a, second.ItemCode)
                 || first.Star > GameData.EquipGrade(first.ItemId))
                 return Reply.Code(Refused);
-            int cost = MixGold(GameData.EquipGrade(first.ItemId), first.Star);
-            if (a.Gold < cost)
-                return Reply.Code(LackGold);
-            a.Gold -= cost;
-            first.Star++;
-            a.Items.Remove(second);
+            int added = AddStar(a, GameData.EquipGrade(first.ItemId), ref first.Star, delegate { a.Items.Remove(second); });
+            if (added != Reply.Success)
+                return Reply.Code(added);
             return Reply.Ok().Add(a.Gold, first.ItemCode, first.Star, second.ItemCode, r.NewAppKey());
         }
 
@@ -315,15 +312,26 @@ namespace GameServer
             Item item = a.FindItem(r.ULong("itemCode"));
             if (item == null || item.Star > GameData.EquipGrade(item.ItemId))
                 return Reply.Code(Refused);
-            int cost = MixGold(GameData.EquipGrade(item.ItemId), item.Star);
-            if (a.Gold < cost)
-                return Reply.Code(LackGold);
-            a.Gold -= cost;
-            item.Star++;
+            int added = AddStar(a, GameData.EquipGrade(item.ItemId), ref item.Star, null);
+            if (added != Reply.Success)
+                return Reply.Code(added);
             Reply reply = Reply.Ok().Add(a.Gold, item.ItemCode, item.Star);
             for (int n = 0; n < 14; n++)
                 reply.Add(At(item.Option, n));
             return reply.Add(r.NewAppKey());
+        }
+
+        // Compose and up-star of items and pets: pays the Mix_Gold of the next star, uses up the material (null: none) and
+        // adds the star; answers Reply.Success, or the code Pay refuses with.
+        private static int AddStar(Account a, int grade, ref byte star, Action useUp)
+        {
+            int paid = Pay(a, MixGold(grade, star), 0);
+            if (paid != Reply.Success)
+                return paid;
+            if (useUp != null)
+                useUp();
+            star++;
+            return paid;
         }
 
         // The price of the next star: Mix_Gold of the grade's top level at this star (as the client shows it).

@@ -83,12 +83,9 @@ namespace GameServer
             Pet consumed = a.FindPet(r.ULong("consume_petCode"));
             if (target == null || consumed == null || target == consumed || IsPetEquipped(a, consumed.PetCode))
                 return Reply.Code(Refused);
-            int cost = MixGold(GameData.PetGrade(target.ItemId), target.Star);
-            if (a.Gold < cost)
-                return Reply.Code(LackGold);
-            a.Gold -= cost;
-            target.Star++;
-            a.Pets.Remove(consumed);
+            int added = AddStar(a, GameData.PetGrade(target.ItemId), ref target.Star, delegate { a.Pets.Remove(consumed); });
+            if (added != Reply.Success)
+                return Reply.Code(added);
             return Reply.Ok().Add(a.Gold, target.PetCode, target.Star, consumed.PetCode, r.NewAppKey());
         }
 
