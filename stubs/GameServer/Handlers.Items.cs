@@ -288,39 +288,50 @@ namespace GameServer
             return Reply.Ok().Add(a.Gold, target.ItemCode, target.Exp, r.NewAppKey());
         }
 
-        // EquipCompose(ulong itemCode1, ulong itemCode2): the second item goes, the first gains a star, for Mix_Gold.
+        // EquipCompose(ulong itemCode1, ulong itemCode2): the second item goes, the first gains a star, for Mix_Gold; refused
+        // when the first is at its grade's last star already (grade + 1, where the client clamps the star).
         static string EquipCompose(Request r)
         {
             Account a = r.Account;
             Item first = a.FindItem(r.ULong("itemCode1"));
             Item second = a.FindItem(r.ULong("itemCode2"));
-            if (first == null || second == null || first == second || IsEquipped(a, second.ItemCode))
+            if (first == null || second == null || first == second || IsEquipped(a, second.ItemCode)
+                || first.Star > GameData.EquipGrade(first.ItemId))
                 return Reply.Code(Refused);
-            int cost = MixGold(GameData.EquipGrade(first.ItemId), first.Star);
-            if (a.Gold < cost)
-                return Reply.Code(LackGold);
-            a.Gold -= cost;
-            first.Star++;
-            a.Items.Remove(second);
+            int added = AddStar(a, GameData.EquipGrade(first.ItemId), ref first.Star, delegate { a.Items.Remove(second); });
+            if (added != Reply.Success)
+                return Reply.Code(added);
             return Reply.Ok().Add(a.Gold, first.ItemCode, first.Star, second.ItemCode, r.NewAppKey());
         }
 
-        // EquipUpStar(ulong itemCode): a star for Mix_Gold; answers the star and options.
+        // EquipUpStar(ulong itemCode): a star for Mix_Gold (refused at the grade's last star, as a compose); answers the star
+        // and options.
         static string EquipUpStar(Request r)
         {
             Account a = r.Account;
             Item item = a.FindItem(r.ULong("itemCode"));
-            if (item == null)
+            if (item == null || item.Star > GameData.EquipGrade(item.ItemId))
                 return Reply.Code(Refused);
-            int cost = MixGold(GameData.EquipGrade(item.ItemId), item.Star);
-            if (a.Gold < cost)
-                return Reply.Code(LackGold);
-            a.Gold -= cost;
-            item.Star++;
+            int added = AddStar(a, GameData.EquipGrade(item.ItemId), ref item.Star, null);
+            if (added != Reply.Success)
+                return Reply.Code(added);
             Reply reply = Reply.Ok().Add(a.Gold, item.ItemCode, item.Star);
             for (int n = 0; n < 14; n++)
                 reply.Add(At(item.Option, n));
             return reply.Add(r.NewAppKey());
+        }
+
+        // Compose and up-star of items and pets: pays the Mix_Gold of the next star, uses up the material (null: none) and
+        // adds the star; answers Reply.Success, or the code Pay refuses with.
+        private static int AddStar(Account a, int grade, ref byte star, Action useUp)
+        {
+            int paid = Pay(a, MixGold(grade, star), 0);
+            if (paid != Reply.Success)
+                return paid;
+            if (useUp != null)
+                useUp();
+            star++;
+            return paid;
         }
 
         // The price of the next star: Mix_Gold of the grade's top level at this star (as the client shows it).
