@@ -233,12 +233,11 @@ public class cMyEquip {
     }
 
     /// <summary>
-    /// Any pair whose y is inactive gives -1, even when x is also inactive, so the ordering of
-    /// inactive items is not consistent. Otherwise items sort by ItemId, then ItemCode, through
-    /// ItemId*10000+ItemCode.
+    /// Inactive items sort after active ones. Otherwise items sort by ItemId, then ItemCode,
+    /// through ItemId*10000+ItemCode.
     /// </summary>
     static int compare(ItemInfo x, ItemInfo y) {
-        if(y.Active == 0) return -1;
+        if((x.Active == 0) != (y.Active == 0)) return y.Active == 0 ? -1 : 1;
         return
             (x.ItemId * 10000 + x.ItemCode).CompareTo(y.ItemId * 10000 + y.ItemCode);
     }

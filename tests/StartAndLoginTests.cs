@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -7,7 +8,12 @@ public class StartAndLoginTests
     [Fact]
     public void BootSceneLoadsTablesAndLogsInFromTheLoginScreen()
     {
-        using (TestGame game = new TestGame())
+        // 23 items, three of them switched off: the login sorts them after the rest.
+        using (TestGame game = new TestGame(a =>
+        {
+            for (ulong code = 2006; code < 2024; code++)
+                a.Items.Add(new GameServer.Item { ItemCode = code, ItemId = 201010201, Star = 1, Active = (byte)(code % 7 == 0 ? 0 : 1) });
+        }))
         {
             Assert.NotNull(DB.Item);
             Assert.NotNull(DB.ZoneKey);
@@ -20,6 +26,7 @@ public class StartAndLoginTests
             Assert.Equal(game.Account.AccountCode, AlsaVik.xUnityNetworkClient.AccountCode);
             Assert.Contains("SendDeviceInfo", game.Server.Log);
             Assert.Equal(1, PlayerPrefs.GetInt("AgreeTerms"));
+            Assert.Equal(new ulong[] { 2009, 2016, 2023 }, NetworkConnector.Inven.Skip(20).Select(i => i.ItemCode).ToArray());
         }
     }
 
