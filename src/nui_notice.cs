@@ -93,8 +93,10 @@ public class nui_notice : MonoBehaviour
 			float acpect = (float)tex.mainTexture.width / (float)tex.mainTexture.height;
 			tex.aspectRatio = acpect;
 			
-			// Adds a new click component for every image shown, on the same object.
-			nui_click_notice click = tex.gameObject.AddComponent<nui_click_notice>();
+			// One click component on the image, given the link of the notice shown.
+			nui_click_notice click = tex.gameObject.GetComponent<nui_click_notice>();
+			if (click == null)
+				click = tex.gameObject.AddComponent<nui_click_notice>();
 			
 			click.goto_url = notices[i].link;
 			

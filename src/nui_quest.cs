@@ -248,7 +248,7 @@ public class nui_quest : MonoBehaviour {
 
 		// Refreshes the mailbox, where the rewards are sent.
 		NetworkConnector.Instance.SendGetMailList(0, 100);
-		FindNotice();
+		StartCoroutine(FindNotice());
 	}
 	
 	

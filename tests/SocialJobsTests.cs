@@ -123,15 +123,24 @@ public class SocialJobsTests
             Assert.Equal(1, NetworkConnector.normalQuest[0].state);
             Assert.Equal(0, NetworkConnector.newQuestCnt);
 
+            // The lobby's quest part (the GUI with its fade done, the UI camera): its notice rewards the finished quests
+            // (normal 1, daily 3), then checks the list again.
             int mails = game.Account.Mails.Count;
-            game.Send(() => NetworkConnector.SendRewardQuest(1));
-            Assert.Equal(1, NetworkConnector.ResultCode);
+            new GameObject("SystemMessage").AddComponent<cGUISystemMessage>();
+            GameObject fade = new GameObject("Fade");
+            fade.SetActive(false);
+            new GameObject("GUI").AddComponent<cGUI>().m_Fade = fade.AddComponent<GUIFade>();
+            UICamera.currentCamera = new GameObject("UI Camera").AddComponent<Camera>();
+            GameObject quest = new GameObject("Quest");
+            Child(Child(quest, "Notice"), "Label_Notice").AddComponent<UILabel>();
+            quest.AddComponent<nui_quest>();
+            TestGame.Until(() => NetworkConnector.normalQuest.Count == 1);
+            Assert.Contains("RewardQuest", game.Server.Log);
             Assert.Equal((int)game.Account.Character.Exp, box.Exp);
             Assert.True(box.Exp > 0);
-            Assert.Equal(mails + 1, game.Account.Mails.Count);
-
-            game.Send(() => NetworkConnector.SendGetQuestList());
+            Assert.Equal(mails + 2, game.Account.Mails.Count);
             Assert.Equal(new ulong[] { 2 }, NetworkConnector.normalQuest.Select(q => q.questCode).ToArray());
+            Assert.Empty(NetworkConnector.dailyQuest);
         }
     }
 
@@ -192,7 +201,7 @@ public class SocialJobsTests
     [Fact]
     public void Job24_NoticeListIsReadAndEachImageIsShownUntilConfirmed()
     {
-        using (TestGame game = LoggedIn())
+        using (TestGame game = LoggedIn(a => { a.Notices[0].Link = "http://event"; a.Notices[1].Link = "http://update"; }))
         {
             // The notice screen: the panel with its image and the "don't show again" check box.
             GameObject notice = new GameObject("Notice");
@@ -207,12 +216,14 @@ public class SocialJobsTests
             TestGame.Until(() => image.mainTexture != null && panel.activeSelf);
             Assert.Contains("GetNotice", game.Server.Log);
             Assert.Contains("Notice/notice_event.png", game.Server.Log);
-            Assert.Single(image.GetComponents<nui_click_notice>());
+            Assert.Equal("http://event", image.GetComponent<nui_click_notice>().goto_url);
 
+            // The second image: the same click component now opens its own link.
             screen.Press_Confirm();
-            TestGame.Until(() => image.GetComponents<nui_click_notice>().Length == 2);
+            TestGame.Until(() => image.GetComponent<nui_click_notice>().goto_url == "http://update");
             Assert.Contains("Notice/notice_update.png", game.Server.Log);
             TestGame.Until(() => panel.activeSelf);
+            Assert.Single(image.GetComponents<nui_click_notice>());
             screen.Press_Confirm();
             TestGame.Until(() => nui_notice.isShown);
             Assert.True(panel == null);
