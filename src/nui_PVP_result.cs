@@ -25,6 +25,9 @@ public class nui_PVP_result : MonoBehaviour {
 		
 		Telrolin.FindTransform(sThis.transform, "PVP_BasicInfo", "Player_another").gameObject.SetActive(false);
 
+		// An arena duel (no treasure chosen) sends its result against the opponent nui_goPVP loaded.
+		if( nui_Pillage.m_select_treasure == null)
+			NetworkConnector.SendResultPVP( (byte)cStageWave.sThis.MissionResult, NetworkConnector.hiredChar.CharCode);
 		if( cStageWave.sThis.MissionResult == 0)
 		{
 			Telrolin.FindTransform(sMat, "Banner_Lose").gameObject.SetActive(true);
@@ -37,9 +40,12 @@ public class nui_PVP_result : MonoBehaviour {
 			Telrolin.FindTransform(sMat, "Banner_Lose").gameObject.SetActive(false);
 			Telrolin.FindTransform(sMat, "Banner_Win").gameObject.SetActive(true);
 			
-			NetworkConnector.SendResultPillage( NetworkConnector.pillageCharInfo[nui_Pillage.m_select_user].accountCode,
-			                                   NetworkConnector.pillageCharInfo[nui_Pillage.m_select_user].charCode,
-			                                   nui_Pillage.m_select_treasure.treasureId);
+			if( nui_Pillage.m_select_treasure == null)
+				sThis.StartCoroutine(sThis.RecvResultPillage_post(0));
+			else
+				NetworkConnector.SendResultPillage( NetworkConnector.pillageCharInfo[nui_Pillage.m_select_user].accountCode,
+				                                   NetworkConnector.pillageCharInfo[nui_Pillage.m_select_user].charCode,
+				                                   nui_Pillage.m_select_treasure.treasureId);
 		}
 	}
 
@@ -62,11 +68,13 @@ public class nui_PVP_result : MonoBehaviour {
 		ani.enabled = true;
 		
 		
-		// ITem
-		Transform icon =  Telrolin.FindTransform(sMat, "GetItem", "Icon_normal");
-		Telrolin.Icon_Normal(icon, nui_Pillage.m_select_treasure.treasureId, 50);
-		DataBase.Item dbitem = DB.Instance.GetItem_data( (int)nui_Pillage.m_select_treasure.treasureId);
-		Telrolin.Find_UILabel( sMat, "Label_ItemName").text = dbitem.Desc.Value;
+		// ITem (a pillage's treasure; an arena duel has none)
+		if( nui_Pillage.m_select_treasure != null){
+			Transform icon =  Telrolin.FindTransform(sMat, "GetItem", "Icon_normal");
+			Telrolin.Icon_Normal(icon, nui_Pillage.m_select_treasure.treasureId, 50);
+			DataBase.Item dbitem = DB.Instance.GetItem_data( (int)nui_Pillage.m_select_treasure.treasureId);
+			Telrolin.Find_UILabel( sMat, "Label_ItemName").text = dbitem.Desc.Value;
+		}
 		
 		float dt = 0;
 		while( !ani.GetCurrentAnimatorStateInfo(0).IsName("Ani_UI_InGame_ResultWindow"))

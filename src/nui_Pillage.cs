@@ -183,14 +183,12 @@ public class nui_Pillage : MonoBehaviour
 		}
 
 
-		// The click handler and collider are added only when the icon is first created. On a
-		// reload the handler keeps the treasure it was given at creation, not the one passed in
-		// now.
+		// The click handler and collider are added only when the icon is first created; the
+		// handler is given the treasure passed in on every draw.
 		if (go == null) {
 			go = NGUITools.AddChild (mat.gameObject, cGUI.sThis.Icon_normal);
 
-			nui_click_treasure btn = go.gameObject.AddComponent<nui_click_treasure> ();
-			btn.m_treasure = treasure;
+			go.gameObject.AddComponent<nui_click_treasure> ();
 
 
 			//+++ 박스 콜라이더를 달아 준다.
@@ -199,6 +197,7 @@ public class nui_Pillage : MonoBehaviour
 			box_coll.size = new Vector3 (74f, 74f, 1f);
 
 		}
+		go.GetComponent<nui_click_treasure> ().m_treasure = treasure;
 
 
         Telrolin.Icon_Normal(go.transform, treasure.treasureId, 50);

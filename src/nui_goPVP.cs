@@ -181,6 +181,8 @@ public class nui_goPVP : MonoBehaviour{
 	/// </summary>
 	public void PlayPVP( ulong accountCode, ulong charCode )
 	{
+		// No pillage treasure: the result screen sends this duel's result (nui_PVP_result.Open).
+		nui_Pillage.m_select_treasure = null;
 		NetworkConnector.SendGetHiredChar( accountCode, charCode, 0, "nui_goPVP" );
 	}
 	

@@ -83,7 +83,7 @@ public class nui_infinity_result : MonoBehaviour
 		string strRet = cnt + ";" + strMons + ";" + strEtc;
 		Telrolin.LOOG("infinity-result", strRet );
 
-		NetworkConnector.SendResultInfinity( cStageWave.sThis.m_Infinity_score , (int)cStageWave.starttime_infinity , strRet );
+		NetworkConnector.SendResultInfinity( cStageWave.sThis.m_Infinity_score , (int)cGUITimer.sThis.GetTotalSec() , strRet );
 	}
 
 	public void RecvResultInfinity( int rank, int score, int totalScore, int clearTime, int bestTime )

@@ -2,6 +2,7 @@ using System.Linq;
 using AlsaVik;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 // Jobs 12–16: the story stage (entry and end), infinity mode, PVP and pillage, through the game's own NetworkConnector
 // against the server stand-in's seed.
@@ -35,6 +36,65 @@ public class StageAndModeJobsTests : System.IDisposable
         cStageWave waves = new GameObject("StageWave").AddComponent<cStageWave>();
         waves.m_stagewave = new TextAsset[] { new TextAsset(Wave) };
         return player;
+    }
+
+    // The in-game screen's result windows, looked up under cGUIMain (its own Update, the PVP clock, left out), and the
+    // mission timer: the parts nui_PVP_result and nui_infinity_result show and read.
+    static GameObject ResultScreens()
+    {
+        GameObject main = new GameObject("InGame");
+        main.AddComponent<cGUIMain>().enabled = false;
+        main.AddComponent<nui_PVP_result>();
+        main.AddComponent<nui_infinity_result>();
+        Child(Child(main, "PVP_BasicInfo"), "Player_another");
+        GameObject pvp = Child(main, "GameResult_Pillage");
+        pvp.AddComponent<Animator>();
+        foreach (string part in new[] { "Banner_Win", "Banner_Lose", "Continue_Button" })
+            Child(pvp, part).SetActive(false);
+        Child(pvp, "Label_ItemName").AddComponent<UILabel>();
+        Icon(Child(pvp, "GetItem"));
+        GameObject infinity = Child(main, "GameResult_InfiniteMode");
+        foreach (string[] row in new[] { new[] { "Label_Survival", "Label_GameTime" }, new[] { "Label_gameScore", "Label_Score" },
+            new[] { "Rank", "Rank_Num" }, new[] { "Score", "Score_num" }, new[] { "BestTime", "Time" } })
+            Child(Child(infinity, row[0]), row[1]).AddComponent<UILabel>();
+        Child(Telrolin.FindTransform(infinity.transform, "Rank").gameObject, "change");
+        Child(infinity, "Continue_Button").SetActive(false);
+        GameObject timer = new GameObject("Timer");
+        Child(timer, "ClearCondition");
+        timer.AddComponent<cGUITimer>().enabled = false;
+        return main;
+    }
+
+    // An item icon as cGUI's Icon_normal prefab holds it: the sprites Telrolin.Icon_Normal fills.
+    static GameObject Icon(GameObject parent)
+    {
+        GameObject icon = Child(parent, "Icon_normal");
+        icon.AddComponent<UISprite>();
+        foreach (string part in new[] { "border", "Icon", "IconTreasure" })
+            Child(icon, part).AddComponent<UISprite>();
+        return icon;
+    }
+
+    // The pillage screen with its treasure set row (the template DrawTreasureList copies), and cGUI's icon prefab.
+    static void PillageScreen()
+    {
+        cGUI.sThis.Icon_normal = Icon(new GameObject("Prefabs"));
+        GameObject screen = new GameObject("Pillage");
+        Child(screen, "Pop_EpicMode");
+        GameObject list = Child(Child(screen, "Panel_PillageMode"), "TreasureList");
+        Child(Child(list, "Scroll View"), "Grid").AddComponent<UIGrid>();
+        GameObject set = Child(list, "Treasure_1Set");
+        for (int i = 0; i < 4; i++)
+            Child(Child(Child(set, "Treasure_Slot0" + i), "HaveBG"), "Label").AddComponent<UILabel>();
+        Child(Child(set, "Position_Reward"), "New_Button_reward").AddComponent<BoxCollider>();
+        Child(Child(set, "TreasureSetNameBG"), "Label").AddComponent<UILabel>();
+        nui_Pillage.sMat = null;
+        screen.AddComponent<nui_Pillage>();
+    }
+
+    static bool Shown(GameObject root, params string[] path)
+    {
+        return Telrolin.FindTransform(root.transform, path).gameObject.activeSelf;
     }
 
     // Enters the first story stage as nui_AdventureMode's start does once the entry is paid.
@@ -147,15 +207,20 @@ public class StageAndModeJobsTests : System.IDisposable
             Assert.Equal(2000u, NetworkConnector.infinityChar.infinityPoint);
             Assert.Equal(3, NetworkConnector.infinityChar.infinityNum);
 
-            // A run takes a coin; its score adds to the points and lifts the rank and tier.
+            // A run takes a coin; its score adds to the points and lifts the rank and tier. The run lasts 5 s from the
+            // start Spawner sets; the result screen sends the time played.
+            ResultScreens();
             game.Send(() => NetworkConnector.SendStartInfinity());
-            game.Send(() => NetworkConnector.SendResultInfinity(1000, 200, "1"));
+            cStageWave.starttime_infinity = Time.time;
+            EngineHost.Run(5.5f);
+            cStageWave.sThis.m_Infinity_score = 1000;
+            game.Send(() => nui_infinity_result.Open());
             Assert.Equal(1, NetworkConnector.ResultCode);
             game.Send(() => NetworkConnector.SendGetInfinityRanking());
             Assert.Equal(3u, NetworkConnector.infinityChar.ranking);
             Assert.Equal(5, NetworkConnector.infinityChar.tier);
             Assert.Equal(3000u, NetworkConnector.infinityChar.infinityPoint);
-            Assert.Equal(200u, NetworkConnector.infinityChar.lastTime);
+            Assert.Equal(5u, NetworkConnector.infinityChar.lastTime);
             Assert.Equal(2, NetworkConnector.infinityChar.infinityNum);
 
             game.Send(() => NetworkConnector.SendRechargeInfinityCoin());
@@ -176,6 +241,7 @@ public class StageAndModeJobsTests : System.IDisposable
         using (TestGame game = SocialJobsTests.LoggedIn())
         {
             cPlayerBox box = StageScene(5);
+            GameObject result = ResultScreens();
             game.Send(() => NetworkConnector.SendGetPVPRanking());
             Assert.Equal(4u, NetworkConnector.pvpCharInfo.ranking);
             Assert.Equal(2, NetworkConnector.pvpCharInfo.tier);
@@ -188,14 +254,21 @@ public class StageAndModeJobsTests : System.IDisposable
             Assert.Equal(new[] { "Fenn", "Borin", "Cyra" }, NetworkConnector.pvpOpponent.Select(o => o.nickname).ToArray());
             NetworkConnector.PVPRankingInfo fenn = NetworkConnector.pvpOpponent[0];
 
-            // The duel: the opponent's character comes as the hired one, the start takes a soul stone and a PVP coin.
-            game.Send(() => NetworkConnector.SendGetHiredChar(fenn.accountCode, fenn.charCode, 0, "nui_goPVP"));
+            // The duel, after a pillage: the PVP screen's start loads the opponent's character as the hired one (and
+            // drops the pillage's treasure); the start takes a soul stone and a PVP coin.
+            nui_Pillage.m_select_treasure = new NetworkConnector.TreasureItem();
+            game.Send(() => new GameObject("PvP").AddComponent<nui_goPVP>().PlayPVP(fenn.accountCode, fenn.charCode));
             Assert.Equal("Fenn", NetworkConnector.hiredChar.NickName);
             Assert.Equal(2, NetworkConnector.hiredEquipItems.Count);
             game.Send(() => NetworkConnector.SendStartPVP());
             Assert.Equal(4, box.SoulStone);
-            game.Send(() => NetworkConnector.SendResultPVP(1, fenn.charCode));
+
+            // Won: the result screen sends the duel's result, not a pillage's, and shows the win banner and Continue.
+            cStageWave.sThis.MissionResult = 1;
+            game.Send(() => nui_PVP_result.Open());
             Assert.Equal(1, NetworkConnector.ResultCode);
+            Assert.True(Shown(result, "Banner_Win"));
+            TestGame.Until(() => Shown(result, "GameResult_Pillage", "Continue_Button"));
 
             game.Send(() => NetworkConnector.SendGetPVPRanking());
             Assert.Equal(1220u, NetworkConnector.pvpCharInfo.pvpPoint);
@@ -203,6 +276,19 @@ public class StageAndModeJobsTests : System.IDisposable
             Assert.Equal(3u, NetworkConnector.pvpCharInfo.ranking);
             Assert.Equal(9, NetworkConnector.pvpCharInfo.pvpNum);
             Assert.Equal(1220u, NetworkConnector.pvpRanking.First(p => p.nickname == "Fenn").pvpPoint);
+
+            // Lost: the points go to the opponent.
+            cStageWave.sThis.MissionResult = 0;
+            Telrolin.FindTransform(result.transform, "GameResult_Pillage", "Continue_Button").gameObject.SetActive(false);
+            game.Send(() => nui_PVP_result.Open());
+            Assert.True(Shown(result, "Banner_Lose"));
+            TestGame.Until(() => Shown(result, "GameResult_Pillage", "Continue_Button"));
+            game.Send(() => NetworkConnector.SendGetPVPRanking());
+            Assert.Equal(1210u, NetworkConnector.pvpCharInfo.pvpPoint);
+            Assert.Equal(7, NetworkConnector.pvpCharInfo.pvpLose);
+            Assert.Equal(1240u, NetworkConnector.pvpRanking.First(p => p.nickname == "Fenn").pvpPoint);
+            Assert.Equal(2, game.Server.Log.Count(m => m == "ResultPVP"));
+            Assert.DoesNotContain("ResultPillage", game.Server.Log);
 
             game.Send(() => NetworkConnector.SendRechargePVPCoin());
             Assert.Equal(10, NetworkConnector.pvpCharInfo.pvpNum);
@@ -220,27 +306,41 @@ public class StageAndModeJobsTests : System.IDisposable
         using (TestGame game = SocialJobsTests.LoggedIn())
         {
             cPlayerBox box = StageScene(5);
-            game.Send(() => NetworkConnector.SendGetTreasureList(0, "x"));
+            GameObject result = ResultScreens();
+            PillageScreen();
+            game.Send(() => nui_Pillage.sThis.Open());
             NetworkConnector.TreasureSet set = Assert.Single(NetworkConnector.treasureSet);
             Assert.Equal("Ancient Relics", set.name);
             Assert.Equal(new[] { 1, 1, 1, -1 }, set.treasure.Select(t => t.treasureCnt).ToArray());
             uint missing = set.treasure[3].treasureId;
+            System.Func<nui_click_treasure> slot3 = () =>
+                Telrolin.FindTransform(nui_Pillage.sMat, "Treasure_Set0", "Treasure_Slot03", "Icon_normal(Clone)").GetComponent<nui_click_treasure>();
+            Assert.Equal(-1, slot3().m_treasure.treasureCnt);
 
             game.Send(() => NetworkConnector.SendGetTreasureUser(missing));
             NetworkConnector.PillageCharInfo cyra = Assert.Single(NetworkConnector.pillageCharInfo);
             Assert.Equal("Cyra", cyra.nickname);
             Assert.Equal(2u, cyra.treasureCnt);
 
-            // The pillage battle against her: her count, the start (a soul stone), then the won result.
-            game.Send(() => NetworkConnector.SendGetTreasureCnt(cyra.accountCode, cyra.charCode, missing));
-            game.Send(() => NetworkConnector.SendStartPVP());
+            // The pillage battle against her (the treasure chosen as Open_SelectOpponent sets it): the screen's start
+            // checks her count, starts the battle (a soul stone) and loads her character; then the won result, which
+            // the result screen sends as a pillage's.
+            nui_Pillage.m_select_treasure = set.treasure[3];
+            nui_Pillage.sThis.Press_SelectOpponent_Start();
+            TestGame.Until(() => game.Server.Log.Contains("GetHiredChar") && EngineHost.RequestsInFlight == 0);
             Assert.Equal(4, box.SoulStone);
             Assert.Equal(10, game.Account.Pvp.Num);
-            game.Send(() => NetworkConnector.SendResultPillage(cyra.accountCode, cyra.charCode, missing));
+            cStageWave.sThis.MissionResult = 1;
+            game.Send(() => nui_PVP_result.Open());
             Assert.Equal(1, NetworkConnector.ResultCode);
+            Assert.Contains("ResultPillage", game.Server.Log);
+            Assert.DoesNotContain("ResultPVP", game.Server.Log);
+            TestGame.Until(() => Shown(result, "GameResult_Pillage", "Continue_Button"));
 
-            game.Send(() => NetworkConnector.SendGetTreasureList(0, "x"));
+            // The screen reopened: the icons hold the current counts.
+            game.Send(() => nui_Pillage.sThis.Open());
             Assert.Equal(new[] { 1, 1, 1, 1 }, NetworkConnector.treasureSet[0].treasure.Select(t => t.treasureCnt).ToArray());
+            Assert.Same(NetworkConnector.treasureSet[0].treasure[3], slot3().m_treasure);
 
             // The complete set is spent for its reward, sent by mail.
             game.Send(() => NetworkConnector.SendRewardTreasure(1));
