@@ -8,11 +8,11 @@ public class StartAndLoginTests
     [Fact]
     public void BootSceneLoadsTablesAndLogsInFromTheLoginScreen()
     {
-        // 23 items, three of them switched off: the login sorts them after the rest.
+        // 23 items, four of them switched off: the login sorts them after the rest.
         using (TestGame game = new TestGame(a =>
         {
             for (ulong code = 2006; code < 2024; code++)
-                a.Items.Add(new GameServer.Item { ItemCode = code, ItemId = 201010201, Star = 1, Active = (byte)(code % 7 == 0 ? 0 : 1) });
+                a.Items.Add(new GameServer.Item { ItemCode = code, ItemId = 201010201, Star = 1, Active = (byte)(code % 4 == 0 ? 0 : 1) });
         }))
         {
             Assert.NotNull(DB.Item);
@@ -26,7 +26,7 @@ public class StartAndLoginTests
             Assert.Equal(game.Account.AccountCode, AlsaVik.xUnityNetworkClient.AccountCode);
             Assert.Contains("SendDeviceInfo", game.Server.Log);
             Assert.Equal(1, PlayerPrefs.GetInt("AgreeTerms"));
-            Assert.Equal(new ulong[] { 2009, 2016, 2023 }, NetworkConnector.Inven.Skip(20).Select(i => i.ItemCode).ToArray());
+            Assert.Equal(new ulong[] { 2008, 2012, 2016, 2020 }, NetworkConnector.Inven.Skip(19).Select(i => i.ItemCode).ToArray());
         }
     }
 
