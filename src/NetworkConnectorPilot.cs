@@ -806,7 +806,7 @@ public partial class NetworkConnector : xMonoBehaviour
             {
                 // The transform is found by its name path under the lobby's bottom buttons, so
                 // renaming any of these objects breaks this lookup.
-                Transform tr = Telrolin.FindTransform(cGUILobby.GetThis().General_BottomButtons, "General_BottomButtons", "Lobby_Button_Quest", "Tag_New");
+                Transform tr = Telrolin.FindTransform(cGUILobby.GetThis().General_BottomButtons, "Lobby_Button_Quest", "Tag_New");
                 tr.gameObject.SetActive(true);
             }
         }

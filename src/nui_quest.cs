@@ -248,7 +248,7 @@ public class nui_quest : MonoBehaviour {
 
 		// Refreshes the mailbox, where the rewards are sent.
 		NetworkConnector.Instance.SendGetMailList(0, 100);
-		StartCoroutine(FindNotice());
+		FindNotice();
 	}
 	
 	
@@ -272,7 +272,7 @@ public class nui_quest : MonoBehaviour {
 	{
 		Telrolin.NUI_Dummy(false);
 		cGUI.sThis.m_SystemMessage.AddMessage(Localization.Get("퀘스트 보상을 우편으로 발송하였습니다") , Color.red);
-		if(sMat != null)
+		if(isOpen())
 		{
 			// Category 1 is the daily grid and any other value is the normal grid. Rows are found
 			// by questCode, which is the name they were given when drawn.

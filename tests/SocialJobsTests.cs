@@ -127,9 +127,51 @@ public class SocialJobsTests
         {
             game.Login();
             cPlayerBox box = LobbyParts.PlayerBox();
+            LobbyParts.SystemMessage();
+            cGUI.sThis.m_Fade = new GameObject("Fade").AddComponent<GUIFade>();
+            cGUI.sThis.m_Fade.gameObject.SetActive(false);
+            UICamera.currentCamera = new GameObject("UI Camera").AddComponent<Camera>();
 
+            // The lobby's root: its bottom buttons with their badges, the quest screen and the quest notice.
+            GameObject root = new GameObject("UI Root");
+            root.AddComponent<UIRoot>();
+            cGUILobby lobby = root.AddComponent<cGUILobby>();
+            lobby.enabled = false;
+            lobby.General_BottomButtons = Child(root, "General_BottomButtons").transform;
+            lobby.Lobby_Main = Child(root, "Lobby_Main").transform;
+            GameObject questTag = Child(Child(lobby.General_BottomButtons.gameObject, "Lobby_Button_Quest"), "Tag_New");
+            questTag.SetActive(false);
+            GameObject plate = Child(root, "Lobby_DicePlate");
+            GameObject plateGrid = Child(plate, "Grid");
+            foreach (string button in new[] { "Lobby_Button_Inventory", "Lobby_Button_Skill" })
+            {
+                Child(Child(Child(lobby.General_BottomButtons.gameObject, button), "Tag_New"), "Label").AddComponent<UILabel>();
+                Child(Child(Child(plateGrid, button), "Tag_New"), "Label").AddComponent<UILabel>();
+            }
+            Child(Child(Child(plate, "Container_DiceItem"), "New"), "Label").AddComponent<UILabel>();
+            Child(Child(root, "Notice"), "Label_Notice").AddComponent<UILabel>();
+            GameObject screen = Child(root, "Lobby_Quest");
+            screen.SetActive(false);
+            Child(screen, "remaind").AddComponent<UILabel>();
+            Child(Child(screen, "Button_Tab_Normal"), "AniRoot").AddComponent<Animation>();
+            Child(Child(screen, "Button_Tab_Daily"), "AniRoot").AddComponent<Animation>();
+            GameObject tabs = Child(screen, "Tabs");
+            GameObject scroll = Child(Child(tabs, "BG"), "Item");
+            scroll.AddComponent<UIPanel>();
+            scroll.AddComponent<SpringPanel>();
+            Child(tabs, "DaliyQuestLock");
+            foreach (string grid in new[] { "Grid_Normal", "Grid_Daily" })
+            {
+                GameObject line = Child(Child(tabs, grid), "1Line_Quest");
+                foreach (string label in new[] { "Label", "questCode", "state", "Label_RewardDetail", "Label_ItemDescription" })
+                    Child(line, label).AddComponent<UILabel>();
+                line.SetActive(false);
+            }
+
+            // The lobby's badge check: quest 1 is finished and unread, so the quest button's tag lights.
             game.Send(() => NetworkConnector.SendGetNewQuestCnt());
             Assert.Equal(1, NetworkConnector.newQuestCnt);
+            Assert.True(questTag.activeSelf);
 
             game.Send(() => NetworkConnector.SendGetQuestList());
             Assert.Equal(new ulong[] { 1, 2 }, NetworkConnector.normalQuest.Select(q => q.questCode).ToArray());
@@ -137,24 +179,24 @@ public class SocialJobsTests
             Assert.Equal(1, NetworkConnector.normalQuest[0].state);
             Assert.Equal(0, NetworkConnector.newQuestCnt);
 
-            // The lobby's quest part (the GUI with its fade done, the UI camera): its notice rewards the finished quests
-            // (normal 1, daily 3), then checks the list again.
+            // Opened and closed: the open screen draws a row for quest 2 alone; once closed, the list Close asks for
+            // rewards the finished quests (normal 1, daily 3) by mail, and the lobby's badges are drawn again (their
+            // last step asks for the friend requests).
             int mails = game.Account.Mails.Count;
-            new GameObject("SystemMessage").AddComponent<cGUISystemMessage>();
-            GameObject fade = new GameObject("Fade");
-            fade.SetActive(false);
-            new GameObject("GUI").AddComponent<cGUI>().m_Fade = fade.AddComponent<GUIFade>();
-            UICamera.currentCamera = new GameObject("UI Camera").AddComponent<Camera>();
-            GameObject quest = new GameObject("Quest");
-            Child(Child(quest, "Notice"), "Label_Notice").AddComponent<UILabel>();
-            quest.AddComponent<nui_quest>();
-            TestGame.Until(() => NetworkConnector.normalQuest.Count == 1);
-            Assert.Contains("RewardQuest", game.Server.Log);
+            nui_quest quest = root.AddComponent<nui_quest>();
+            game.Send(() => quest.Open());
+            Assert.NotNull(tabs.transform.Find("Grid_Normal").Find("2"));
+            Assert.Null(tabs.transform.Find("Grid_Normal").Find("1"));
+            int lists = game.Server.Log.Count(m => m == "GetQuestList");
+            quest.Close();
+            TestGame.Until(() => game.Server.Log.Count(m => m == "ResponseFriend") == 2);
             Assert.Equal((int)game.Account.Character.Exp, box.Exp);
             Assert.True(box.Exp > 0);
             Assert.Equal(mails + 4, game.Account.Mails.Count);
-            Assert.Equal(new ulong[] { 2 }, NetworkConnector.normalQuest.Select(q => q.questCode).ToArray());
-            Assert.Empty(NetworkConnector.dailyQuest);
+
+            // With the screen closed, no further quest list is asked for.
+            EngineHost.RunUntil(() => false, 10f);
+            Assert.Equal(lists + 1, game.Server.Log.Count(m => m == "GetQuestList"));
 
             // The daily quest's row holds gems, gold and a box, as nui_quest lists them: all three come by mail.
             game.Send(() => NetworkConnector.Instance.SendGetMailList(0, 100));
