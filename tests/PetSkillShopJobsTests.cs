@@ -145,7 +145,7 @@ public class PetSkillShopJobsTests
     }
 
     [Fact]
-    public void BlackMarket_ListThenBuyAConsumableAndABox()
+    public void BlackMarket_ListThenBuyAConsumableAndAnEquipmentBox()
     {
         using (TestGame game = new TestGame())
         {
@@ -175,10 +175,23 @@ public class PetSkillShopJobsTests
             Assert.Equal(4900, game.Account.Gold);
             Assert.Equal(4900, cPlayerBox.sThis.gold);
 
-            // The equipment box (1000 gold) goes through BuyItemGacha, then the item is fetched for the market.
-            NetworkConnector.SendBuyItemGacha(605010101, "nui_gacha_blackMarket");
-            TestGame.Until(() => NetworkConnector.Inven.Any(i => i.ItemId == 201010201 && i.ItemCode > 5000));
-            Assert.Equal(3900, cPlayerBox.sThis.gold);
+            // The 603 box's card (2000 gold, the box's price in the Item table) goes through BuyItemGacha under the market's
+            // gacha panel; the equipment it gave is then fetched as an item into the inventory.
+            GameObject gacha = Child(market, "EffectPanel_ShopGatcha", false);
+            Child(gacha, "AniRoot").AddComponent<Animator>();
+            Child(gacha, "Item Description").AddComponent<UILabel>();
+            GameObject box = Child(grid, "Card_Box");
+            price = box.AddComponent<cItemPrice2>();
+            price.m_itemid = 603010101;
+            price.m_goldtype = GoldType.Gold;
+            price.m_price = 2000;
+            button = Child(Child(Child(box, "Position_Button"), "ButtonDefault"), "Button");
+            market.SendMessage("Press_BuyItem", button.AddComponent<UIButton>());
+            TestGame.Until(() => NetworkConnector.Inven.Any(i => i.ItemId == 202010201 && i.ItemCode > 5000));
+            Assert.NotNull(game.Account.FindItem(NetworkConnector.Inven.First(i => i.ItemId == 202010201).ItemCode));
+            Assert.Equal(2, game.Account.Pets.Count);
+            Assert.Equal(2900, game.Account.Gold);
+            Assert.Equal(2900, cPlayerBox.sThis.gold);
         }
     }
 }

@@ -163,14 +163,10 @@ public class SocialJobsTests
     }
 
     [Fact]
-    public void Job22_DungeonRankingsAndRankingRewardsAreRead()
+    public void Job22_DungeonRankingsAndTheRankingScreensRewardBandsAreRead()
     {
-        // A "Percent" band ahead of the others: last week's rank 5 of 7 players is the top 71%.
-        using (TestGame game = new TestGame(a =>
-        {
-            a.LastWeekDungeonRank = 5;
-            a.RankingRewards.Insert(0, new GameServer.RankingRewardBand { Name = "60%-80%", RangeType = "Percent", Min = 60, Max = 80, ItemId = 301010101, Count = 15 });
-        }))
+        // Last week's rank 5, as this week's: both fall in tier 2 (ranks 2-10) of the shipped seed's 15 bands.
+        using (TestGame game = new TestGame(a => a.LastWeekDungeonRank = 5))
         {
             game.Login();
             game.Send(() => NetworkConnector.SendGetDungeonRanking(1));
@@ -184,14 +180,62 @@ public class SocialJobsTests
             game.Send(() => NetworkConnector.SendGetDungeonRanking(2));
             Assert.Equal(new[] { "Aria", "Tester", "Borin" }, NetworkConnector.sDungeonRank_Friends.Select(r => r.nickname).ToArray());
 
-            game.Send(() => NetworkConnector.SendGetRankingRewardList());
-            Assert.Equal(new[] { "60%-80%", "1st", "2nd-3rd", "4th-10th" }, NetworkConnector.sRankingRewardList.Select(r => r.name).ToArray());
-            Assert.Equal(2000, NetworkConnector.sRankingRewardList[3].count);
+            // The dice board's ranking panel as nui_dice_ranking.Open finds it: the ranking bars' template, the tabs, the
+            // tier and the 15 reward rows; the board's buffs and throw button it hides and its rank label.
+            GameObject gui = new GameObject("UI Root");
+            gui.AddComponent<UIRoot>();
+            GameObject plate = Child(gui, "Lobby_DicePlate");
+            Child(plate, "BuffDebuff");
+            Child(plate, "Throw_Button");
+            UILabel rank = Child(Child(plate, "DiceScore"), "Label_Rank").AddComponent<UILabel>();
+            nui_dice.sMat = plate.transform;
+            nui_dice.sThis = new GameObject("Dice").AddComponent<nui_dice>();
+            gui.AddComponent<nui_dice_ranking>();
+            GameObject panel = Child(plate, "DiceModeRanking");
+            GameObject rankBG = Child(panel, "RankBG");
+            rankBG.AddComponent<UIScrollView>();
+            GameObject bars = Child(rankBG, "Grid");
+            bars.AddComponent<UIGrid>();
+            GameObject bar = Child(rankBG, "1line_RankingTag1");
+            foreach (string n in new[] { "RankingNum", "Label_PlayerNick", "Label_score", "Label_Lv" })
+                Child(bar, n).AddComponent<UILabel>();
+            foreach (string n in new[] { "TopBG", "Image_User", "BG", "RankTag", "Grad" })
+                Child(bar, n).AddComponent<UISprite>();
+            foreach (string n in new[] { "Label_RankingResetTime", "Label_HighScore" })
+                Child(panel, n).AddComponent<UILabel>();
+            UILabel tier = Child(Child(panel, "Label_Tier"), "Label_Tier").AddComponent<UILabel>();
+            Child(Child(panel, "Tab_All"), "AniRoot").AddComponent<Animation>();
+            Child(Child(panel, "Tab_Friends"), "AniRoot").AddComponent<Animation>();
+            GameObject rewards = Child(Child(panel, "RewardsBG"), "Grid");
+            for (int i = 1; i <= 15; i++)
+            {
+                GameObject row = Child(rewards, "Reward_1line_tier" + i);
+                Child(Child(row, "TierBG"), "Label_Tier").AddComponent<UILabel>();
+                Child(Child(row, "RangeDesc"), "Label_Tier").AddComponent<UILabel>();
+                Child(row, "RewardIcon").AddComponent<UISprite>();
+                Child(row, "Label_Reward").AddComponent<UILabel>();
+            }
 
-            // Rank 5 pays by its share in the Percent band (not as ranks 60-80): its 15 gems come by mail, once.
+            game.Send(() => gui.SendMessage("Open"));
+            Assert.Equal("Tester", bars.transform.GetChild(4).Find("Label_PlayerNick").GetComponent<UILabel>().text);
+            Assert.Equal("5 th", rank.text);
+            Assert.Equal("2", tier.text);
+            // Each row in the tier order of the screen's rule: its band's name and range, its item's icon and count.
+            string[] ranges = "1~1 2~10 11~50 0%~1% 1%~5% 5%~10% 10%~20% 20%~30% 30%~40% 40%~50% 50%~60% 60%~70% 70%~80% 80%~90% 90%~100%".Split(' ');
+            for (int i = 0; i < 15; i++)
+            {
+                Transform row = rewards.transform.Find("Reward_1line_tier" + (i + 1));
+                GameServer.RankingRewardBand band = game.Account.RankingRewards[i];
+                Assert.Equal("Tier " + (i + 1), row.Find("TierBG/Label_Tier").GetComponent<UILabel>().text);
+                Assert.Equal(ranges[i], System.Text.RegularExpressions.Regex.Replace(row.Find("RangeDesc/Label_Tier").GetComponent<UILabel>().text, "[^0-9%~]", ""));
+                Assert.Equal(i < 7 ? "Icon_Gem" : "Icon_Gold", row.Find("RewardIcon").GetComponent<UISprite>().spriteName);
+                Assert.Equal(band.Count.ToString(), row.Find("Label_Reward").GetComponent<UILabel>().text);
+            }
+
+            // Last week's reward is tier 2's: its 50 gems come by mail, once.
             game.Send(() => NetworkConnector.SendGetRankingReward());
             Assert.Equal(1, NetworkConnector.ResultCode);
-            Assert.Contains(game.Account.Mails, m => m.ItemId == 301010101 && m.Count == 15 && m.Title == "60%-80%");
+            Assert.Contains(game.Account.Mails, m => m.ItemId == 301010101 && m.Count == 50 && m.Title == "Tier 2");
             Assert.False(game.Account.RankingRewardPending);
         }
     }

@@ -119,7 +119,7 @@ namespace GameServer
 
         // BuyItemGacha(int itemid, string info): pays the box (the black market's price for its offers, else the item's
         // Value; nothing for board chests without a price) and gives the first candidate: Account.GachaCandidates, else the
-        // first pet (pet boxes 603/606…) or the first equipment of the Item table.
+        // first pet (pet boxes 606…) or the first equipment of the Item table.
         static string BuyItemGacha(Request r)
         {
             Account a = r.Account;
@@ -163,7 +163,7 @@ namespace GameServer
             if (a.GachaCandidates.TryGetValue(boxId.ToString(CultureInfo.InvariantCulture), out listed) && listed.Count > 0)
                 return listed[0];
             uint kind = boxId / 1000000;
-            if (kind == 603 || kind == 606)
+            if (kind == 606)
                 return GameData.FirstItem(GameData.IsPet);
             return GameData.FirstItem(GameData.IsEquipment);
         }
