@@ -207,7 +207,7 @@ public class SocialJobsTests
     [Fact]
     public void Job22_DungeonRankingsAndTheRankingScreensRewardBandsAreRead()
     {
-        // Last week's rank 5, as this week's: both fall in tier 2 (ranks 2-10) of the shipped seed's 15 bands.
+        // Last week's rank 5, as this week's: tier 2 (ranks 2-10) of the shipped seed's 15 bands.
         using (TestGame game = new TestGame(a => a.LastWeekDungeonRank = 5))
         {
             game.Login();
@@ -274,10 +274,13 @@ public class SocialJobsTests
                 Assert.Equal(band.Count.ToString(), row.Find("Label_Reward").GetComponent<UILabel>().text);
             }
 
-            // Last week's reward is tier 2's: its 50 gems come by mail, once.
+            // Without the rank bands, last week's rank 5 of 7 players pays by its share (71%, not as ranks 70-80): tier
+            // 13's reward comes by mail, once.
+            GameServer.RankingRewardBand tier13 = game.Account.RankingRewards[12];
+            game.Account.RankingRewards.RemoveRange(0, 3);
             game.Send(() => NetworkConnector.SendGetRankingReward());
             Assert.Equal(1, NetworkConnector.ResultCode);
-            Assert.Contains(game.Account.Mails, m => m.ItemId == 301010101 && m.Count == 50 && m.Title == "Tier 2");
+            Assert.Contains(game.Account.Mails, m => m.ItemId == tier13.ItemId && m.Count == tier13.Count && m.Title == "Tier 13");
             Assert.False(game.Account.RankingRewardPending);
         }
     }
