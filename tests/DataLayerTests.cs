@@ -70,10 +70,13 @@ public class DataLayerTests
         Assert.Equal(0, db.GetNextExp_EquipUpgrade(1, 50000));
         Assert.Equal(2, db.GetMaxStar_EquipUpgrade(1));
 
-        // Pets (grade 2 steps at 0, 200, 500; grades outside 2-5 read the nearest).
+        // Pets (grade 2 steps at 0, 200, 500, ... ten levels a star, three stars; grades outside 2-5 read the nearest).
         Assert.Equal(1, db.GetPetLevel(2, 199));
         Assert.Equal(2, db.GetPetLevel(2, 200));
-        Assert.Equal(3, db.GetPetLevel(2, 99999));
+        Assert.Equal(30, db.GetPetLevel(2, 99999));
+        // A grade's last star, g + 1, is the same in the pet card's table and the up-star screen's.
+        Assert.Equal(4, db.GetMaxStar_PetUpgrade(3));
+        Assert.Equal(4, db.GetMaxStar_EquipUpgrade(3));
         Assert.Equal(2, db.GetPetLevel(0, 450));
         Assert.Equal(1, db.GetPetLevel(9, 799));
 
