@@ -5,13 +5,23 @@ using static TestGame;
 using static Host.BootScene;
 
 // Jobs 8–11: pets, skills, shop, black market, through the real NetworkConnector against the server stand-in, with the
-// lobby's player box and counters built (LobbyParts) and the screens built where their handlers need only a few objects.
+// lobby's player box and counters built (LobbyParts) and the screens built where their handlers need only a few objects;
+// the pets' card and up-star popup with the parts they draw and the lobby parts they hand on to (PetScreens).
 public class PetSkillShopJobsTests
 {
     [Fact]
     public void Pets_EquipUnequipSellAndUpStar()
     {
-        using (TestGame game = new TestGame(a => a.Pets.Add(new GameServer.Pet { PetCode = 3003, ItemId = 105030201, Star = 1 })))
+        // 3002 (grade 3) at star 1's top level, 10; 3004 at grade 3's last star, 4, and its top level, 40; gold for the
+        // star 4 price the up-star screen checks before it sends.
+        using (TestGame game = new TestGame(a =>
+        {
+            a.Gold = 10000;
+            a.FindPet(3002).Exp = 10800;
+            a.Pets.Add(new GameServer.Pet { PetCode = 3003, ItemId = 105030201, Star = 1 });
+            a.Pets.Add(new GameServer.Pet { PetCode = 3004, ItemId = 105030201, Star = 4, Exp = 163800 });
+            a.Pets.Add(new GameServer.Pet { PetCode = 3005, ItemId = 105030201, Star = 4 });
+        }))
         {
             LobbyParts.Build();
             game.Login();
@@ -22,7 +32,7 @@ public class PetSkillShopJobsTests
             screen.AddComponent<nui_SelectPet>().m_SelectPet = NetworkConnector.petInfo.First(p => p.PetCode == 3002);
             NetworkConnector.PetInfo listed = NetworkConnector.petInfo[0];
             screen.SendMessage("Equip_Pet");
-            TestGame.Until(() => NetworkConnector.petInfo.Count == 3 && !NetworkConnector.petInfo.Contains(listed));
+            TestGame.Until(() => NetworkConnector.petInfo.Count == 5 && !NetworkConnector.petInfo.Contains(listed));
             Assert.Equal(3002ul, NetworkConnector.characterInfo.EquipPet);
             Assert.Equal(3002ul, game.Account.Character.EquipPet);
 
@@ -31,16 +41,151 @@ public class PetSkillShopJobsTests
 
             game.Send(() => NetworkConnector.Instance.SendPetSell(3001));
             Assert.DoesNotContain(NetworkConnector.petInfo, p => p.PetCode == 3001);
-            Assert.True(game.Account.Gold > 5000);
+            Assert.True(game.Account.Gold > 10000);
             Assert.Equal(game.Account.Gold, cPlayerBox.sThis.gold);
 
-            // nui_UpStarPet.Press_UpStar sends the target and the pet it consumes; the reply fetches the target again.
-            game.Send(() => NetworkConnector.Instance.SendPetUpStar(3002, 3003));
-            Assert.Equal(new ulong[] { 3002 }, NetworkConnector.petInfo.Select(p => p.PetCode).ToArray());
-            Assert.Equal(game.Account.Gold, cPlayerBox.sThis.gold);
-            Assert.Equal(2, game.Account.FindPet(3002).Star);
-            TestGame.Until(() => game.Server.Log.Contains("GetPet"));
+            using (LogLines log = new LogLines())
+            {
+                nui_UpStarPet upStar = PetScreens(screen);
+                GameObject button = Part(screen, "Lobby_Inventory_Pop_Pet/Position_upgrade");
+
+                // A tap on a pet in the inventory draws its card: the up-star button only at its star's top level.
+                Card(3003);
+                Assert.False(button.activeSelf);
+                Card(3002);
+                Assert.Equal("10", Part(screen, "Lobby_Inventory_Pop_Pet/Compare_Selected/Grade/GradeVal").GetComponent<UILabel>().text);
+                Assert.True(button.activeSelf);
+
+                // The button opens nui_UpStarPet on the card's pet, a tap in its inventory picks the material, Yes
+                // (Press_UpStar) pays the star's Mix_Gold; the reply fetches the pet, and the popup's effect ends in
+                // the card drawn again.
+                int gold = game.Account.Gold;
+                UpStar(game, upStar, 3003);
+                // The animation controllers (not read by the engine stand-in): the popup's effect goes to Skill4 on OK,
+                // then the star effect shown on the UI camera plays its state.
+                Animator effect = Part(screen, "Pop_AddStar_Pet/Eff_PetUpgrade/AniRoot").GetComponent<Animator>();
+                Until(() => effect.GetBool("OK"));
+                effect.Play("Skill4", 0, 0f);
+                Transform ui = UICamera.currentCamera.transform;
+                Until(() => ui.childCount == 1);
+                ui.GetChild(0).GetComponentInChildren<Animator>().Play("Get", 0, 0f);
+                GameObject secondStar = Part(screen, "Lobby_Inventory_Pop_Pet/Compare_Selected/GradeStar/2");
+                Until(() => secondStar.activeSelf);
+                Assert.Equal(2, NetworkConnector.petInfo.First(p => p.PetCode == 3002).Star);
+                Assert.Equal(2, game.Account.FindPet(3002).Star);
+                Assert.Equal(gold - 1500, game.Account.Gold);
+                Assert.Equal(game.Account.Gold, cPlayerBox.sThis.gold);
+                Assert.DoesNotContain(NetworkConnector.petInfo, p => p.PetCode == 3003);
+
+                // At grade 3's last star and top level the card still offers the button; the server refuses the star.
+                Card(3004);
+                Assert.True(button.activeSelf);
+                gold = game.Account.Gold;
+                UpStar(game, upStar, 3005);
+                Assert.Equal(-1, NetworkConnector.ResultCode);
+                Assert.Equal(4, game.Account.FindPet(3004).Star);
+                Assert.Equal(4, NetworkConnector.petInfo.First(p => p.PetCode == 3004).Star);
+                Assert.NotNull(game.Account.FindPet(3005));
+                Assert.Contains(NetworkConnector.petInfo, p => p.PetCode == 3005);
+                Assert.Equal(gold, game.Account.Gold);
+                Assert.Equal(gold, cPlayerBox.sThis.gold);
+                Assert.Empty(log.Errors);
+            }
         }
+    }
+
+    static void Card(ulong petCode)
+    {
+        nui_SelectPet.sThis.SelectPetCard(NetworkConnector.petInfo.First(p => p.PetCode == petCode));
+        EngineHost.Step(1f / 30f);
+        EngineHost.Step(1f / 30f);
+    }
+
+    // The card's up-star button: what nui_UpStarPet.Open sets (the rest of Open redraws the popup and resets the
+    // inventory's page indicator, whose pager the inventory's own Open in the lobby scene sets up); then a tap on the
+    // material in the inventory (nui_click_invenPet → Select_UpItem), and Yes.
+    static void UpStar(TestGame game, nui_UpStarPet upStar, ulong material)
+    {
+        nui_UpStarPet.sThis = upStar;
+        nui_UpStarPet.sMat = Telrolin.FindTransform(upStar.transform, "Pop_AddStar_Pet");
+        nui_UpStarPet.sMat.gameObject.SetActive(true);
+        upStar.m_petinfo = nui_SelectPet.sThis.m_SelectPet;
+        nui_inventory.Inven_mode = nui_inventory.MODE.PetUpStar;
+        upStar.Select_UpItem(NetworkConnector.petInfo.First(p => p.PetCode == material));
+        game.Send(() => upStar.Press_UpStar());
+    }
+
+    // The pet card (Lobby_Inventory_Pop_Pet) and the up-star popup (Pop_AddStar_Pet) with the children they draw, and
+    // the lobby parts they hand on to: the inventory's pet page, the lobby's bottom buttons, the pet icon prefab, the
+    // star effect drawn on the UI camera, and the player whose stats the inventory shows.
+    static nui_UpStarPet PetScreens(GameObject screen)
+    {
+        GameObject card = Part(screen, "Lobby_Inventory_Pop_Pet/Compare_Selected");
+        card.AddComponent<Animator>();
+        foreach (string part in new[] { "NoPet", "Position_equip", "Position_unequip", "Position_Sell", "Position_upgrade", "PetImage_Position" })
+            Part(screen, "Lobby_Inventory_Pop_Pet/" + part);
+        foreach (string label in new[] { "Price", "ItemName", "Grade/GradeVal", "Defaultstat", "Defaultstat/Addstat0", "ItemExp/Label" })
+            Part(card, label).AddComponent<UILabel>();
+        for (int i = 1; i <= 6; i++)
+            foreach (string label in new[] { "Addstat" + i, "Addstat" + i + "c", "Addstat" + i + "r" })
+                Part(card, label).AddComponent<UILabel>();
+        Part(card, "ItemExp").AddComponent<UISlider>();
+        Part(card, "GradeTag").AddComponent<UISprite>();
+        Part(card, "Position_Icon/Icon_normal/Property").AddComponent<UISprite>();
+        for (int i = 1; i <= 6; i++)
+            foreach (string star in new[] { "GradeStar/" + i, "GradeStar/BG" + i })
+                Part(card, star);
+        Part(screen, "Pop_AddStar_Pet/Position_Icon_Source");
+        Part(screen, "Pop_AddStar_Pet/Eff_PetUpgrade/AniRoot").AddComponent<Animator>();
+        Part(screen, "Pop_AddStar_Pet").SetActive(false);
+
+        GameObject inventory = new GameObject("Inventory");
+        GameObject page = Part(inventory, "Lobby_Inventory");
+        foreach (string part in new[] { "UserView/Equipped/Equip_Pet", "Screen" })
+            Part(page, part);
+        Part(page, "InventorySize/Label").AddComponent<UILabel>();
+        foreach (string stat in new[] { "Attack", "Defence", "Vitality", "Energy" })
+            Part(page, "UserView/Status/Label_" + stat + "/num").AddComponent<UILabel>();
+        for (int i = 0; i < 5; i++)
+            Part(page, "Panel_Inventory/InvenBG/GridBG" + i + "/Grid");
+        inventory.AddComponent<nui_inventory>();
+        page.SetActive(false);
+        cGUILobby lobby = cGUILobby.GetThis();
+        lobby.General_BottomButtons = new GameObject("General_BottomButtons").transform;
+        lobby.Lobby_Main = new GameObject("Lobby_Main").transform;
+        lobby.Lobby_Inventory = page.transform;
+
+        GameObject prefabs = new GameObject("Prefabs");
+        prefabs.SetActive(false);
+        GameObject icon = Part(prefabs, "Pet_IconBG");
+        foreach (string part in new[] { "", "/BG_Property", "/Tag_Property", "/Icon" })
+            Part(prefabs, "Pet_IconBG" + part).AddComponent<UISprite>();
+        LobbyParts.SystemMessage();
+        cGUI.sThis.Icon_Pet = icon;
+        GameObject effects = new GameObject("EffectBox");
+        effects.SetActive(false);
+        cEffectBox box = effects.AddComponent<cEffectBox>();
+        box.m_eff = new GameObject[66];
+        box.m_eff[65] = Part(prefabs, "eff_StarGet");
+        Part(prefabs, "eff_StarGet/Ani").AddComponent<Animator>();
+        effects.SetActive(true);
+        UICamera.currentCamera = new GameObject("UICamera").AddComponent<Camera>();
+        new GameObject("StageWave").AddComponent<cStageWave>();
+        GameObject hero = new GameObject("Char_Xeon");
+        hero.SetActive(false);
+        Player.sThis = hero.AddComponent<Player>();
+        return screen.AddComponent<nui_UpStarPet>();
+    }
+
+    // The object at path under root, made with the parts missing on the way.
+    static GameObject Part(GameObject root, string path)
+    {
+        foreach (string name in path.Split('/'))
+        {
+            Transform found = root.transform.Find(name);
+            root = found != null ? found.gameObject : Child(root, name);
+        }
+        return root;
     }
 
     [Fact]

@@ -295,8 +295,7 @@ namespace GameServer
             Account a = r.Account;
             Item first = a.FindItem(r.ULong("itemCode1"));
             Item second = a.FindItem(r.ULong("itemCode2"));
-            if (first == null || second == null || first == second || IsEquipped(a, second.ItemCode)
-                || first.Star > GameData.EquipGrade(first.ItemId))
+            if (first == null || second == null || first == second || IsEquipped(a, second.ItemCode))
                 return Reply.Code(Refused);
             int added = AddStar(a, GameData.EquipGrade(first.ItemId), ref first.Star, delegate { a.Items.Remove(second); });
             if (added != Reply.Success)
@@ -310,7 +309,7 @@ namespace GameServer
         {
             Account a = r.Account;
             Item item = a.FindItem(r.ULong("itemCode"));
-            if (item == null || item.Star > GameData.EquipGrade(item.ItemId))
+            if (item == null)
                 return Reply.Code(Refused);
             int added = AddStar(a, GameData.EquipGrade(item.ItemId), ref item.Star, null);
             if (added != Reply.Success)
@@ -322,9 +321,12 @@ namespace GameServer
         }
 
         // Compose and up-star of items and pets: pays the Mix_Gold of the next star, uses up the material (null: none) and
-        // adds the star; answers Reply.Success, or the code Pay refuses with.
+        // adds the star; answers Reply.Success, Refused at the grade's last star (grade + 1, where the client clamps the
+        // star), or the code Pay refuses with.
         private static int AddStar(Account a, int grade, ref byte star, Action useUp)
         {
+            if (star > grade)
+                return Refused;
             int paid = Pay(a, MixGold(grade, star), 0);
             if (paid != Reply.Success)
                 return paid;

@@ -75,7 +75,8 @@ namespace GameServer
         }
 
         // PetUpStar(ulong target_petCode, ulong consume_petCode): the consumed pet goes, the target gains a star, for the
-        // Mix_Gold the client shows (EquipmentUpgrade by the pet's grade and star).
+        // Mix_Gold the client shows (EquipmentUpgrade by the pet's grade and star); refused at the grade's last star, as an
+        // item's.
         static string PetUpStar(Request r)
         {
             Account a = r.Account;
