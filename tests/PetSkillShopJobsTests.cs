@@ -177,17 +177,6 @@ public class PetSkillShopJobsTests
         return screen.AddComponent<nui_UpStarPet>();
     }
 
-    // The object at path under root, made with the parts missing on the way.
-    static GameObject Part(GameObject root, string path)
-    {
-        foreach (string name in path.Split('/'))
-        {
-            Transform found = root.transform.Find(name);
-            root = found != null ? found.gameObject : Child(root, name);
-        }
-        return root;
-    }
-
     [Fact]
     public void Skills_TrainWithSkillPointsThenResetGivesThePointsBack()
     {

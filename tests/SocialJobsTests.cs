@@ -139,30 +139,28 @@ public class SocialJobsTests
             lobby.enabled = false;
             lobby.General_BottomButtons = Child(root, "General_BottomButtons").transform;
             lobby.Lobby_Main = Child(root, "Lobby_Main").transform;
-            GameObject questTag = Child(Child(lobby.General_BottomButtons.gameObject, "Lobby_Button_Quest"), "Tag_New");
+            GameObject questTag = Part(root, "General_BottomButtons/Lobby_Button_Quest/Tag_New");
             questTag.SetActive(false);
-            GameObject plate = Child(root, "Lobby_DicePlate");
-            GameObject plateGrid = Child(plate, "Grid");
             foreach (string button in new[] { "Lobby_Button_Inventory", "Lobby_Button_Skill" })
             {
-                Child(Child(Child(lobby.General_BottomButtons.gameObject, button), "Tag_New"), "Label").AddComponent<UILabel>();
-                Child(Child(Child(plateGrid, button), "Tag_New"), "Label").AddComponent<UILabel>();
+                Part(root, "General_BottomButtons/" + button + "/Tag_New/Label").AddComponent<UILabel>();
+                Part(root, "Lobby_DicePlate/Grid/" + button + "/Tag_New/Label").AddComponent<UILabel>();
             }
-            Child(Child(Child(plate, "Container_DiceItem"), "New"), "Label").AddComponent<UILabel>();
-            Child(Child(root, "Notice"), "Label_Notice").AddComponent<UILabel>();
+            Part(root, "Lobby_DicePlate/Container_DiceItem/New/Label").AddComponent<UILabel>();
+            Part(root, "Notice/Label_Notice").AddComponent<UILabel>();
             GameObject screen = Child(root, "Lobby_Quest");
             screen.SetActive(false);
             Child(screen, "remaind").AddComponent<UILabel>();
-            Child(Child(screen, "Button_Tab_Normal"), "AniRoot").AddComponent<Animation>();
-            Child(Child(screen, "Button_Tab_Daily"), "AniRoot").AddComponent<Animation>();
+            Part(screen, "Button_Tab_Normal/AniRoot").AddComponent<Animation>();
+            Part(screen, "Button_Tab_Daily/AniRoot").AddComponent<Animation>();
             GameObject tabs = Child(screen, "Tabs");
-            GameObject scroll = Child(Child(tabs, "BG"), "Item");
+            GameObject scroll = Part(tabs, "BG/Item");
             scroll.AddComponent<UIPanel>();
             scroll.AddComponent<SpringPanel>();
             Child(tabs, "DaliyQuestLock");
             foreach (string grid in new[] { "Grid_Normal", "Grid_Daily" })
             {
-                GameObject line = Child(Child(tabs, grid), "1Line_Quest");
+                GameObject line = Part(tabs, grid + "/1Line_Quest");
                 foreach (string label in new[] { "Label", "questCode", "state", "Label_RewardDetail", "Label_ItemDescription" })
                     Child(line, label).AddComponent<UILabel>();
                 line.SetActive(false);

@@ -70,6 +70,17 @@ public class TestGame : IDisposable
         Assert.True(EngineHost.RunUntil(done, seconds), "timed out");
     }
 
+    // The object at path under root, made with the parts missing on the way.
+    public static GameObject Part(GameObject root, string path)
+    {
+        foreach (string name in path.Split('/'))
+        {
+            Transform found = root.transform.Find(name);
+            root = found != null ? found.gameObject : Host.BootScene.Child(root, name);
+        }
+        return root;
+    }
+
     // Sends through the game's own NetworkConnector and runs frames until every request it led to is answered
     // and its reply handed on.
     public void Send(Action send)
