@@ -354,7 +354,7 @@ public class AIBase : MonoBehaviour
     {
         m_isTargeting = true;
 
-        if (patrol_index == (patrol_arr.Length - 1))
+        if (patrol_index >= (patrol_arr.Length - 1))
         {
             patrol_index = 0;
         }
