@@ -444,7 +444,7 @@ public class DB : xMonoBehaviour
 		}
 
 		// Checks levels 1 to 100 in order and returns the level just before the first one whose
-		// threshold is above Exp. If Exp reaches every threshold, the result is 0.
+		// threshold is above Exp. If Exp reaches every threshold, the result is the top level.
 		for (int n = 0; n < 100; n++)
 		{
 			if (!Connection.Query(string.Format("SELECT * FROM {0} WHERE {1}={2}",
@@ -454,7 +454,10 @@ public class DB : xMonoBehaviour
 				return -1;
 			}
 
-			Connection.ReadNext();
+			if (!Connection.ReadNext())
+			{
+				return Mathf.Max(1, n);
+			}
 			int Level = Connection.ReadColumnByte("Level");
 			UInt32 xp = Connection.ReadColumnUInt("Exp");
 
@@ -463,7 +466,7 @@ public class DB : xMonoBehaviour
 				return Level - 1;
 			}
 		}
-		return 0;
+		return 100;
 	}
 
 	public float GetHeroLevelBar(int level, int Exp)
