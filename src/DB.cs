@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections;
 using System.Collections.Generic;
 using Mosframe.Linq;
@@ -138,17 +139,15 @@ public class DB : xMonoBehaviour
 		}
 		if (Default is Single)
 		{
-			// Single, Double, Decimal and DateTime use the current culture, so the decimal
-			// separator in the XML must match the device's culture.
-			return Single.Parse(X);
+			return Single.Parse(X, CultureInfo.InvariantCulture);
 		}
 		if (Default is Double)
 		{
-			return Double.Parse(X);
+			return Double.Parse(X, CultureInfo.InvariantCulture);
 		}
 		if (Default is Decimal)
 		{
-			return Decimal.Parse(X);
+			return Decimal.Parse(X, CultureInfo.InvariantCulture);
 		}
 		if (Default is DateTime)
 		{

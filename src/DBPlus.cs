@@ -102,7 +102,7 @@ public class DBPlus : MonoBehaviour
 
 		try
 		{
-			output = float.Parse(val);
+			output = float.Parse(val, System.Globalization.CultureInfo.InvariantCulture);
 		}
 		catch (System.Exception)
 		{

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 
 /// <summary>
@@ -156,7 +157,7 @@ public class cStageWave : MonoBehaviour
             {
                 string monLine = str[line + 1 + j];
                 string[] mon = monLine.Split(';');
-                float f = float.Parse(mon[2]);
+                float f = float.Parse(mon[2], CultureInfo.InvariantCulture);
                 int id = int.Parse(mon[1]);
                 int Levl = int.Parse(mon[3]);
 
@@ -426,7 +427,7 @@ public class cStageWave : MonoBehaviour
             {
                 string item = str[line + 1 + j];
                 string[] mon = item.Split(';');
-                float f = float.Parse(mon[2]);
+                float f = float.Parse(mon[2], CultureInfo.InvariantCulture);
                 int id = int.Parse(mon[1]);
                 int Levl = int.Parse(mon[3]);
 
