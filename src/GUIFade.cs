@@ -92,6 +92,7 @@ public class GUIFade : GuiControl {
 				// FadeOut_off.
 				if(up_cv < 0.01f)
 				{
+					isFadein = false;
 					gameObject.SetActive(false);
 				}
 			}
