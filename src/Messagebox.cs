@@ -99,7 +99,7 @@ public class Messagebox : MonoBehaviour {
 		if(obj.Length > 0)
 		{
 			for(int i = 0; i < obj.Length; ++i)
-				obj[i].GetComponent<Messagebox>().Close();
+				if(obj[i].GetComponent<Messagebox>() != null) obj[i].GetComponent<Messagebox>().Close();
 		}
 		isMessagebox = false;
 	}
@@ -110,7 +110,7 @@ public class Messagebox : MonoBehaviour {
 		if(obj.Length > 0)
 		{
 			for(int i = 0; i < obj.Length; ++i)
-				if(obj[i].GetComponent<Messagebox>().m_id == id)
+				if(obj[i].GetComponent<Messagebox>() != null && obj[i].GetComponent<Messagebox>().m_id == id)
 					return true;
 		}
 		return false;
