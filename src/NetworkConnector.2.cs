@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 using System.Net.Sockets;
 using System.Xml.Serialization;
 using AlsaVik;
@@ -159,22 +160,22 @@ public partial class NetworkConnector : xMonoBehaviour {
 
                         #region 영웅 레벨업에 의한 능력치 증가 정보
                         {
-                            characterInfo.m_HeroUpgrade.Vitality = (xDataFloat)float.Parse(parser[i++]);
-                            characterInfo.m_HeroUpgrade.Energy = (xDataFloat)float.Parse(parser[i++]);
-                            characterInfo.m_HeroUpgrade.Attack = (xDataFloat)float.Parse(parser[i++]);
-                            characterInfo.m_HeroUpgrade.Defence = (xDataFloat)float.Parse(parser[i++]);
+                            characterInfo.m_HeroUpgrade.Vitality = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
+                            characterInfo.m_HeroUpgrade.Energy = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
+                            characterInfo.m_HeroUpgrade.Attack = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
+                            characterInfo.m_HeroUpgrade.Defence = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
 
-                            characterInfo.m_HeroUpgrade.HitRate = (xDataFloat)float.Parse(parser[i++]);
+                            characterInfo.m_HeroUpgrade.HitRate = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
 
-                            characterInfo.m_HeroUpgrade.Parry = (xDataFloat)float.Parse(parser[i++]);
+                            characterInfo.m_HeroUpgrade.Parry = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
 
-                            characterInfo.m_HeroUpgrade.CriticalDamage = (xDataFloat)float.Parse(parser[i++]);
+                            characterInfo.m_HeroUpgrade.CriticalDamage = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
 
-                            characterInfo.m_HeroUpgrade.HitBackDamage = (xDataFloat)float.Parse(parser[i++]);
+                            characterInfo.m_HeroUpgrade.HitBackDamage = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
 
-                            characterInfo.m_HeroUpgrade.Dodge = (xDataFloat)float.Parse(parser[i++]);
+                            characterInfo.m_HeroUpgrade.Dodge = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
 
-                            characterInfo.m_HeroUpgrade.Grab = (xDataFloat)float.Parse(parser[i++]);
+                            characterInfo.m_HeroUpgrade.Grab = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
                         }
                         #endregion
 
@@ -212,30 +213,30 @@ public partial class NetworkConnector : xMonoBehaviour {
                             Info[n].Cnt = uint.Parse(parser[i++]); //Cnt
                             Info[n].exp = int.Parse(parser[i++]);
                             Info[n].Star = byte.Parse(parser[i++]); //Star
-                            Info[n].m_EquipOption.Vitality = (xDataFloat)float.Parse(parser[i++]);
-                            Info[n].m_EquipOption.Energy = (xDataFloat)float.Parse(parser[i++]);
-                            Info[n].m_EquipOption.Attack = (xDataFloat)float.Parse(parser[i++]);
-                            Info[n].m_EquipOption.Defence = (xDataFloat)float.Parse(parser[i++]);
+                            Info[n].m_EquipOption.Vitality = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
+                            Info[n].m_EquipOption.Energy = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
+                            Info[n].m_EquipOption.Attack = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
+                            Info[n].m_EquipOption.Defence = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
 
-                            Info[n].m_EquipOption.HitRate = (xDataFloat)float.Parse(parser[i++]);
+                            Info[n].m_EquipOption.HitRate = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
 
-                            Info[n].m_EquipOption.Parry = (xDataFloat)float.Parse(parser[i++]);
+                            Info[n].m_EquipOption.Parry = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
 
-                            Info[n].m_EquipOption.CriticalRate = (xDataFloat)float.Parse(parser[i++]);
+                            Info[n].m_EquipOption.CriticalRate = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
 
-                            Info[n].m_EquipOption.CriticalDamage = (xDataFloat)float.Parse(parser[i++]);
+                            Info[n].m_EquipOption.CriticalDamage = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
 
-                            Info[n].m_EquipOption.HitBackRate = (xDataFloat)float.Parse(parser[i++]);
+                            Info[n].m_EquipOption.HitBackRate = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
 
-                            Info[n].m_EquipOption.HitBackDamage = (xDataFloat)float.Parse(parser[i++]);
+                            Info[n].m_EquipOption.HitBackDamage = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
 
-                            Info[n].m_EquipOption.AttackSpeed = (xDataFloat)float.Parse(parser[i++]);
+                            Info[n].m_EquipOption.AttackSpeed = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
 
-                            Info[n].m_EquipOption.Dodge = (xDataFloat)float.Parse(parser[i++]);
+                            Info[n].m_EquipOption.Dodge = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
 
-                            Info[n].m_EquipOption.Grab = (xDataFloat)float.Parse(parser[i++]);
+                            Info[n].m_EquipOption.Grab = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
 
-                            Info[n].m_EquipOption.QuickMove = (xDataFloat)float.Parse(parser[i++]);
+                            Info[n].m_EquipOption.QuickMove = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
 
                             Info[n].Active = byte.Parse(parser[i++]);
 
@@ -332,20 +333,20 @@ public partial class NetworkConnector : xMonoBehaviour {
                             petInfo[n].ItemId = uint.Parse(parser[i++]);//Petid
                             petInfo[n].Star = byte.Parse(parser[i++]); //Star
                             petInfo[n].Exp = uint.Parse(parser[i++]);
-                            petInfo[n].m_EquipOption.Vitality = (xDataFloat)float.Parse(parser[i++]);
-                            petInfo[n].m_EquipOption.Energy = (xDataFloat)float.Parse(parser[i++]);
-                            petInfo[n].m_EquipOption.Attack = (xDataFloat)float.Parse(parser[i++]);
-                            petInfo[n].m_EquipOption.Defence = (xDataFloat)float.Parse(parser[i++]);
-                            petInfo[n].m_EquipOption.HitRate = (xDataFloat)float.Parse(parser[i++]);
-                            petInfo[n].m_EquipOption.Parry = (xDataFloat)float.Parse(parser[i++]);
-                            petInfo[n].m_EquipOption.CriticalRate = (xDataFloat)float.Parse(parser[i++]);
-                            petInfo[n].m_EquipOption.CriticalDamage = (xDataFloat)float.Parse(parser[i++]);
-                            petInfo[n].m_EquipOption.HitBackRate = (xDataFloat)float.Parse(parser[i++]);
-                            petInfo[n].m_EquipOption.HitBackDamage = (xDataFloat)float.Parse(parser[i++]);
-                            petInfo[n].m_EquipOption.AttackSpeed = (xDataFloat)float.Parse(parser[i++]);
-                            petInfo[n].m_EquipOption.Dodge = (xDataFloat)float.Parse(parser[i++]);
-                            petInfo[n].m_EquipOption.Grab = (xDataFloat)float.Parse(parser[i++]);
-                            petInfo[n].m_EquipOption.QuickMove = (xDataFloat)float.Parse(parser[i++]);
+                            petInfo[n].m_EquipOption.Vitality = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
+                            petInfo[n].m_EquipOption.Energy = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
+                            petInfo[n].m_EquipOption.Attack = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
+                            petInfo[n].m_EquipOption.Defence = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
+                            petInfo[n].m_EquipOption.HitRate = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
+                            petInfo[n].m_EquipOption.Parry = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
+                            petInfo[n].m_EquipOption.CriticalRate = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
+                            petInfo[n].m_EquipOption.CriticalDamage = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
+                            petInfo[n].m_EquipOption.HitBackRate = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
+                            petInfo[n].m_EquipOption.HitBackDamage = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
+                            petInfo[n].m_EquipOption.AttackSpeed = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
+                            petInfo[n].m_EquipOption.Dodge = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
+                            petInfo[n].m_EquipOption.Grab = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
+                            petInfo[n].m_EquipOption.QuickMove = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
 
                             // Grade comes from the pet ability table and Level from grade and Exp.
                             // Upgrade data depends on both, so these lookups must stay in this

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 using System.Collections;
 using System.Collections.Generic;
 using AlsaVik;
@@ -695,23 +696,22 @@ public partial class NetworkConnector : xMonoBehaviour
 			newItem.ItemCode = ulong.Parse(strArr[nArrIndex++]);
 			newItem.Star = byte.Parse(strArr[nArrIndex++]);
 
-			// There are fourteen option floats in a fixed server order. float.Parse uses the
-			// current culture.
-			newItem.m_EquipOption.Vitality = float.Parse(strArr[nArrIndex++]);
-			newItem.m_EquipOption.Energy = float.Parse(strArr[nArrIndex++]);
-			newItem.m_EquipOption.Attack = float.Parse(strArr[nArrIndex++]);
-			newItem.m_EquipOption.Defence = float.Parse(strArr[nArrIndex++]);
-			newItem.m_EquipOption.HitRate = float.Parse(strArr[nArrIndex++]);
-			newItem.m_EquipOption.Parry = float.Parse(strArr[nArrIndex++]);
-			newItem.m_EquipOption.CriticalRate = float.Parse(strArr[nArrIndex++]);
-			newItem.m_EquipOption.CriticalDamage = float.Parse(strArr[nArrIndex++]);
-			newItem.m_EquipOption.HitBackRate = float.Parse(strArr[nArrIndex++]);
-			newItem.m_EquipOption.HitBackDamage = float.Parse(strArr[nArrIndex++]);
-			newItem.m_EquipOption.AttackSpeed = float.Parse(strArr[nArrIndex++]);
+			// There are fourteen option floats in a fixed server order.
+			newItem.m_EquipOption.Vitality = float.Parse(strArr[nArrIndex++], CultureInfo.InvariantCulture);
+			newItem.m_EquipOption.Energy = float.Parse(strArr[nArrIndex++], CultureInfo.InvariantCulture);
+			newItem.m_EquipOption.Attack = float.Parse(strArr[nArrIndex++], CultureInfo.InvariantCulture);
+			newItem.m_EquipOption.Defence = float.Parse(strArr[nArrIndex++], CultureInfo.InvariantCulture);
+			newItem.m_EquipOption.HitRate = float.Parse(strArr[nArrIndex++], CultureInfo.InvariantCulture);
+			newItem.m_EquipOption.Parry = float.Parse(strArr[nArrIndex++], CultureInfo.InvariantCulture);
+			newItem.m_EquipOption.CriticalRate = float.Parse(strArr[nArrIndex++], CultureInfo.InvariantCulture);
+			newItem.m_EquipOption.CriticalDamage = float.Parse(strArr[nArrIndex++], CultureInfo.InvariantCulture);
+			newItem.m_EquipOption.HitBackRate = float.Parse(strArr[nArrIndex++], CultureInfo.InvariantCulture);
+			newItem.m_EquipOption.HitBackDamage = float.Parse(strArr[nArrIndex++], CultureInfo.InvariantCulture);
+			newItem.m_EquipOption.AttackSpeed = float.Parse(strArr[nArrIndex++], CultureInfo.InvariantCulture);
 			
-			newItem.m_EquipOption.Dodge = float.Parse(strArr[nArrIndex++]);
-			newItem.m_EquipOption.Grab = float.Parse(strArr[nArrIndex++]);
-			newItem.m_EquipOption.QuickMove = float.Parse(strArr[nArrIndex++]);
+			newItem.m_EquipOption.Dodge = float.Parse(strArr[nArrIndex++], CultureInfo.InvariantCulture);
+			newItem.m_EquipOption.Grab = float.Parse(strArr[nArrIndex++], CultureInfo.InvariantCulture);
+			newItem.m_EquipOption.QuickMove = float.Parse(strArr[nArrIndex++], CultureInfo.InvariantCulture);
 			
 			xUnityNetwork.AppKey = strArr[nArrIndex++];
 			

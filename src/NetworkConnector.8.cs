@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections;
 using System.Collections.Generic;
 using AlsaVik;
@@ -923,13 +924,12 @@ public partial class NetworkConnector : xMonoBehaviour
 
 		if (ResultCode == 1)
 		{            
-            // Five rates, in this fixed order. float.Parse uses the current culture, so the
-            // decimal separator in the reply has to match it.
-            dropItemRate.heartSmall         = float.Parse(args[i++]);
-            dropItemRate.manaSmall          = float.Parse(args[i++]);
-            dropItemRate.heart              = float.Parse(args[i++]);
-            dropItemRate.mana               = float.Parse(args[i++]);
-            dropItemRate.speedUp            = float.Parse(args[i++]);
+            // Five rates, in this fixed order.
+            dropItemRate.heartSmall         = float.Parse(args[i++], CultureInfo.InvariantCulture);
+            dropItemRate.manaSmall          = float.Parse(args[i++], CultureInfo.InvariantCulture);
+            dropItemRate.heart              = float.Parse(args[i++], CultureInfo.InvariantCulture);
+            dropItemRate.mana               = float.Parse(args[i++], CultureInfo.InvariantCulture);
+            dropItemRate.speedUp            = float.Parse(args[i++], CultureInfo.InvariantCulture);
 
 			xUnityNetwork.AppKey = args[i++];
 

@@ -1,6 +1,7 @@
 #region
 
 using System;
+using System.Globalization;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -213,18 +214,16 @@ public partial class NetworkConnector : xMonoBehaviour
             hiredChar.HotSlot4 = ulong.Parse(blockSaprate[i++]);
             hiredChar.HotSlot5 = ulong.Parse(blockSaprate[i++]);
             hiredChar.HotSlot6 = ulong.Parse(blockSaprate[i++]);
-            // The upgrade stats are parsed with float.Parse under the current culture. The
-            // server's decimal format must match that culture.
-            hiredChar.m_HeroUpgrade.Vitality = (xDataFloat)float.Parse(blockSaprate[i++]);
-            hiredChar.m_HeroUpgrade.Energy = (xDataFloat)float.Parse(blockSaprate[i++]);
-            hiredChar.m_HeroUpgrade.Attack = (xDataFloat)float.Parse(blockSaprate[i++]);
-            hiredChar.m_HeroUpgrade.Defence = (xDataFloat)float.Parse(blockSaprate[i++]);
-            hiredChar.m_HeroUpgrade.HitRate = (xDataFloat)float.Parse(blockSaprate[i++]);
-            hiredChar.m_HeroUpgrade.Parry = (xDataFloat)float.Parse(blockSaprate[i++]);
-            hiredChar.m_HeroUpgrade.CriticalDamage = (xDataFloat)float.Parse(blockSaprate[i++]);
-            hiredChar.m_HeroUpgrade.HitBackDamage = (xDataFloat)float.Parse(blockSaprate[i++]);
-            hiredChar.m_HeroUpgrade.Dodge = (xDataFloat)float.Parse(blockSaprate[i++]);
-            hiredChar.m_HeroUpgrade.Grab = (xDataFloat)float.Parse(blockSaprate[i++]);
+            hiredChar.m_HeroUpgrade.Vitality = (xDataFloat)float.Parse(blockSaprate[i++], CultureInfo.InvariantCulture);
+            hiredChar.m_HeroUpgrade.Energy = (xDataFloat)float.Parse(blockSaprate[i++], CultureInfo.InvariantCulture);
+            hiredChar.m_HeroUpgrade.Attack = (xDataFloat)float.Parse(blockSaprate[i++], CultureInfo.InvariantCulture);
+            hiredChar.m_HeroUpgrade.Defence = (xDataFloat)float.Parse(blockSaprate[i++], CultureInfo.InvariantCulture);
+            hiredChar.m_HeroUpgrade.HitRate = (xDataFloat)float.Parse(blockSaprate[i++], CultureInfo.InvariantCulture);
+            hiredChar.m_HeroUpgrade.Parry = (xDataFloat)float.Parse(blockSaprate[i++], CultureInfo.InvariantCulture);
+            hiredChar.m_HeroUpgrade.CriticalDamage = (xDataFloat)float.Parse(blockSaprate[i++], CultureInfo.InvariantCulture);
+            hiredChar.m_HeroUpgrade.HitBackDamage = (xDataFloat)float.Parse(blockSaprate[i++], CultureInfo.InvariantCulture);
+            hiredChar.m_HeroUpgrade.Dodge = (xDataFloat)float.Parse(blockSaprate[i++], CultureInfo.InvariantCulture);
+            hiredChar.m_HeroUpgrade.Grab = (xDataFloat)float.Parse(blockSaprate[i++], CultureInfo.InvariantCulture);
             hiredChar.WeaponSlotCnt = byte.Parse(blockSaprate[i++]);
             hiredChar.ArmorSlotCnt = byte.Parse(blockSaprate[i++]);
             hiredChar.AcceSlotCnt = byte.Parse(blockSaprate[i++]);
@@ -243,20 +242,20 @@ public partial class NetworkConnector : xMonoBehaviour
                 item.Cnt = uint.Parse(blockSaprate[i++]);
                 item.exp = int.Parse(blockSaprate[i++]);
                 item.Star = byte.Parse(blockSaprate[i++]);
-                item.m_EquipOption.Vitality = (xDataFloat)float.Parse(blockSaprate[i++]); //1
-                item.m_EquipOption.Energy = (xDataFloat)float.Parse(blockSaprate[i++]); //2
-                item.m_EquipOption.Attack = (xDataFloat)float.Parse(blockSaprate[i++]); //3
-                item.m_EquipOption.Defence = (xDataFloat)float.Parse(blockSaprate[i++]); //4
-                item.m_EquipOption.HitRate = (xDataFloat)float.Parse(blockSaprate[i++]); //5
-                item.m_EquipOption.Parry = (xDataFloat)float.Parse(blockSaprate[i++]); //6
-                item.m_EquipOption.CriticalRate = (xDataFloat)float.Parse(blockSaprate[i++]); //7
-                item.m_EquipOption.CriticalDamage = (xDataFloat)float.Parse(blockSaprate[i++]); //8
-                item.m_EquipOption.HitBackRate = (xDataFloat)float.Parse(blockSaprate[i++]); //9
-                item.m_EquipOption.HitBackDamage = (xDataFloat)float.Parse(blockSaprate[i++]); //10
-                item.m_EquipOption.AttackSpeed = (xDataFloat)float.Parse(blockSaprate[i++]); //11
-                item.m_EquipOption.Dodge = (xDataFloat)float.Parse(blockSaprate[i++]); //12
-                item.m_EquipOption.Grab = (xDataFloat)float.Parse(blockSaprate[i++]); //13
-                item.m_EquipOption.QuickMove = (xDataFloat)float.Parse(blockSaprate[i++]); //14
+                item.m_EquipOption.Vitality = (xDataFloat)float.Parse(blockSaprate[i++], CultureInfo.InvariantCulture); //1
+                item.m_EquipOption.Energy = (xDataFloat)float.Parse(blockSaprate[i++], CultureInfo.InvariantCulture); //2
+                item.m_EquipOption.Attack = (xDataFloat)float.Parse(blockSaprate[i++], CultureInfo.InvariantCulture); //3
+                item.m_EquipOption.Defence = (xDataFloat)float.Parse(blockSaprate[i++], CultureInfo.InvariantCulture); //4
+                item.m_EquipOption.HitRate = (xDataFloat)float.Parse(blockSaprate[i++], CultureInfo.InvariantCulture); //5
+                item.m_EquipOption.Parry = (xDataFloat)float.Parse(blockSaprate[i++], CultureInfo.InvariantCulture); //6
+                item.m_EquipOption.CriticalRate = (xDataFloat)float.Parse(blockSaprate[i++], CultureInfo.InvariantCulture); //7
+                item.m_EquipOption.CriticalDamage = (xDataFloat)float.Parse(blockSaprate[i++], CultureInfo.InvariantCulture); //8
+                item.m_EquipOption.HitBackRate = (xDataFloat)float.Parse(blockSaprate[i++], CultureInfo.InvariantCulture); //9
+                item.m_EquipOption.HitBackDamage = (xDataFloat)float.Parse(blockSaprate[i++], CultureInfo.InvariantCulture); //10
+                item.m_EquipOption.AttackSpeed = (xDataFloat)float.Parse(blockSaprate[i++], CultureInfo.InvariantCulture); //11
+                item.m_EquipOption.Dodge = (xDataFloat)float.Parse(blockSaprate[i++], CultureInfo.InvariantCulture); //12
+                item.m_EquipOption.Grab = (xDataFloat)float.Parse(blockSaprate[i++], CultureInfo.InvariantCulture); //13
+                item.m_EquipOption.QuickMove = (xDataFloat)float.Parse(blockSaprate[i++], CultureInfo.InvariantCulture); //14
                 item.Active = byte.Parse(blockSaprate[i++]);
                 item.Element = byte.Parse(blockSaprate[i++]);
 
@@ -421,10 +420,10 @@ public partial class NetworkConnector : xMonoBehaviour
                 hiredCharList[j].frInfo.petExp = int.Parse(blockSaprate[i++]);
                 hiredCharList[j].frInfo.hair = int.Parse(blockSaprate[i++]);
                 hiredCharList[j].frInfo.face = int.Parse(blockSaprate[i++]);
-                hiredCharList[j].vitality = float.Parse(blockSaprate[i++]);
-                hiredCharList[j].attack = float.Parse(blockSaprate[i++]);
-                hiredCharList[j].defence = float.Parse(blockSaprate[i++]);
-                hiredCharList[j].petAttack = float.Parse(blockSaprate[i++]);
+                hiredCharList[j].vitality = float.Parse(blockSaprate[i++], CultureInfo.InvariantCulture);
+                hiredCharList[j].attack = float.Parse(blockSaprate[i++], CultureInfo.InvariantCulture);
+                hiredCharList[j].defence = float.Parse(blockSaprate[i++], CultureInfo.InvariantCulture);
+                hiredCharList[j].petAttack = float.Parse(blockSaprate[i++], CultureInfo.InvariantCulture);
             }
 
             // 상태값 갱신
@@ -495,16 +494,16 @@ public partial class NetworkConnector : xMonoBehaviour
             hiredChar.HotSlot4 = ulong.Parse(blockSaprate[i++]);
             hiredChar.HotSlot5 = ulong.Parse(blockSaprate[i++]);
             hiredChar.HotSlot6 = ulong.Parse(blockSaprate[i++]);
-            hiredChar.m_HeroUpgrade.Vitality = (xDataFloat)float.Parse(blockSaprate[i++]);
-            hiredChar.m_HeroUpgrade.Energy = (xDataFloat)float.Parse(blockSaprate[i++]);
-            hiredChar.m_HeroUpgrade.Attack = (xDataFloat)float.Parse(blockSaprate[i++]);
-            hiredChar.m_HeroUpgrade.Defence = (xDataFloat)float.Parse(blockSaprate[i++]);
-            hiredChar.m_HeroUpgrade.HitRate = (xDataFloat)float.Parse(blockSaprate[i++]);
-            hiredChar.m_HeroUpgrade.Parry = (xDataFloat)float.Parse(blockSaprate[i++]);
-            hiredChar.m_HeroUpgrade.CriticalDamage = (xDataFloat)float.Parse(blockSaprate[i++]);
-            hiredChar.m_HeroUpgrade.HitBackDamage = (xDataFloat)float.Parse(blockSaprate[i++]);
-            hiredChar.m_HeroUpgrade.Dodge = (xDataFloat)float.Parse(blockSaprate[i++]);
-            hiredChar.m_HeroUpgrade.Grab = (xDataFloat)float.Parse(blockSaprate[i++]);
+            hiredChar.m_HeroUpgrade.Vitality = (xDataFloat)float.Parse(blockSaprate[i++], CultureInfo.InvariantCulture);
+            hiredChar.m_HeroUpgrade.Energy = (xDataFloat)float.Parse(blockSaprate[i++], CultureInfo.InvariantCulture);
+            hiredChar.m_HeroUpgrade.Attack = (xDataFloat)float.Parse(blockSaprate[i++], CultureInfo.InvariantCulture);
+            hiredChar.m_HeroUpgrade.Defence = (xDataFloat)float.Parse(blockSaprate[i++], CultureInfo.InvariantCulture);
+            hiredChar.m_HeroUpgrade.HitRate = (xDataFloat)float.Parse(blockSaprate[i++], CultureInfo.InvariantCulture);
+            hiredChar.m_HeroUpgrade.Parry = (xDataFloat)float.Parse(blockSaprate[i++], CultureInfo.InvariantCulture);
+            hiredChar.m_HeroUpgrade.CriticalDamage = (xDataFloat)float.Parse(blockSaprate[i++], CultureInfo.InvariantCulture);
+            hiredChar.m_HeroUpgrade.HitBackDamage = (xDataFloat)float.Parse(blockSaprate[i++], CultureInfo.InvariantCulture);
+            hiredChar.m_HeroUpgrade.Dodge = (xDataFloat)float.Parse(blockSaprate[i++], CultureInfo.InvariantCulture);
+            hiredChar.m_HeroUpgrade.Grab = (xDataFloat)float.Parse(blockSaprate[i++], CultureInfo.InvariantCulture);
             hiredChar.WeaponSlotCnt = byte.Parse(blockSaprate[i++]);
             hiredChar.ArmorSlotCnt = byte.Parse(blockSaprate[i++]);
             hiredChar.AcceSlotCnt = byte.Parse(blockSaprate[i++]);
@@ -521,20 +520,20 @@ public partial class NetworkConnector : xMonoBehaviour
                 item.Cnt = uint.Parse(blockSaprate[i++]);
                 item.exp = int.Parse(blockSaprate[i++]);
                 item.Star = byte.Parse(blockSaprate[i++]);
-                item.m_EquipOption.Vitality = (xDataFloat)float.Parse(blockSaprate[i++]); //1
-                item.m_EquipOption.Energy = (xDataFloat)float.Parse(blockSaprate[i++]); //2
-                item.m_EquipOption.Attack = (xDataFloat)float.Parse(blockSaprate[i++]); //3
-                item.m_EquipOption.Defence = (xDataFloat)float.Parse(blockSaprate[i++]); //4
-                item.m_EquipOption.HitRate = (xDataFloat)float.Parse(blockSaprate[i++]); //5
-                item.m_EquipOption.Parry = (xDataFloat)float.Parse(blockSaprate[i++]); //6
-                item.m_EquipOption.CriticalRate = (xDataFloat)float.Parse(blockSaprate[i++]); //7
-                item.m_EquipOption.CriticalDamage = (xDataFloat)float.Parse(blockSaprate[i++]); //8
-                item.m_EquipOption.HitBackRate = (xDataFloat)float.Parse(blockSaprate[i++]); //9
-                item.m_EquipOption.HitBackDamage = (xDataFloat)float.Parse(blockSaprate[i++]); //10
-                item.m_EquipOption.AttackSpeed = (xDataFloat)float.Parse(blockSaprate[i++]); //11
-                item.m_EquipOption.Dodge = (xDataFloat)float.Parse(blockSaprate[i++]); //12
-                item.m_EquipOption.Grab = (xDataFloat)float.Parse(blockSaprate[i++]); //13
-                item.m_EquipOption.QuickMove = (xDataFloat)float.Parse(blockSaprate[i++]); //14
+                item.m_EquipOption.Vitality = (xDataFloat)float.Parse(blockSaprate[i++], CultureInfo.InvariantCulture); //1
+                item.m_EquipOption.Energy = (xDataFloat)float.Parse(blockSaprate[i++], CultureInfo.InvariantCulture); //2
+                item.m_EquipOption.Attack = (xDataFloat)float.Parse(blockSaprate[i++], CultureInfo.InvariantCulture); //3
+                item.m_EquipOption.Defence = (xDataFloat)float.Parse(blockSaprate[i++], CultureInfo.InvariantCulture); //4
+                item.m_EquipOption.HitRate = (xDataFloat)float.Parse(blockSaprate[i++], CultureInfo.InvariantCulture); //5
+                item.m_EquipOption.Parry = (xDataFloat)float.Parse(blockSaprate[i++], CultureInfo.InvariantCulture); //6
+                item.m_EquipOption.CriticalRate = (xDataFloat)float.Parse(blockSaprate[i++], CultureInfo.InvariantCulture); //7
+                item.m_EquipOption.CriticalDamage = (xDataFloat)float.Parse(blockSaprate[i++], CultureInfo.InvariantCulture); //8
+                item.m_EquipOption.HitBackRate = (xDataFloat)float.Parse(blockSaprate[i++], CultureInfo.InvariantCulture); //9
+                item.m_EquipOption.HitBackDamage = (xDataFloat)float.Parse(blockSaprate[i++], CultureInfo.InvariantCulture); //10
+                item.m_EquipOption.AttackSpeed = (xDataFloat)float.Parse(blockSaprate[i++], CultureInfo.InvariantCulture); //11
+                item.m_EquipOption.Dodge = (xDataFloat)float.Parse(blockSaprate[i++], CultureInfo.InvariantCulture); //12
+                item.m_EquipOption.Grab = (xDataFloat)float.Parse(blockSaprate[i++], CultureInfo.InvariantCulture); //13
+                item.m_EquipOption.QuickMove = (xDataFloat)float.Parse(blockSaprate[i++], CultureInfo.InvariantCulture); //14
                 item.Active = byte.Parse(blockSaprate[i++]);
                 item.Element = byte.Parse(blockSaprate[i++]);
 
