@@ -799,13 +799,13 @@ public partial class NetworkConnector : xMonoBehaviour
     /// </summary>
     private IEnumerator SendUseStageSubItem_post(int cost)
     {
+        // The blocker is raised before waiting for the network, so a second tap cannot start
+        // another entry request; RecvUseStageSubItem lowers it again.
+        Telrolin.NUI_Dummy(true, 0.5f, true);
+
         while (!CheckNetworkState()) yield return new WaitForSeconds(1f);
 
         client.UseStageSubItem(RecvUseStageSubItem, cost);
-
-        // The blocker is raised only after the request is sent, so while the coroutine waits for
-        // the network the screen stays usable and a second tap can start another entry request.
-        Telrolin.NUI_Dummy(true, 0.5f, true);
     }
     public static void RecvUseStageSubItem(string Data)
     {
@@ -850,6 +850,8 @@ public partial class NetworkConnector : xMonoBehaviour
         {
             Telrolin.LOOG("RecvUseStageSubItem fail : Data => " + Data);
         }
+
+        if (Telrolin.isNUI_Dummy()) Telrolin.NUI_Dummy(false);
     }
 
     public static bool SendSearchFriend(string nick)
