@@ -697,7 +697,7 @@ public partial class NetworkConnector : xMonoBehaviour
 			string diceScore 			= data[i++];
 			string enemies 				= data[i++];
 			xUnityNetwork.AppKey		= data[i++];
-			if(cPlayerBox.sThis) {
+			if(cPlayerBox.sThis && cGUILobby.GetThis()) {
 				cGUILobby.GetThis().ReloadGold();
 			}
 			if(nui_dice.sThis) {
