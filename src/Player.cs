@@ -1061,6 +1061,8 @@ public class Player : cActor {
 		while(dis > 1.0f)
 		{
 			dis = Vector3.Distance(transform.position, operpos);
+			if(dis > 1.0f && (!m_isMoveTarget || m_target_pos != operpos)) {
+				OperateingObj = null; isOperatingObj = false; CancelOperateObj = false; yield break; }
 			yield return null;
 		}
 		
@@ -1127,6 +1129,8 @@ public class Player : cActor {
 		while(dis > 1.3f)
 		{
 			dis = Vector3.Distance(transform.position, operpos);
+			if(dis > 1.3f && (!m_isMoveTarget || m_target_pos != operpos)) {
+				OperateingObj = null; isOperatingObj = false; CancelOperateObj = false; yield break; }
 			yield return null;
 		}
 		
@@ -3322,6 +3326,7 @@ public class Player : cActor {
 			m_Animator.SetInteger("Hang", 0);
 			gameObject.layer = LayerMask.NameToLayer("Player");
 		}
+		else { isHang = false; }
 	}
 	
 	public bool Catch_Near()
