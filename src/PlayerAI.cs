@@ -439,6 +439,7 @@ public class PlayerAI : MonoBehaviour
 		// Resumes from the nearest path point that lies inside the edge. This is null if no point
 		// does.
 		PlayerPath_Find = FindPathPointinEdge( pypath_root.transform );
+		if( PlayerPath_Find ) isPlayerPath=true;
 	}
 	
 	/// <summary>
