@@ -1282,7 +1282,7 @@ public class Spawner : MonoBehaviour {
 				index++;
 				cStageWave.sThis.SetCurWave(index);
 			}
-			while (cStageWave.sThis.monsterCount > 0) yield return new WaitForSeconds(0.1f);
+			while (cStageWave.sThis.monsterCount > 0) { if (isSpawingbreak) {isSpawingbreakFinish = true; yield break; } yield return new WaitForSeconds(0.1f); }
 			while (index > cStageWave.sThis.KillMonsterCount) { if (isSpawingbreak) {isSpawingbreakFinish = true; yield break; } yield return null; }
 			yield return new WaitForSeconds(1.0f);
 			
