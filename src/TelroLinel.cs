@@ -76,7 +76,7 @@ public class TelroLinel
 		m_plane.transform.Translate(new Vector3(0F, -distance, 0F));
 
 		Vector3 plane_scale = new Vector3(m_planeHeight, 1F, m_planeWidth);
-		Vector3 default_scale = new Vector3(plane_scale.x * 0.01F ,1 ,plane_scale.z * 0.01F);
+		Vector3 default_scale = new Vector3(plane_scale.x * 0.1F ,1 ,plane_scale.z * 0.1F);
 
 		float rescaleX = Screen.width / m_rect.width;
 		float rescaleY = Screen.height / m_rect.height;
@@ -186,7 +186,7 @@ public class TelroLinel
 		// camera-local.
 		m_plane.transform.parent = m_camera.transform;
 
-		m_init_rot = m_plane.transform.rotation;
+		m_init_rot = m_plane.transform.localRotation;
 		m_init_pos = m_plane.transform.localPosition;
 		m_init_scale = m_plane.transform.localScale;
 	}
@@ -195,7 +195,7 @@ public class TelroLinel
 		if (m_camera == null) return;
 		if (m_plane == null)  return;
 
-		m_plane.transform.rotation      = m_init_rot;
+		m_plane.transform.localRotation = m_init_rot;
 		m_plane.transform.localPosition = m_init_pos;
 		m_plane.transform.localScale    = m_init_scale;
 
