@@ -2354,11 +2354,11 @@ public class cActor : MonoBehaviour
                     {
                         StartCoroutine(RagDoll_floating(-damDir));
                     }
-                    if (type == DamType.JUMP2)
+                    else if (type == DamType.JUMP2)
                     {
                         StartCoroutine(RagDoll_floating2(-damDir));
                     }
-					if(type == DamType.JUMP3)
+					else if(type == DamType.JUMP3)
 					{
                         StartCoroutine(RagDoll_floating3(-damDir));
 					}
