@@ -178,7 +178,7 @@ public class cBoss_Regor : cCreature
 				}
 
 				// Sequence 1 runs on its own timer; after firing it always returns to sequence 0.
-				if(AtkSequence() == 1){
+				if(AtkSequence() == 1 && !isState_silence){
 					if(Telrolin.delay2(ref AtkFrequency2_dt, AtkFrequency2))	
 					{
 						m_Animator.SetBool("Attack3", true);
