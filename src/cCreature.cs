@@ -1193,6 +1193,11 @@ public class cCreature : cActor
             isHang = false;
             m_Animator.SetInteger("Hang", 0);
         }
+        else
+        {
+            gameObject.layer = LayerMask.NameToLayer("Creature");
+            isHang = false;
+        }
     }
 
     IEnumerator HangLock(Vector3 end, Edge edg)
