@@ -69,6 +69,7 @@ public class cGUIStoryTelling : GuiControl
 		// Shows the first line right away, so opening already moves m_step2 to 1 (or m_step to 1
 		// for a one-line entry).
 		GetDialogueStep( m_stage );
+		if( total_len == 0 ) return;
 
 		if( cGUILobby.GetThis() )
 		{
@@ -90,6 +91,7 @@ public class cGUIStoryTelling : GuiControl
 		total_len = 0;
 
 		GetDialogueStep( m_stage );
+		if( total_len == 0 ) return;
 
 		if( cGUILobby.GetThis() )
 		{
