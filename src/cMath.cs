@@ -139,7 +139,7 @@ public sealed class cMath
             n++;
         }
 
-        if (UnityEngine.Random.Range(0, Mathf.Pow(10, n)) < Mathf.RoundToInt(v))
+        if (UnityEngine.Random.Range(0, Mathf.Pow(10, n)) < v)
         {
             return true;
         }
@@ -511,7 +511,7 @@ public sealed class cMath
             }
         }
 
-        return linePoint + (dot) / (udot) * lineVector;
+        return linePoint + (dot) / (udot) * u;
     }
 
     /// <summary>
