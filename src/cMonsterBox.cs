@@ -294,8 +294,8 @@ public class cMonsterBox : MonoBehaviour {
     /// a Rigidbody and a Droptem component.
     /// </summary>
     private IEnumerator dropitem_delay(GameObject obj, Vector3 pos, Vector3 dir, float time, int gold, NetworkConnector.DropItem drop) {
-		// A null drop ends the coroutine before anything spawns.
-		if(drop == null)
+		// A null drop without gold ends the coroutine before anything spawns.
+		if(drop == null && gold <= 0)
 			yield break;
 			
         yield return new WaitForSeconds(time);
