@@ -3,6 +3,8 @@ using System.Collections.Generic;
 
 public class cProj_Golem : cProj
 {
+    private bool m_exploded = false;
+
     /// <summary>
     /// Moves a fixed distance per physics step, so speed is in units per FixedUpdate, not per
     /// second.
@@ -42,8 +44,9 @@ public class cProj_Golem : cProj
         else if (Telrolin.isInBitFlag(coll.gameObject.layer, (int)cActor.CreatureLayer3))
         {
              cActor _target = coll.gameObject.GetComponent<cActor>();
-            if (_target && _target != m_actor && !_target.Exclude)
+            if (_target && _target != m_actor && !_target.Exclude && !m_exploded)
             {
+                m_exploded = true;
                 // Destroy only takes effect at the end of the frame, so the position and splash
                 // code below still run on this object.
                 GameObject.Destroy(transform.gameObject);

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 
 public class cProj_Phoenix : cProj
 {
+    private bool m_exploded = false;
+
     void Awake()
     {
         // Lifetime is capped at 3 seconds, since this shot has no range check.
@@ -19,8 +21,9 @@ public class cProj_Phoenix : cProj
         if (Telrolin.isInBitFlag(coll.gameObject.layer, (int)cActor.CreatureLayer3))
         {
             cActor _target = coll.gameObject.GetComponent<cActor>();
-            if (_target && _target != m_actor && !_target.Exclude)
+            if (_target && _target != m_actor && !_target.Exclude && !m_exploded)
             {
+                m_exploded = true;
                 GameObject.Destroy(transform.gameObject);
                 cEffectBox.sThis.DrawEffectIndex(m_shotEff_idx, transform.position, null, 2, true);
                 // A splash radius of 1 unit is centred on the hit point, and the owner is passed
