@@ -69,17 +69,20 @@ public class cSpawn_long_pos : MonoBehaviour {
 		}
 		if(cGUIMain.sThis.BattleLv_mat&&cGUIMain.sThis.BattleLv_mat.gameObject.activeSelf)
 			cGUIMain.sThis.BattleLv_mat.gameObject.SetActive(false);
+		isPostDone = true;
 	}
 	
 	private void Update () {		
 		if(cStageWave.sThis==null) return;	
 		if(isReady==false) return;
+		if(isPostDone==false) return;
 		// Opens once the stage kill count reaches the number of waves before this zone.
 		if(mon_wave_spot <= cStageWave.sThis.KillMonsterCount){
 			OnDefeat();
 		}
 	}
 	
+	private bool isPostDone = false;
 	private bool isArrive = false;
 	private void OnDefeat () {
 		if(isArrive) return;
