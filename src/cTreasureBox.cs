@@ -188,10 +188,9 @@ public class cTreasureBox : MonoBehaviour
 					
 					if( referItem.Icon.Value == cEffectBox.sThis.dropitem_arr[z].name )
 					{
-						// Passes DropGold, so when it is above zero the spawned item carries gold
-						// and its drop data is not set.
+						// Passes gold 0, so the drop, not gold, is attached to the spawned item.
 						SpreadItem_spawn(cEffectBox.sThis.dropitem_arr[z], NetworkConnector.TreasureDrop[0].DropPack[a]
-						                 , NetworkConnector.TreasureDrop[0].DropGold);
+						                 , 0);
 						yield return new WaitForSeconds(0.05f);
 						break;
 					}
