@@ -612,7 +612,7 @@ public class dice_root : MonoBehaviour
             tmpList[i].CreatePlate();
         }
 
-        SaveDiceNet(isResetTime, false, false);
+        SaveDiceNet(isResetTime, isDecreaseYN, false);
 		//네트워크 전송
 	}
 	/// <summary>
