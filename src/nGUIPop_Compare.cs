@@ -1519,7 +1519,7 @@ public class nGUIPop_Compare : MonoBehaviour
 		
 		Transform starIdx = null;
 
-		// The effect is placed on the slot of the new star count. Star values outside 1..5 leave
+		// The effect is placed on the slot of the new star count. Star values outside 1..6 leave
 		// starIdx null.
 		if (svitem.Star == 1) {
 			starIdx = Telrolin.FindTransform(star, new string[] {"BG1"});
@@ -1531,6 +1531,8 @@ public class nGUIPop_Compare : MonoBehaviour
 			starIdx = Telrolin.FindTransform(star, new string[] {"BG4"});
 		} else if (svitem.Star == 5) {
 			starIdx = Telrolin.FindTransform(star, new string[] {"BG5"});
+		} else if (svitem.Star == 6) {
+			starIdx = Telrolin.FindTransform(star, new string[] {"BG6"});
 		}
 
 		GameObject neo_star = NGUITools.AddChild(Telrolin.NUI_Camera().gameObject, cEffectBox.sThis.m_eff[65]);
@@ -1632,12 +1634,15 @@ public class nGUIPop_Compare : MonoBehaviour
 		ItemInfo iminfoL = Card_L();
 		ItemInfo iminfoR = Card_R();
 
+		ItemInfo selItem = svitem;
 		if (iminfoL != null && compEquip.gameObject.activeSelf)
 		{
-			Reload_Pop_Compare (svitem);
+			if (iminfoR != null && iminfoL.ItemCode == svitem.ItemCode)
+				selItem = iminfoR;
+			Reload_Pop_Compare (selItem);
 		}
 
-		DrawSelect_PopCompare (svitem, compEquip, compselect);
+		DrawSelect_PopCompare (selItem, compEquip, compselect);
 	}
 
 	public static void debug_log_iteminfo(ItemInfo iminfo)
