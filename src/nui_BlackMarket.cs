@@ -335,8 +335,8 @@ public class nui_BlackMarket : MonoBehaviour
         {
             //! 펫 부화기 - 일반 (1,000/20)
             isDoingGacha = true;
-            // Pet ids use a separate effect panel, but failure still runs Fail_BuyItemGacha, which
-            // hides the equipment panel, not the pet one.
+            // Pet ids use a separate effect panel, which the pet coroutine hides on failure before
+            // running Fail_BuyItemGacha.
             NetworkConnector.SendBuyItemGacha(itemprice.m_itemid, "dice_petegg");
             StartCoroutine(AniGacha_Pet_Start());
         }
@@ -702,6 +702,7 @@ public class nui_BlackMarket : MonoBehaviour
             // 실패
             if (NetworkConnector.isSuccess_SendBuyItemGacha == false)
             {
+                gacha.gameObject.SetActive(false);
                 Fail_BuyItemGacha();
                 yield break;
             }
@@ -720,6 +721,7 @@ public class nui_BlackMarket : MonoBehaviour
             // 실패
             if (NetworkConnector.isSuccess_SendBuyItemGacha == false)
             {
+                gacha.gameObject.SetActive(false);
                 Fail_BuyItemGacha();
                 yield break;
             }
