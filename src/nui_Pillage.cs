@@ -240,9 +240,10 @@ public class nui_Pillage : MonoBehaviour
 
 
 
-		// The handler and collider are added on every redraw, including when the icon is reused,
-		// so reloads stack extra components on it.
-		nui_click_treasure btn = go.gameObject.AddComponent<nui_click_treasure> ();
+		// The handler and collider are added once and reused when the icon is redrawn.
+		nui_click_treasure btn = go.gameObject.GetComponent<nui_click_treasure> ();
+		if (btn == null)
+			btn = go.gameObject.AddComponent<nui_click_treasure> ();
 
 		// The reward icon gets a stand-alone item that carries only the reward id, so clicks on it
 		// open the same path used for treasures.
@@ -252,7 +253,9 @@ public class nui_Pillage : MonoBehaviour
 
 
 		//+++ 박스 콜라이더를 달아 준다.
-		BoxCollider box_coll = go.gameObject.AddComponent<BoxCollider> ();
+		BoxCollider box_coll = go.gameObject.GetComponent<BoxCollider> ();
+		if (box_coll == null)
+			box_coll = go.gameObject.AddComponent<BoxCollider> ();
 		box_coll.isTrigger = true;
 		box_coll.size = new Vector3 (74f, 74f, 1f);
 
@@ -480,7 +483,7 @@ public class nui_Pillage : MonoBehaviour
 
 		public void Press_SelectOpponent_Start ()
 		{
-		// Stays set until the popup is opened again, so a failed attempt blocks any retry.
+		// Stays set while a start request is in progress; cleared again when the attempt is refused.
 		if (isPress_SelectOpponent_Start) {
 			return;
 		}
@@ -489,6 +492,7 @@ public class nui_Pillage : MonoBehaviour
 
 
 		if(NetworkConnector.pillageCharInfo.Count==0){
+			isPress_SelectOpponent_Start = false;
 			cGUI.sThis.m_SystemMessage.AddMessage (Localization.Get("불가능 합니다"), Color.red);
 			return;
 		}
@@ -505,6 +509,7 @@ public class nui_Pillage : MonoBehaviour
 	public void RecvGetTreasureCnt (int count)
 		{
 		if(count==0){
+			isPress_SelectOpponent_Start = false;
 			cGUI.sThis.m_SystemMessage.AddMessage (Localization.Get("불가능 합니다"), Color.red);
 			return;
 		}
