@@ -154,7 +154,7 @@ public class nui_UpStarPet : MonoBehaviour {
 
         //별획득이팩
         Transform starIdx = null;
-        // Only stars 1 to 5 pick a target; any other value leaves starIdx null and the next
+        // Only stars 1 to 6 pick a target; any other value leaves starIdx null and the next
         // position read throws.
         if (pet.Star == 1)
         {
@@ -175,6 +175,10 @@ public class nui_UpStarPet : MonoBehaviour {
         else if (pet.Star == 5)
         {
             starIdx = Telrolin.FindTransform(star, "BG5");
+        }
+        else if (pet.Star == 6)
+        {
+            starIdx = Telrolin.FindTransform(star, "BG6");
         }
         // The effect is parented to the NGUI camera, not the star, so it survives list reloads; it
         // is placed by world position.
