@@ -3104,6 +3104,7 @@ public class nui_dice : MonoBehaviour
                 dice_cam.sThis.follow = null;
                 dice_root.plate_count = nui_dice.s_BoardSize;
                 string temp = m_board.name;
+                GameObject oldBoard = m_board;
                 Telrolin.LOOG("s_BoardSize 변경", nui_dice.s_BoardSize);
                 // create again           
                 CreateBoard();
@@ -3114,8 +3115,8 @@ public class nui_dice : MonoBehaviour
                 dice_cam.sThis.camera.orthographicSize = dice_cam.zoom_out;
                 dice_cam.sThis.transform.position = dice_cam.sThis.way0.transform.position; // init
 
-                if (temp != string.Empty)
-                    DestroyImmediate(GameObject.Find(temp));
+                if (temp != string.Empty && oldBoard != null)
+                    DestroyImmediate(oldBoard);
 
 
 
