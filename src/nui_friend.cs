@@ -401,15 +401,14 @@ public class nui_friend : MonoBehaviour
 		int x = Array.Count;
 		Telrolin.Find_UILabel(sMat, "Category_Myfriends", "Counter_Friends").text = x.ToString() + " / 20";
 		Telrolin.Find_UILabel(sMat, "Category_Myfriends", "Description", "Label").text = Localization.Get("게임친구는 최대 20명까지 추가 가능합니다") + "\n" + Localization.Get("영혼석 선물은 2시간마다 할 수 있습니다");
+		// The countdown list is rebuilt alongside the rows so that index i matches
+		// friendList[i]. When the list is empty, it is left cleared.
+		remainTime.Clear();
 				
 		if(x > 0)
 		{			
 			GameObject go = null;
 			Transform obj = Telrolin.FindTransform(sMat, "Category_Myfriends", "1line_Friend");
-			
-			// The countdown list is rebuilt alongside the rows so that index i matches
-			// friendList[i]. When the list is empty, the old entries are left in place.
-			remainTime.Clear();
 			
 			float y = 0;
 			int idy = 0;
@@ -457,6 +456,7 @@ public class nui_friend : MonoBehaviour
 				if(Array[i].soulStoneTime == -1)
 				{
 					Telrolin.Find_UILabel(go.transform, "Button_SendSoulstone", "LeftTime").text = string.Empty;
+					remainTime[i].endTime = DateTime.MinValue;
 				}
 				else
 				{
@@ -510,8 +510,8 @@ public class nui_friend : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Refreshes each running countdown label. Entries whose endTime has passed are skipped, so
-	/// their labels keep whatever text they last had.
+	/// Refreshes each running countdown label. A countdown whose endTime has passed is finished on
+	/// the next tick. Finished entries hold DateTime.MinValue and are skipped.
 	/// </summary>
 	public void DrawRemainTime()
 	{
@@ -528,12 +528,12 @@ public class nui_friend : MonoBehaviour
 		{
 			trName = remainTime[i].trName;
 			endTime = remainTime[i].endTime;
-			// This check is needed because subtracting a past endTime would give a negative span.
-			if(curTime < endTime)
+			// Finished entries are skipped. A past endTime is treated as no time left.
+			if(endTime != DateTime.MinValue)
 			{
-				TimeSpan span = endTime - curTime;
+				TimeSpan span = curTime < endTime ? endTime - curTime : TimeSpan.Zero;
 
-				// This is true only when between 0 and 1 second remains. Days are ignored, which
+				// This is true when under 1 second remains or the time has passed. Days are ignored, which
 				// holds because a countdown stays under two hours. For example, 5400 s left shows
 				// "01:30:00".
 				if(span.Hours == 0 && span.Minutes == 0 && span.Seconds == 0)
@@ -543,10 +543,10 @@ public class nui_friend : MonoBehaviour
 					Telrolin.FindTransform(sMat, "Category_Myfriends", "Scroll View", "Grid", trName, "Button_SendSoulstone").collider.enabled = true;
 					Telrolin.FindTransform(sMat, "Category_Myfriends", "Scroll View", "Grid", trName, "Button_SendSoulstone").gameObject.SetActive(true);
 
-					// endTime is set to now so the next tick fails curTime < endTime and skips
+					// endTime is set to DateTime.MinValue so the next tick skips
 					// this entry. soulStoneTime = -1 marks the gift as available again. It relies
 					// on index i matching friendList.
-					remainTime[i].endTime = DateTime.Now;
+					remainTime[i].endTime = DateTime.MinValue;
 					NetworkConnector.friendList[i].soulStoneTime = -1;
 				}
 				else
