@@ -75,11 +75,11 @@ public class nui_goInfinity : MonoBehaviour{
 	public void PressFriends ()
 	{
 		Animation tabAni;
-		Transform trAni = Telrolin.FindTransform(sMat, "PageFrame", "Ranking", "AniRoot");
+		Transform trAni = Telrolin.FindTransform(sMat, "PageFrame", "Ranking", "Position_Button_All", "AniRoot");
 		tabAni = trAni.GetComponent<Animation>();
 		StopTab(tabAni);
 		
-		trAni = Telrolin.FindTransform(sMat, "PageFrame", "Ranking", "AniRoot");
+		trAni = Telrolin.FindTransform(sMat, "PageFrame", "Ranking", "Position_Button_Fr", "AniRoot");
 		tabAni = trAni.GetComponent<Animation>();
 		PlayTab(tabAni);
 
@@ -256,16 +256,15 @@ public class nui_goInfinity : MonoBehaviour{
 		
 		System.DateTime now = System.DateTime.Now;
 		
-		// Once the end time has passed, the method returns before the zero check, so it relies on
-		// a tick landing inside the last second.
+		// Once the end time has passed, it is clamped to now so that the zero check below is met.
 		if(now >= endTime)
 		{
-			return;
+			endTime = now;
 		}
 		
 		System.TimeSpan remain = endTime - now;
 		
-		// Reached only in the final sub-second before endTime, because the loop ticks every 0.5 s.
+		// Reached in the final sub-second before endTime or once endTime has passed.
 		// The coin is then added locally without asking the server.
 		if( remain.Hours == 0 && remain.Minutes == 0 && remain.Seconds == 0 )
 		{
