@@ -358,13 +358,13 @@ public class nui_goPVP : MonoBehaviour{
 		
 		if(now >= endTime)
 		{
-			return;
+			now = endTime;
 		}
 		
 		System.TimeSpan remain = endTime - now;
 		
-		// Only the last half-second tick before endTime lands here; the coin is added on the
-		// client side.
+		// Only the last tick before endTime, or any tick at or after it, lands here; the coin is
+		// added on the client side.
 		if( remain.Hours == 0 && remain.Minutes == 0 && remain.Seconds == 0 )
 		{
 			NetworkConnector.pvpCharInfo.pvpNum += 1;
