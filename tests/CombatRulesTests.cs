@@ -174,6 +174,48 @@ public class CombatRulesTests
         Assert.True(stage.isStageClear());
     }
 
+    [Fact]
+    public void BossAndTreasureBoxDropsPutTheGoldOnThePilesAndTheDropOnTheItem()
+    {
+        Arena.Build();
+        GameObject prefabs = new GameObject("Prefabs");
+        prefabs.SetActive(false);
+        cEffectBox.sThis.m_coin = DropPrefab(prefabs, "Drop_Coin");
+
+        cMonsterBox.sThis.dropitem_boss(Vector3.zero, new NetworkConnector.MonKill { GoldCnt = 3, DropGold = 20 });
+        EngineHost.Run(1f);
+        Assert.Equal(new[] { 20, 20, 20 }, Array.ConvertAll(UnityEngine.Object.FindObjectsOfType<Droptem>(), d => d.m_gold));
+
+        // A treasure box with one gold pile and a potion: the pile carries the gold, the potion its drop and no gold.
+        foreach (Droptem pile in UnityEngine.Object.FindObjectsOfType<Droptem>())
+            UnityEngine.Object.Destroy(pile.gameObject);
+        NetworkConnector.DropItem potion = new NetworkConnector.DropItem { ItemId = 403070201, ItemCnt = 1 };
+        cEffectBox.sThis.dropitem_arr = new[] { DropPrefab(prefabs, DB.Instance.GetItem_data(403070201).Icon.Value) };
+        NetworkConnector.TreasureDrop.Clear();
+        NetworkConnector.TreasureDrop.Add(new NetworkConnector.Treasure { GoldCnt = 1, DropGold = 30 });
+        NetworkConnector.TreasureDrop[0].DropPack.Add(potion);
+        GameObject box = new GameObject("TreasureBox");
+        box.AddComponent<BoxCollider>();
+        Child(box, "treasureout");
+        Child(box, "Lid").AddComponent<Animator>();
+        box.AddComponent<cTreasureBox>().SetTouch();
+        EngineHost.Run(8f);
+        NetworkConnector.TreasureDrop.Clear();
+        Droptem[] drops = UnityEngine.Object.FindObjectsOfType<Droptem>();
+        Assert.Equal(new[] { 30, 0 }, Array.ConvertAll(drops, d => d.m_gold));
+        Assert.Same(potion, drops[1].m_drop);
+    }
+
+    // A drop prefab as the effect box holds it: a body that flies out and the drop it carries.
+    static GameObject DropPrefab(GameObject prefabs, string name)
+    {
+        GameObject drop = Child(prefabs, name);
+        drop.AddComponent<Rigidbody>();
+        drop.AddComponent<Droptem>();
+        drop.AddComponent<cDropitem>();
+        return drop;
+    }
+
     static bool InRange(float v, float min, float max)
     {
         return v >= min && v < max;

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -13,15 +14,23 @@ public class StartAndLoginTests
         {
             for (ulong code = 2006; code < 2024; code++)
                 a.Items.Add(new GameServer.Item { ItemCode = code, ItemId = 201010201, Star = 1, Active = (byte)(code % 4 == 0 ? 0 : 1) });
+            a.Items[a.Items.Count - 1].Option[2] = 1.5f;
         }))
         {
             Assert.NotNull(DB.Item);
             Assert.NotNull(DB.ZoneKey);
             Assert.Equal("" + NetworkConnector.Version, GameObject.Find("Version").GetComponent<UILabel>().text);
 
+            // A device whose numbers use a decimal comma still reads the server's decimal points.
+            CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+            comma.NumberFormat.NumberDecimalSeparator = ",";
+            comma.NumberFormat.NumberGroupSeparator = ".";
+            CultureInfo.CurrentCulture = comma;
             GuestLogin(game.Account.Id, game.Account.Password);
 
             TestGame.Until(() => game.Server.Log.Contains("GetAccount") && DarkLord.isLoadingLevel);
+            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+            Assert.Equal(1.5f, NetworkConnector.Inven.First(i => i.ItemCode == 2023).m_EquipOption.Attack.Value);
             Assert.True(NetworkConnector.IsLogin);
             Assert.Equal(game.Account.AccountCode, AlsaVik.xUnityNetworkClient.AccountCode);
             Assert.Contains("SendDeviceInfo", game.Server.Log);
