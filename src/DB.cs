@@ -2,7 +2,7 @@ using System;
 using System.Globalization;
 using System.Collections;
 using System.Collections.Generic;
-using Mosframe.Linq;
+using System.Linq;
 using System.Xml;
 using AlsaVik;
 using UnityEngine;

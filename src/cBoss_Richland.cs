@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Mosframe.Linq;
+using System.Linq;
 
 /// <summary>
 /// Shares Regor's counters and damage handling but switches attack pattern at each quarter of
