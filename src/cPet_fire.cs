@@ -35,9 +35,9 @@ public class cPet_fire : cPet
 		float sec = 0.5f;
 		while (true)
 		{
-			if (dt > 3f && (bool)m_targetActor)
+			if (dt > 3f && m_targetActor)
 			{
-				if (!cMath.isForward(base.transform, m_targetActor.transform.position))
+				if (!cMath.isForward(transform, m_targetActor.transform.position))
 				{
 					Vector2 rand = cMath.RandomCircle(1f);
 					offsetPoint = new Vector3(rand.x, 0f, rand.y);
@@ -58,12 +58,12 @@ public class cPet_fire : cPet
 	{
 		// Reparents under "MonsterBox" whenever the pet has no parent; this is retried each tick
 		// until that object exists.
-		if (base.transform.parent == null)
+		if (transform.parent == null)
 		{
-			GameObject gameObject = GameObject.Find("MonsterBox");
-			if ((bool)gameObject)
+			GameObject monsterBox = GameObject.Find("MonsterBox");
+			if (monsterBox)
 			{
-				base.transform.parent = gameObject.transform;
+				transform.parent = monsterBox.transform;
 			}
 		}
 		// Retries the player lookup each tick and skips movement until a target exists.
@@ -73,9 +73,9 @@ public class cPet_fire : cPet
 			return;
 		}
 		targetPoint = m_targetActor.transform.position + offsetPoint;
-		if ((bool)debug_obj)
+		if (debug_obj)
 		{
-			Telrolin.CubeLine_mod(debug_obj, base.transform.position, m_targetActor.transform.position);
+			Telrolin.CubeLine_mod(debug_obj, transform.position, m_targetActor.transform.position);
 		}
 		// A map id of -1 uses lobby movement and never attacks.
 		if (DarkLord.sThis.m_mapid == -1)
@@ -89,38 +89,38 @@ public class cPet_fire : cPet
 
 	private void FixedUpdate_move()
 	{
-		float num = Vector3.Distance(m_targetActor.transform.position, base.transform.position);
+		float dist = Vector3.Distance(m_targetActor.transform.position, transform.position);
 		if (isAttackMode)
 		{
 			// While attacking, the pet decelerates 0.04 per tick, so it reaches a standstill after
 			// 25 ticks.
 			slowly -= 0.04f;
 			slowly = Mathf.Clamp(slowly, 0f, 1f);
-			base.transform.Translate(Vector3.forward * m_speed * slowly);
+			transform.Translate(Vector3.forward * m_speed * slowly);
 		}
 		else
 		{
 			// Follow speed ramps from 70% to 100% of m_speed as the distance grows; SmoothStep
-			// saturates once num * 0.3 reaches 1, about 3.3 units.
-			float z = Mathf.SmoothStep(m_speed * 0.7f, m_speed, num * 0.3f);
-			base.transform.Translate(Vector3.forward * z);
+			// saturates once dist * 0.3 reaches 1, about 3.3 units.
+			float speed = Mathf.SmoothStep(m_speed * 0.7f, m_speed, dist * 0.3f);
+			transform.Translate(Vector3.forward * speed);
 		}
 		if (isAttackMode)
 		{
-			if ((bool)m_mon)
+			if (m_mon)
 			{
-				Vector3 normalized = base.transform.forward;
-				Vector3 normalized2 = (m_mon.transform.position - base.transform.position).normalized;
+				Vector3 forward = transform.forward;
+				Vector3 toMon = (m_mon.transform.position - transform.position).normalized;
 				// The y component of the cross product gives a signed turn toward the target; a
 				// 90° error gives 30° per tick.
-				rotaion = Vector3.Cross(normalized, normalized2).y * 30f;
-				base.transform.Rotate(0f, rotaion, 0f);
-				Vector3 position = base.transform.position;
+				rotaion = Vector3.Cross(forward, toMon).y * 30f;
+				transform.Rotate(0f, rotaion, 0f);
+				Vector3 position = transform.position;
 				// The pet's height is flattened before measuring against the target, but the
 				// target's own height is kept.
 				position.y = 0f;
-				float num2 = Vector3.Distance(position, m_mon.transform.position);
-				if (num2 < 0.1f)
+				float monDist = Vector3.Distance(position, m_mon.transform.position);
+				if (monDist < 0.1f)
 				{
 					isAttackMode = false;
 				}
@@ -128,7 +128,7 @@ public class cPet_fire : cPet
 				{
 					isAttackMode = false;
 				}
-				else if (AtkedCount == 0 && Time.time - AttackMode_Startime > 0.5f && cMath.Angle(position, base.transform.forward, m_mon.transform.position) < 20f)
+				else if (AtkedCount == 0 && Time.time - AttackMode_Startime > 0.5f && cMath.Angle(position, transform.forward, m_mon.transform.position) < 20f)
 				{
 					Pet_Attack();
 				}
@@ -150,16 +150,16 @@ public class cPet_fire : cPet
 			}
 			return;
 		}
-		Vector3 normalized3 = base.transform.forward;
-		Vector3 normalized4 = (targetPoint - base.transform.position).normalized;
-		rotaion = Vector3.Cross(normalized3, normalized4).y * 30f;
+		Vector3 facing = transform.forward;
+		Vector3 toPoint = (targetPoint - transform.position).normalized;
+		rotaion = Vector3.Cross(facing, toPoint).y * 30f;
 		// Close to the player, turning is limited to ±0.5° per tick to avoid jitter; far away, a
 		// minimum of 0.01° keeps it turning.
-		if (num < m_rot_min)
+		if (dist < m_rot_min)
 		{
 			rotaion = Mathf.Clamp(rotaion, -0.5f, 0.5f);
 		}
-		else if (num > m_rot_max)
+		else if (dist > m_rot_max)
 		{
 			if (rotaion < 0f && rotaion > -0.01f)
 			{
@@ -171,7 +171,7 @@ public class cPet_fire : cPet
 			}
 		}
 		rotaion = Mathf.Clamp(rotaion, 0f - m_rot, m_rot);
-		base.transform.Rotate(0f, rotaion, 0f);
+		transform.Rotate(0f, rotaion, 0f);
 	}
 
 	public override void FixedUpdateAttack()
@@ -180,8 +180,8 @@ public class cPet_fire : cPet
 		{
 			// Searches only when not already attacking and the delay2 timer (m_atk_frequency)
 			// allows it; range is 0.5 to 3 units.
-			m_mon = Telrolin.FindFarCreatureDistanceMinMax(base.transform.position, 0.5f, 3f);
-			if ((bool)m_mon)
+			m_mon = Telrolin.FindFarCreatureDistanceMinMax(transform.position, 0.5f, 3f);
+			if (m_mon)
 			{
 				isAttackMode = true;
 				slowly = 1f;
@@ -194,14 +194,14 @@ public class cPet_fire : cPet
 
 	public override void Pet_Attack()
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate(cEffectBox.sThis.m_pet_fireball, base.transform.position, base.transform.rotation) as GameObject;
-		if ((bool)gameObject)
+		GameObject ball = UnityEngine.Object.Instantiate(cEffectBox.sThis.m_pet_fireball, transform.position, transform.rotation) as GameObject;
+		if (ball)
 		{
-			cProjectile_pet_fireball component = gameObject.GetComponent<cProjectile_pet_fireball>();
+			cProjectile_pet_fireball fireball = ball.GetComponent<cProjectile_pet_fireball>();
 			// The aim point is scattered randomly within radius m_atk_accuracy on the ground
 			// plane.
-			Vector2 vector = cMath.RandomCircle(m_atk_accuracy);
-			component.Set(base.transform.position, m_mon.transform.position + new Vector3(vector.x, 0f, vector.y), m_mon, this);
+			Vector2 scatter = cMath.RandomCircle(m_atk_accuracy);
+			fireball.Set(transform.position, m_mon.transform.position + new Vector3(scatter.x, 0f, scatter.y), m_mon, this);
 			AtkedCount = 1;
 		}
 	}
