@@ -35,9 +35,9 @@ public class cPet_ice : cPet
 		float sec = 0.5f;
 		while (true)
 		{
-			if (dt > 3f && (bool)m_targetActor)
+			if (dt > 3f && m_targetActor)
 			{
-				if (!cMath.isForward(base.transform, m_targetActor.transform.position))
+				if (!cMath.isForward(transform, m_targetActor.transform.position))
 				{
 					Vector2 rand = cMath.RandomCircle(1f);
 					offsetPoint = new Vector3(rand.x, 0f, rand.y);
@@ -57,12 +57,12 @@ public class cPet_ice : cPet
 	private void FixedUpdate()
 	{
 		// Reparents under "MonsterBox" once that object exists; the lookup repeats until it does.
-		if (base.transform.parent == null)
+		if (transform.parent == null)
 		{
-			GameObject gameObject = GameObject.Find("MonsterBox");
-			if ((bool)gameObject)
+			GameObject monsterBox = GameObject.Find("MonsterBox");
+			if (monsterBox)
 			{
-				base.transform.parent = gameObject.transform;
+				transform.parent = monsterBox.transform;
 			}
 		}
 		if (m_targetActor == null)
@@ -71,9 +71,9 @@ public class cPet_ice : cPet
 			return;
 		}
 		targetPoint = m_targetActor.transform.position + offsetPoint;
-		if ((bool)debug_obj)
+		if (debug_obj)
 		{
-			Telrolin.CubeLine_mod(debug_obj, base.transform.position, m_targetActor.transform.position);
+			Telrolin.CubeLine_mod(debug_obj, transform.position, m_targetActor.transform.position);
 		}
 		// A map id of -1 means lobby, where the pet only follows.
 		if (DarkLord.sThis.m_mapid == -1)
@@ -87,33 +87,33 @@ public class cPet_ice : cPet
 
 	private void FixedUpdate_move()
 	{
-		float num = Vector3.Distance(m_targetActor.transform.position, base.transform.position);
+		float dist = Vector3.Distance(m_targetActor.transform.position, transform.position);
 		if (isAttackMode)
 		{
 			// Deceleration of 0.04 per tick stops the pet after 25 ticks of an attack run.
 			slowly -= 0.04f;
 			slowly = Mathf.Clamp(slowly, 0f, 1f);
-			base.transform.Translate(Vector3.forward * m_speed * slowly);
+			transform.Translate(Vector3.forward * m_speed * slowly);
 		}
 		else
 		{
 			// Speed goes from 70% to 100% of m_speed, saturating at about 3.3 units from the
 			// player.
-			float z = Mathf.SmoothStep(m_speed * 0.7f, m_speed, num * 0.3f);
-			base.transform.Translate(Vector3.forward * z);
+			float speed = Mathf.SmoothStep(m_speed * 0.7f, m_speed, dist * 0.3f);
+			transform.Translate(Vector3.forward * speed);
 		}
 		if (isAttackMode)
 		{
-			if ((bool)m_mon)
+			if (m_mon)
 			{
-				Vector3 normalized = base.transform.forward;
-				Vector3 normalized2 = (m_mon.transform.position - base.transform.position).normalized;
-				rotaion = Vector3.Cross(normalized, normalized2).y * 30f;
-				base.transform.Rotate(0f, rotaion, 0f);
-				Vector3 position = base.transform.position;
+				Vector3 forward = transform.forward;
+				Vector3 toMon = (m_mon.transform.position - transform.position).normalized;
+				rotaion = Vector3.Cross(forward, toMon).y * 30f;
+				transform.Rotate(0f, rotaion, 0f);
+				Vector3 position = transform.position;
 				position.y = 0f;
-				float num2 = Vector3.Distance(position, m_mon.transform.position);
-				if (num2 < 0.1f)
+				float monDist = Vector3.Distance(position, m_mon.transform.position);
+				if (monDist < 0.1f)
 				{
 					isAttackMode = false;
 				}
@@ -121,7 +121,7 @@ public class cPet_ice : cPet
 				{
 					isAttackMode = false;
 				}
-				else if (AtkedCount == 0 && Time.time - AttackMode_Startime > 0.5f && cMath.Angle(position, base.transform.forward, m_mon.transform.position) < 20f)
+				else if (AtkedCount == 0 && Time.time - AttackMode_Startime > 0.5f && cMath.Angle(position, transform.forward, m_mon.transform.position) < 20f)
 				{
 					Pet_Attack();
 				}
@@ -142,16 +142,16 @@ public class cPet_ice : cPet
 			}
 			return;
 		}
-		Vector3 normalized3 = base.transform.forward;
-		Vector3 normalized4 = (targetPoint - base.transform.position).normalized;
-		rotaion = Vector3.Cross(normalized3, normalized4).y * 30f;
+		Vector3 facing = transform.forward;
+		Vector3 toPoint = (targetPoint - transform.position).normalized;
+		rotaion = Vector3.Cross(facing, toPoint).y * 30f;
 		// Near the player, turning is clamped to ±0.5°; beyond m_rot_max, a nonzero minimum turn
 		// is enforced.
-		if (num < m_rot_min)
+		if (dist < m_rot_min)
 		{
 			rotaion = Mathf.Clamp(rotaion, -0.5f, 0.5f);
 		}
-		else if (num > m_rot_max)
+		else if (dist > m_rot_max)
 		{
 			if (rotaion < 0f && rotaion > -0.01f)
 			{
@@ -163,7 +163,7 @@ public class cPet_ice : cPet
 			}
 		}
 		rotaion = Mathf.Clamp(rotaion, 0f - m_rot, m_rot);
-		base.transform.Rotate(0f, rotaion, 0f);
+		transform.Rotate(0f, rotaion, 0f);
 	}
 
 	public override void FixedUpdateAttack()
@@ -172,8 +172,8 @@ public class cPet_ice : cPet
 		// the projectile.
 		if (!isAttackMode && Telrolin.delay2(ref delay1, m_atk_frequency))
 		{
-			m_mon = Telrolin.FindFarCreatureDistanceMinMax(base.transform.position, 0.5f, 3f);
-			if ((bool)m_mon)
+			m_mon = Telrolin.FindFarCreatureDistanceMinMax(transform.position, 0.5f, 3f);
+			if (m_mon)
 			{
 				isAttackMode = true;
 				slowly = 1f;
@@ -186,13 +186,13 @@ public class cPet_ice : cPet
 
 	public override void Pet_Attack()
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate(cEffectBox.sThis.m_pet_iceball, base.transform.position, base.transform.rotation) as GameObject;
-		if ((bool)gameObject)
+		GameObject ball = UnityEngine.Object.Instantiate(cEffectBox.sThis.m_pet_iceball, transform.position, transform.rotation) as GameObject;
+		if (ball)
 		{
-			cProjectile_pet_iceball component = gameObject.GetComponent<cProjectile_pet_iceball>();
+			cProjectile_pet_iceball iceball = ball.GetComponent<cProjectile_pet_iceball>();
 			// Random aim scatter within radius m_atk_accuracy on the ground plane.
-			Vector2 vector = cMath.RandomCircle(m_atk_accuracy);
-			component.Set(base.transform.position, m_mon.transform.position + new Vector3(vector.x, 0f, vector.y), this);
+			Vector2 scatter = cMath.RandomCircle(m_atk_accuracy);
+			iceball.Set(transform.position, m_mon.transform.position + new Vector3(scatter.x, 0f, scatter.y), this);
 			AtkedCount = 1;
 		}
 	}
