@@ -8,8 +8,8 @@ public class cPet_light : cPet_ice
 		if (!isAttackMode && Telrolin.delay2(ref elect_delay0, m_atk_frequency))
 		{
 			// Searches out to 7 units, farther than the base ice range of 3.
-			m_mon = Telrolin.FindFarCreatureDistanceMinMax(base.transform.position, 0.5f, 7f);
-			if ((bool)m_mon)
+			m_mon = Telrolin.FindFarCreatureDistanceMinMax(transform.position, 0.5f, 7f);
+			if (m_mon)
 			{
 				isAttackMode = true;
 				slowly = 1f;
@@ -22,13 +22,13 @@ public class cPet_light : cPet_ice
 
 	public override void Pet_Attack()
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate(cEffectBox.sThis.m_pet_lightball, base.transform.position, Quaternion.identity) as GameObject;
-		if ((bool)gameObject)
+		GameObject ball = UnityEngine.Object.Instantiate(cEffectBox.sThis.m_pet_lightball, transform.position, Quaternion.identity) as GameObject;
+		if (ball)
 		{
-			cProjectile_pet_lightball component = gameObject.GetComponent<cProjectile_pet_lightball>();
+			cProjectile_pet_lightball lightball = ball.GetComponent<cProjectile_pet_lightball>();
 			// The light ball gets the pet and the target rather than endpoints, unlike fire and
 			// ice.
-			component.Set(this, m_mon);
+			lightball.Set(this, m_mon);
 			AtkedCount = 1;
 		}
 	}
