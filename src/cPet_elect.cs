@@ -9,8 +9,8 @@ public class cPet_elect : cPet_ice
 		if (!isAttackMode && Telrolin.delay2(ref elect_delay0, m_atk_frequency))
 		{
 			// Elect uses the near search (0.5 to 3), whereas the sibling pets use the far search.
-			m_mon = Telrolin.FindNearCreatureDistanceMaxMin(base.transform.position, 0.5f, 3f);
-			if ((bool)m_mon)
+			m_mon = Telrolin.FindNearCreatureDistanceMaxMin(transform.position, 0.5f, 3f);
+			if (m_mon)
 			{
 				isAttackMode = true;
 				slowly = 1f;
@@ -23,10 +23,10 @@ public class cPet_elect : cPet_ice
 
 	public override void Pet_Attack()
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate(cEffectBox.sThis.m_pet_electball, base.transform.position, base.transform.rotation) as GameObject;
-		if ((bool)gameObject)
+		GameObject ball = UnityEngine.Object.Instantiate(cEffectBox.sThis.m_pet_electball, transform.position, transform.rotation) as GameObject;
+		if (ball)
 		{
-			StartCoroutine(ElectBall(gameObject));
+			StartCoroutine(ElectBall(ball));
 			// Marks the shot as fired so the shared movement logic does not fire again during this
 			// attack run.
 			AtkedCount = 1;
@@ -36,7 +36,7 @@ public class cPet_elect : cPet_ice
 	private IEnumerator ElectBall(GameObject proj)
 	{
 		LineRenderer line = proj.GetComponent<LineRenderer>();
-		line.SetPosition(0, base.transform.position);
+		line.SetPosition(0, transform.position);
 		// m_mon is assumed valid at launch; the null check only guards later frames of the loop.
 		line.SetPosition(1, m_mon.m_bone_Head.position);
 		// Flat damage of 10 through the NPC receiver, applied once when the beam appears.
@@ -80,7 +80,7 @@ public class cPet_elect : cPet_ice
 				}
 				dt = 0f;
 			}
-			line.SetPosition(0, base.transform.position);
+			line.SetPosition(0, transform.position);
 			line.SetPosition(1, m_mon.m_bone_Head.position);
 			dt += UnityEngine.Time.deltaTime;
 			yield return null;
