@@ -8,8 +8,8 @@ public class cPet_dark : cPet_ice
 		if (!isAttackMode && Telrolin.delay2(ref elect_delay0, m_atk_frequency))
 		{
 			// Unlike fire and ice, dark searches out to 7 units while keeping the 0.5 minimum.
-			m_mon = Telrolin.FindFarCreatureDistanceMinMax(base.transform.position, 0.5f, 7f);
-			if ((bool)m_mon)
+			m_mon = Telrolin.FindFarCreatureDistanceMinMax(transform.position, 0.5f, 7f);
+			if (m_mon)
 			{
 				isAttackMode = true;
 				slowly = 1f;
@@ -22,11 +22,11 @@ public class cPet_dark : cPet_ice
 
 	public override void Pet_Attack()
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate(cEffectBox.sThis.m_pet_darkball, base.transform.position, Quaternion.identity) as GameObject;
-		if ((bool)gameObject)
+		GameObject ball = UnityEngine.Object.Instantiate(cEffectBox.sThis.m_pet_darkball, transform.position, Quaternion.identity) as GameObject;
+		if (ball)
 		{
-			cProjectile_pet_darkball component = gameObject.GetComponent<cProjectile_pet_darkball>();
-			component.Set(this, m_mon);
+			cProjectile_pet_darkball darkball = ball.GetComponent<cProjectile_pet_darkball>();
+			darkball.Set(this, m_mon);
 			// Setting AtkedCount to 1 starts the post-shot countdown in the inherited movement,
 			// which ends attack mode once it passes 30 ticks.
 			AtkedCount = 1;
