@@ -10,10 +10,10 @@ public class cPet_Normal_succubus : cPet_Normal
 		}
 		// The spawned projectile is used only as a beam: its LineRenderer is stretched from pet to
 		// target and the object is destroyed when the coroutine ends.
-		GameObject gameObject = UnityEngine.Object.Instantiate(cEffectBox.sThis.m_PetProjectile[index], base.transform.position, base.transform.rotation) as GameObject;
-		if ((bool)gameObject)
+		GameObject beam = UnityEngine.Object.Instantiate(cEffectBox.sThis.m_PetProjectile[index], transform.position, transform.rotation) as GameObject;
+		if (beam)
 		{
-			StartCoroutine(ElectBall(gameObject));
+			StartCoroutine(ElectBall(beam));
 		}
 	}
 
@@ -24,7 +24,7 @@ public class cPet_Normal_succubus : cPet_Normal
 			yield break;
 		}
 		LineRenderer line = proj.GetComponent<LineRenderer>();
-		line.SetPosition(0, base.transform.position);
+		line.SetPosition(0, transform.position);
 		line.SetPosition(1, m_targetActor.m_bone_Head.position);
 		// Damage is applied once, up front; the half-second loop that follows only animates the
 		// beam.
@@ -32,7 +32,7 @@ public class cPet_Normal_succubus : cPet_Normal
 		m_targetActor.DoDamageReceiver(dmg, false, DamType.ARROW, DamEffType.NORMAL, this);
 		// Pets whose object name contains "Pet_L_Unicorn" show a different hit effect; the test is
 		// a substring match on the instance name.
-		if (base.gameObject.name.IndexOf("Pet_L_Unicorn") > -1)
+		if (gameObject.name.IndexOf("Pet_L_Unicorn") > -1)
 		{
 			cEffectBox.sThis.DrawEffectIndex(111, m_targetActor.m_bone_Head, m_targetActor.m_bone_Head, 4f);
 		}
@@ -82,7 +82,7 @@ public class cPet_Normal_succubus : cPet_Normal
 			}
 			// Both endpoints are refreshed every frame so the beam tracks the pet and the target
 			// while either moves.
-			line.SetPosition(0, base.transform.position);
+			line.SetPosition(0, transform.position);
 			line.SetPosition(1, m_targetActor.m_bone_Head.position);
 			dt += UnityEngine.Time.deltaTime;
 			yield return null;
