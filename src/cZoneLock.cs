@@ -99,15 +99,15 @@ public class cZoneLock : MonoBehaviour
 		if( SocketBG_mat == null )
 			return false;
 
-		int num = 0;
-		nui_click_treasure2[] temp_arr = SocketBG_mat.GetComponentsInChildren<nui_click_treasure2>(true);
-		for(int a=0; a<temp_arr.Length; a++)
+		int collected = 0;
+		nui_click_treasure2[] socket_arr = SocketBG_mat.GetComponentsInChildren<nui_click_treasure2>(true);
+		for(int a=0; a<socket_arr.Length; a++)
 		{
-			if( temp_arr[a].cur_count > -1 )	// collect
-				num++;
+			if( socket_arr[a].cur_count > -1 )	// collect
+				collected++;
 		}
 
-		if( num == 4 )
+		if( collected == 4 )
 			return true;		
 		return false;
 	}
