@@ -1831,7 +1831,7 @@ public class cActor : MonoBehaviour
         if (hitrate < 100 - attackRatio)
             type = DamType.Miss;
         //펫 옵션 효과
-        if (offence.charType == CharType.PLAYER && (bool)offence.m_pet)
+        if (offence.charType == CharType.PLAYER && offence.m_pet)
         {
             if (offence.m_pet.m_petInfo.m_PetAbility.Elemental.Value == 1)//화
             {
