@@ -53,9 +53,9 @@ public partial class NetworkConnector : xMonoBehaviour {
                 #region 충전 소울스톤 시간 정보
                 // The currency and dice counts are parsed as ushort, so each must lie between 0
                 // and 65535. The remaining seconds are int.
-                DCoin = (xDataUShort)ushort.Parse(parser[i++]);
+                DCoin = ushort.Parse(parser[i++]);
                 DCoinRemainSec = int.Parse(parser[i++]);
-                Dice = (xDataUShort)ushort.Parse(parser[i++]);
+                Dice = ushort.Parse(parser[i++]);
                 DiceRemainSec = int.Parse(parser[i++]);
                 // The player box is updated only if it exists. The static fields above are set
                 // either way, so a box created later has to read them itself.
@@ -160,22 +160,22 @@ public partial class NetworkConnector : xMonoBehaviour {
 
                         #region 영웅 레벨업에 의한 능력치 증가 정보
                         {
-                            characterInfo.m_HeroUpgrade.Vitality = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
-                            characterInfo.m_HeroUpgrade.Energy = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
-                            characterInfo.m_HeroUpgrade.Attack = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
-                            characterInfo.m_HeroUpgrade.Defence = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
+                            characterInfo.m_HeroUpgrade.Vitality = float.Parse(parser[i++], CultureInfo.InvariantCulture);
+                            characterInfo.m_HeroUpgrade.Energy = float.Parse(parser[i++], CultureInfo.InvariantCulture);
+                            characterInfo.m_HeroUpgrade.Attack = float.Parse(parser[i++], CultureInfo.InvariantCulture);
+                            characterInfo.m_HeroUpgrade.Defence = float.Parse(parser[i++], CultureInfo.InvariantCulture);
 
-                            characterInfo.m_HeroUpgrade.HitRate = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
+                            characterInfo.m_HeroUpgrade.HitRate = float.Parse(parser[i++], CultureInfo.InvariantCulture);
 
-                            characterInfo.m_HeroUpgrade.Parry = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
+                            characterInfo.m_HeroUpgrade.Parry = float.Parse(parser[i++], CultureInfo.InvariantCulture);
 
-                            characterInfo.m_HeroUpgrade.CriticalDamage = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
+                            characterInfo.m_HeroUpgrade.CriticalDamage = float.Parse(parser[i++], CultureInfo.InvariantCulture);
 
-                            characterInfo.m_HeroUpgrade.HitBackDamage = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
+                            characterInfo.m_HeroUpgrade.HitBackDamage = float.Parse(parser[i++], CultureInfo.InvariantCulture);
 
-                            characterInfo.m_HeroUpgrade.Dodge = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
+                            characterInfo.m_HeroUpgrade.Dodge = float.Parse(parser[i++], CultureInfo.InvariantCulture);
 
-                            characterInfo.m_HeroUpgrade.Grab = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
+                            characterInfo.m_HeroUpgrade.Grab = float.Parse(parser[i++], CultureInfo.InvariantCulture);
                         }
                         #endregion
 
@@ -213,30 +213,30 @@ public partial class NetworkConnector : xMonoBehaviour {
                             Info[n].Cnt = uint.Parse(parser[i++]); //Cnt
                             Info[n].exp = int.Parse(parser[i++]);
                             Info[n].Star = byte.Parse(parser[i++]); //Star
-                            Info[n].m_EquipOption.Vitality = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
-                            Info[n].m_EquipOption.Energy = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
-                            Info[n].m_EquipOption.Attack = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
-                            Info[n].m_EquipOption.Defence = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
+                            Info[n].m_EquipOption.Vitality = float.Parse(parser[i++], CultureInfo.InvariantCulture);
+                            Info[n].m_EquipOption.Energy = float.Parse(parser[i++], CultureInfo.InvariantCulture);
+                            Info[n].m_EquipOption.Attack = float.Parse(parser[i++], CultureInfo.InvariantCulture);
+                            Info[n].m_EquipOption.Defence = float.Parse(parser[i++], CultureInfo.InvariantCulture);
 
-                            Info[n].m_EquipOption.HitRate = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
+                            Info[n].m_EquipOption.HitRate = float.Parse(parser[i++], CultureInfo.InvariantCulture);
 
-                            Info[n].m_EquipOption.Parry = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
+                            Info[n].m_EquipOption.Parry = float.Parse(parser[i++], CultureInfo.InvariantCulture);
 
-                            Info[n].m_EquipOption.CriticalRate = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
+                            Info[n].m_EquipOption.CriticalRate = float.Parse(parser[i++], CultureInfo.InvariantCulture);
 
-                            Info[n].m_EquipOption.CriticalDamage = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
+                            Info[n].m_EquipOption.CriticalDamage = float.Parse(parser[i++], CultureInfo.InvariantCulture);
 
-                            Info[n].m_EquipOption.HitBackRate = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
+                            Info[n].m_EquipOption.HitBackRate = float.Parse(parser[i++], CultureInfo.InvariantCulture);
 
-                            Info[n].m_EquipOption.HitBackDamage = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
+                            Info[n].m_EquipOption.HitBackDamage = float.Parse(parser[i++], CultureInfo.InvariantCulture);
 
-                            Info[n].m_EquipOption.AttackSpeed = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
+                            Info[n].m_EquipOption.AttackSpeed = float.Parse(parser[i++], CultureInfo.InvariantCulture);
 
-                            Info[n].m_EquipOption.Dodge = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
+                            Info[n].m_EquipOption.Dodge = float.Parse(parser[i++], CultureInfo.InvariantCulture);
 
-                            Info[n].m_EquipOption.Grab = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
+                            Info[n].m_EquipOption.Grab = float.Parse(parser[i++], CultureInfo.InvariantCulture);
 
-                            Info[n].m_EquipOption.QuickMove = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
+                            Info[n].m_EquipOption.QuickMove = float.Parse(parser[i++], CultureInfo.InvariantCulture);
 
                             Info[n].Active = byte.Parse(parser[i++]);
 
@@ -333,20 +333,20 @@ public partial class NetworkConnector : xMonoBehaviour {
                             petInfo[n].ItemId = uint.Parse(parser[i++]);//Petid
                             petInfo[n].Star = byte.Parse(parser[i++]); //Star
                             petInfo[n].Exp = uint.Parse(parser[i++]);
-                            petInfo[n].m_EquipOption.Vitality = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
-                            petInfo[n].m_EquipOption.Energy = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
-                            petInfo[n].m_EquipOption.Attack = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
-                            petInfo[n].m_EquipOption.Defence = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
-                            petInfo[n].m_EquipOption.HitRate = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
-                            petInfo[n].m_EquipOption.Parry = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
-                            petInfo[n].m_EquipOption.CriticalRate = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
-                            petInfo[n].m_EquipOption.CriticalDamage = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
-                            petInfo[n].m_EquipOption.HitBackRate = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
-                            petInfo[n].m_EquipOption.HitBackDamage = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
-                            petInfo[n].m_EquipOption.AttackSpeed = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
-                            petInfo[n].m_EquipOption.Dodge = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
-                            petInfo[n].m_EquipOption.Grab = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
-                            petInfo[n].m_EquipOption.QuickMove = (xDataFloat)float.Parse(parser[i++], CultureInfo.InvariantCulture);
+                            petInfo[n].m_EquipOption.Vitality = float.Parse(parser[i++], CultureInfo.InvariantCulture);
+                            petInfo[n].m_EquipOption.Energy = float.Parse(parser[i++], CultureInfo.InvariantCulture);
+                            petInfo[n].m_EquipOption.Attack = float.Parse(parser[i++], CultureInfo.InvariantCulture);
+                            petInfo[n].m_EquipOption.Defence = float.Parse(parser[i++], CultureInfo.InvariantCulture);
+                            petInfo[n].m_EquipOption.HitRate = float.Parse(parser[i++], CultureInfo.InvariantCulture);
+                            petInfo[n].m_EquipOption.Parry = float.Parse(parser[i++], CultureInfo.InvariantCulture);
+                            petInfo[n].m_EquipOption.CriticalRate = float.Parse(parser[i++], CultureInfo.InvariantCulture);
+                            petInfo[n].m_EquipOption.CriticalDamage = float.Parse(parser[i++], CultureInfo.InvariantCulture);
+                            petInfo[n].m_EquipOption.HitBackRate = float.Parse(parser[i++], CultureInfo.InvariantCulture);
+                            petInfo[n].m_EquipOption.HitBackDamage = float.Parse(parser[i++], CultureInfo.InvariantCulture);
+                            petInfo[n].m_EquipOption.AttackSpeed = float.Parse(parser[i++], CultureInfo.InvariantCulture);
+                            petInfo[n].m_EquipOption.Dodge = float.Parse(parser[i++], CultureInfo.InvariantCulture);
+                            petInfo[n].m_EquipOption.Grab = float.Parse(parser[i++], CultureInfo.InvariantCulture);
+                            petInfo[n].m_EquipOption.QuickMove = float.Parse(parser[i++], CultureInfo.InvariantCulture);
 
                             // Grade comes from the pet ability table and Level from grade and Exp.
                             // Upgrade data depends on both, so these lookups must stay in this
@@ -445,10 +445,10 @@ public partial class NetworkConnector : xMonoBehaviour {
             // The AccountCode field is read only to advance past it. The current account is not
             // changed.
             ulong AccountCode = ulong.Parse(parser[i++]);
-            DCoin = (xDataUShort)ushort.Parse(parser[i++]);
+            DCoin = ushort.Parse(parser[i++]);
             DCoinRemainSec = int.Parse(parser[i++]);
 
-            Dice = (xDataUShort)ushort.Parse(parser[i++]);
+            Dice = ushort.Parse(parser[i++]);
             DiceRemainSec = int.Parse(parser[i++]);
             #region 충전 소울스톤 시간 정보
             if (cPlayerBox.sThis)

@@ -233,7 +233,7 @@ public partial class NetworkConnector : xMonoBehaviour
 		if (ResultCode == 1) {
 			// The server value replaces the local coin count and its refill timer. The player box
 			// is updated only while cGUI exists.
-			DCoin					= (xDataUShort)ushort.Parse(data[i++]);
+			DCoin					= ushort.Parse(data[i++]);
 			DCoinRemainSec			= int.Parse(data[i++]);
 			xUnityNetwork.AppKey	= data[i++];
 			if (cGUI.sThis) {
@@ -691,7 +691,7 @@ public partial class NetworkConnector : xMonoBehaviour
 		{
 			// The dice count and its refill timer come from the server. They replace the local
 			// values before the dice screen is told.
-			Dice						= (xDataUShort)ushort.Parse(data[i++]);
+			Dice						= ushort.Parse(data[i++]);
 			DiceRemainSec				= int.Parse(data[i++]);
 			string gemScore 			= data[i++];
 			string diceScore 			= data[i++];

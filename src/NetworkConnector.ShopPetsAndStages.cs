@@ -226,33 +226,33 @@ public partial class NetworkConnector : xMonoBehaviour {
 			//획득한 펫 경험치
 			myPet.Exp = uint.Parse(splitData[idx++]);
 			//획득한 펫 옵션(체력)
-			myPet.m_EquipOption.Vitality = (xDataFloat)(float.Parse(splitData[idx++], CultureInfo.InvariantCulture));
+			myPet.m_EquipOption.Vitality = float.Parse(splitData[idx++], CultureInfo.InvariantCulture);
 			//획득한 펫 옵션(에너지)
-			myPet.m_EquipOption.Energy = (xDataFloat)(float.Parse(splitData[idx++], CultureInfo.InvariantCulture));
+			myPet.m_EquipOption.Energy = float.Parse(splitData[idx++], CultureInfo.InvariantCulture);
 			//획득한 펫 옵션(공격)
-			myPet.m_EquipOption.Attack = (xDataFloat)(float.Parse(splitData[idx++], CultureInfo.InvariantCulture));
+			myPet.m_EquipOption.Attack = float.Parse(splitData[idx++], CultureInfo.InvariantCulture);
 			//획득한 펫 옵션(방어)
-			myPet.m_EquipOption.Defence = (xDataFloat)(float.Parse(splitData[idx++], CultureInfo.InvariantCulture));
+			myPet.m_EquipOption.Defence = float.Parse(splitData[idx++], CultureInfo.InvariantCulture);
 			//획득한 펫 옵션(명중)
-			myPet.m_EquipOption.HitRate = (xDataFloat)(float.Parse(splitData[idx++], CultureInfo.InvariantCulture));
+			myPet.m_EquipOption.HitRate = float.Parse(splitData[idx++], CultureInfo.InvariantCulture);
 			//획득한 펫 옵션(회피)
-			myPet.m_EquipOption.Parry = (xDataFloat)(float.Parse(splitData[idx++], CultureInfo.InvariantCulture));
+			myPet.m_EquipOption.Parry = float.Parse(splitData[idx++], CultureInfo.InvariantCulture);
 			//획득한 펫 옵션(치명타율)
-			myPet.m_EquipOption.CriticalRate = (xDataFloat)(float.Parse(splitData[idx++], CultureInfo.InvariantCulture));
+			myPet.m_EquipOption.CriticalRate = float.Parse(splitData[idx++], CultureInfo.InvariantCulture);
 			//획득한 펫 옵션(치명타)
-			myPet.m_EquipOption.CriticalDamage = (xDataFloat)(float.Parse(splitData[idx++], CultureInfo.InvariantCulture));
+			myPet.m_EquipOption.CriticalDamage = float.Parse(splitData[idx++], CultureInfo.InvariantCulture);
 			//획득한 펫 옵션(튕겨내기율)
-			myPet.m_EquipOption.HitBackRate = (xDataFloat)(float.Parse(splitData[idx++], CultureInfo.InvariantCulture));
+			myPet.m_EquipOption.HitBackRate = float.Parse(splitData[idx++], CultureInfo.InvariantCulture);
 			//획득한 펫 옵션(튕겨내는대미지)
-			myPet.m_EquipOption.HitBackDamage = (xDataFloat)(float.Parse(splitData[idx++], CultureInfo.InvariantCulture));
+			myPet.m_EquipOption.HitBackDamage = float.Parse(splitData[idx++], CultureInfo.InvariantCulture);
 			//획득한 펫 옵션(공격속도)
-			myPet.m_EquipOption.AttackSpeed = (xDataFloat)(float.Parse(splitData[idx++], CultureInfo.InvariantCulture));
+			myPet.m_EquipOption.AttackSpeed = float.Parse(splitData[idx++], CultureInfo.InvariantCulture);
 			//획득한 펫 옵션(건어차기율)
-			myPet.m_EquipOption.Dodge = (xDataFloat)(float.Parse(splitData[idx++], CultureInfo.InvariantCulture));
+			myPet.m_EquipOption.Dodge = float.Parse(splitData[idx++], CultureInfo.InvariantCulture);
 			//획득한 펫 옵션(모아서던지기력)
-			myPet.m_EquipOption.Grab = (xDataFloat)(float.Parse(splitData[idx++], CultureInfo.InvariantCulture));
+			myPet.m_EquipOption.Grab = float.Parse(splitData[idx++], CultureInfo.InvariantCulture);
 			//획득한 펫 옵션(신속이동력)
-			myPet.m_EquipOption.QuickMove = (xDataFloat)(float.Parse(splitData[idx++], CultureInfo.InvariantCulture));
+			myPet.m_EquipOption.QuickMove = float.Parse(splitData[idx++], CultureInfo.InvariantCulture);
 			//myinfo
 			string MyInfo = splitData[idx++];
 			//key
@@ -312,33 +312,33 @@ public partial class NetworkConnector : xMonoBehaviour {
 				//획득한 펫 경험치
 				petInfo[i].Exp = uint.Parse(splitData[idx++]);
 				//획득한 펫 옵션(체력)
-				petInfo[i].m_EquipOption.Vitality = (xDataFloat)(float.Parse(splitData[idx++], CultureInfo.InvariantCulture));
+				petInfo[i].m_EquipOption.Vitality = float.Parse(splitData[idx++], CultureInfo.InvariantCulture);
 				//획득한 펫 옵션(에너지)
-				petInfo[i].m_EquipOption.Energy = (xDataFloat)(float.Parse(splitData[idx++], CultureInfo.InvariantCulture));
+				petInfo[i].m_EquipOption.Energy = float.Parse(splitData[idx++], CultureInfo.InvariantCulture);
 				//획득한 펫 옵션(공격)
-				petInfo[i].m_EquipOption.Attack = (xDataFloat)(float.Parse(splitData[idx++], CultureInfo.InvariantCulture));
+				petInfo[i].m_EquipOption.Attack = float.Parse(splitData[idx++], CultureInfo.InvariantCulture);
 				//획득한 펫 옵션(방어)
-				petInfo[i].m_EquipOption.Defence = (xDataFloat)(float.Parse(splitData[idx++], CultureInfo.InvariantCulture));
+				petInfo[i].m_EquipOption.Defence = float.Parse(splitData[idx++], CultureInfo.InvariantCulture);
 				//획득한 펫 옵션(명중)
-				petInfo[i].m_EquipOption.HitRate = (xDataFloat)(float.Parse(splitData[idx++], CultureInfo.InvariantCulture));
+				petInfo[i].m_EquipOption.HitRate = float.Parse(splitData[idx++], CultureInfo.InvariantCulture);
 				//획득한 펫 옵션(회피)
-				petInfo[i].m_EquipOption.Parry = (xDataFloat)(float.Parse(splitData[idx++], CultureInfo.InvariantCulture));
+				petInfo[i].m_EquipOption.Parry = float.Parse(splitData[idx++], CultureInfo.InvariantCulture);
 				//획득한 펫 옵션(치명타율)
-				petInfo[i].m_EquipOption.CriticalRate = (xDataFloat)(float.Parse(splitData[idx++], CultureInfo.InvariantCulture));
+				petInfo[i].m_EquipOption.CriticalRate = float.Parse(splitData[idx++], CultureInfo.InvariantCulture);
 				//획득한 펫 옵션(치명타)
-				petInfo[i].m_EquipOption.CriticalDamage = (xDataFloat)(float.Parse(splitData[idx++], CultureInfo.InvariantCulture));
+				petInfo[i].m_EquipOption.CriticalDamage = float.Parse(splitData[idx++], CultureInfo.InvariantCulture);
 				//획득한 펫 옵션(튕겨내기율)
-				petInfo[i].m_EquipOption.HitBackRate = (xDataFloat)(float.Parse(splitData[idx++], CultureInfo.InvariantCulture));
+				petInfo[i].m_EquipOption.HitBackRate = float.Parse(splitData[idx++], CultureInfo.InvariantCulture);
 				//획득한 펫 옵션(튕겨내는대미지)
-				petInfo[i].m_EquipOption.HitBackDamage = (xDataFloat)(float.Parse(splitData[idx++], CultureInfo.InvariantCulture));
+				petInfo[i].m_EquipOption.HitBackDamage = float.Parse(splitData[idx++], CultureInfo.InvariantCulture);
 				//획득한 펫 옵션(공격속도)
-				petInfo[i].m_EquipOption.AttackSpeed = (xDataFloat)(float.Parse(splitData[idx++], CultureInfo.InvariantCulture));
+				petInfo[i].m_EquipOption.AttackSpeed = float.Parse(splitData[idx++], CultureInfo.InvariantCulture);
 				//획득한 펫 옵션(건어차기율)
-				petInfo[i].m_EquipOption.Dodge = (xDataFloat)(float.Parse(splitData[idx++], CultureInfo.InvariantCulture));
+				petInfo[i].m_EquipOption.Dodge = float.Parse(splitData[idx++], CultureInfo.InvariantCulture);
 				//획득한 펫 옵션(모아서던지기력)
-				petInfo[i].m_EquipOption.Grab = (xDataFloat)(float.Parse(splitData[idx++], CultureInfo.InvariantCulture));
+				petInfo[i].m_EquipOption.Grab = float.Parse(splitData[idx++], CultureInfo.InvariantCulture);
 				//획득한 펫 옵션(신속이동력)
-				petInfo[i].m_EquipOption.QuickMove = (xDataFloat)(float.Parse(splitData[idx++], CultureInfo.InvariantCulture));
+				petInfo[i].m_EquipOption.QuickMove = float.Parse(splitData[idx++], CultureInfo.InvariantCulture);
 				// Grade must be set before GetPetLevel and GetPetUpgrade, since both take it; when
 				// DB.Instance is absent the pet keeps default grade and level.
 				if(DB.Instance){
