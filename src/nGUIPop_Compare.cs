@@ -1495,13 +1495,13 @@ public class nGUIPop_Compare : MonoBehaviour
 		// 진급 상태 이펙트
 		Transform card = null;
 		// The right-hand card is checked last, so it wins if both cards hold the upgraded item.
-		ItemInfo cardR = Card_L();
-		if (cardR != null && cardR.ItemCode == svitem.ItemCode)
+		ItemInfo cardItem = Card_L();
+		if (cardItem != null && cardItem.ItemCode == svitem.ItemCode)
 		{
 			card = Telrolin.FindTransform(m_Mat, new string[] { "Compare_Equipped" } );
 		}
-		cardR = Card_R();
-		if (cardR != null && cardR.ItemCode == svitem.ItemCode)
+		cardItem = Card_R();
+		if (cardItem != null && cardItem.ItemCode == svitem.ItemCode)
 		{
 			card = Telrolin.FindTransform(m_Mat, new string[] { "Compare_Selected" } );
 		}
@@ -1559,13 +1559,13 @@ public class nGUIPop_Compare : MonoBehaviour
 	private void ClearCardInfo(ItemInfo svitem)
 	{
 		Transform card = null;
-		ItemInfo cardR = Card_L();
-		if (cardR != null && cardR.ItemCode == svitem.ItemCode)
+		ItemInfo cardItem = Card_L();
+		if (cardItem != null && cardItem.ItemCode == svitem.ItemCode)
 		{
 			card = Telrolin.FindTransform(m_Mat, new string[] { "Compare_Equipped" } );
 		}
-		cardR = Card_R();
-		if (cardR != null && cardR.ItemCode == svitem.ItemCode)
+		cardItem = Card_R();
+		if (cardItem != null && cardItem.ItemCode == svitem.ItemCode)
 		{
 			card = Telrolin.FindTransform(m_Mat, new string[] { "Compare_Selected" } );
 		}
