@@ -2797,10 +2797,10 @@ public class Player : cActor {
 			// 근방의 몬스터 공격 재갱신
 			for(int i = 0; i < sActorArray.Count; i ++ )
 			{
+				if(sActorArray[i] == null) { continue; }
 				float dis2 = Vector3.Distance(transform.position, sActorArray[i].transform.position);
 				if(3 > dis2)
 				{
-					if(sActorArray[i] == null) { continue; }
 					if(this == sActorArray[i]) { continue; }
 					if(sActorArray[i].isDeath()) { continue; }
 					if(sActorArray[i].isHang) { continue; }

@@ -752,11 +752,11 @@ public sealed class Telrolin
         List<cActor> target = null;
         for (int i = 0; i < cActor.sActorArray.Count; ++i)
         {
+            if (cActor.sActorArray[i] == null)
+                continue;
             float dist = Vector3.Distance(pos, cActor.sActorArray[i].transform.position);
             if (distance > dist)
             {
-                if (cActor.sActorArray[i] == null)
-                    continue;
                 if (InDeath && cActor.sActorArray[i].isDeath())
                     continue;
                 if (cActor.sActorArray[i].isHang)
@@ -866,11 +866,11 @@ public sealed class Telrolin
         cActor target = null;
         for (int i = 0; i < cActor.sActorArray.Count; ++i)
         {
+            if (cActor.sActorArray[i] == null)
+                continue;
             float dist = Vector3.Distance(pos, cActor.sActorArray[i].transform.position);
             if (tmpDist > dist)
             {
-                if (cActor.sActorArray[i] == null)
-                    continue;
                 if (self && self == cActor.sActorArray[i])
                     continue;
                 if (cActor.sActorArray[i].isDeath())
@@ -899,11 +899,11 @@ public sealed class Telrolin
         cActor target = null;
         for (int i = 0; i < cActor.sActorArray.Count; ++i)
         {
+            if (cActor.sActorArray[i] == null)
+                continue;
             float dist = Vector3.Distance(pos, cActor.sActorArray[i].transform.position);
             if (tmpDist > dist)
             {
-                if (cActor.sActorArray[i] == null)
-                    continue;
                 if (self && self == cActor.sActorArray[i])
                     continue;
                 if (cActor.sActorArray[i].isDeath())
@@ -928,12 +928,12 @@ public sealed class Telrolin
         cActor target = null;
         for (int i = 0; i < cActor.sActorArray.Count; ++i)
         {
+            if (cActor.sActorArray[i] == null)
+                continue;
             float dist = Vector3.Distance(mat.position, cActor.sActorArray[i].transform.position);
             float ang = cMath.Angle_back(mat.position, mat.forward, cActor.sActorArray[i].transform.position, back);
             if (tmpDist > dist && ang < angle)
             {
-                if (cActor.sActorArray[i] == null)
-                    continue;
                 if (self && self == cActor.sActorArray[i])
                     continue;
                 if (cActor.sActorArray[i].isDeath())
@@ -957,11 +957,11 @@ public sealed class Telrolin
         List<cActor> target = null;
         for (int i = 0; i < cActor.sActorArray.Count; ++i)
         {
+            if (cActor.sActorArray[i] == null)
+                continue;
             float dist = Vector3.Distance(pos, cActor.sActorArray[i].transform.position);
             if (distance > dist)
             {
-                if (cActor.sActorArray[i] == null)
-                    continue;
                 if (self && self == cActor.sActorArray[i])
                     continue;
                 if (InDeath && cActor.sActorArray[i].isDeath())
@@ -988,11 +988,11 @@ public sealed class Telrolin
         cActor target = null;
         for (int i = 0; i < cActor.sActorArray.Count; ++i)
         {
+            if (cActor.sActorArray[i] == null)
+                continue;
             float dist = Vector3.Distance(pos, cActor.sActorArray[i].transform.position);
             if (tmpDist > dist)
             {
-                if (cActor.sActorArray[i] == null)
-                    continue;
                 if (self && self == cActor.sActorArray[i])
                     continue;
                 if (cActor.sActorArray[i].isDeath())
@@ -1021,11 +1021,11 @@ public sealed class Telrolin
         cActor target = null;
         foreach (cActor o in cActor.sActorArray)
         {
+            if (o == null)
+                continue;
             float dist = Vector3.Distance(pos, o.transform.position);
             if (tmpDist > dist)
             {
-                if (o == null)
-                    continue;
                 if (self && self == o)
                     continue;
                 if (o.isDeath())
@@ -1066,11 +1066,11 @@ public sealed class Telrolin
         cActor target = null;
         foreach (cActor o in cActor.sActorArray)
         {
+            if (o == null)
+                continue;
             float dist = Vector3.Distance(pos, o.transform.position);
             if (tmpDist > dist)
             {
-                if (o == null)
-                    continue;
                 if (self && self == o)
                     continue;
                 if (o.isDeath())
@@ -1134,12 +1134,12 @@ public sealed class Telrolin
 
         for (int i = 0; i < cActor.sActorArray.Count; ++i)
         {
+            if (cActor.sActorArray[i] == null)
+                continue;
             float dist = Vector3.Distance(mat.position, cActor.sActorArray[i].transform.position);
             float ang = cMath.Angle(mat.position, mat.forward, cActor.sActorArray[i].transform.position);
             if (tmpDist > dist && ang < angle)
             {
-                if (cActor.sActorArray[i] == null)
-                    continue;
                 if (self && self == cActor.sActorArray[i])
                     continue;
                 if (cActor.sActorArray[i].isDeath())
@@ -1165,11 +1165,11 @@ public sealed class Telrolin
         List<cActor> target = null;
         for (int i = 0; i < cActor.sActorArray.Count; ++i)
         {
+            if (cActor.sActorArray[i] == null)
+                continue;
             float dist = Vector3.Distance(pos, cActor.sActorArray[i].transform.position);
             if (distance > dist)
             {
-                if (cActor.sActorArray[i] == null)
-                    continue;
                 if (self && self == cActor.sActorArray[i])
                     continue;
                 if (cActor.sActorArray[i].isDeath())
@@ -1549,11 +1549,11 @@ public sealed class Telrolin
         cActor target = null;
         for (int i = 0; i < cActor.sActorArray.Count; ++i)
         {
+            if (cActor.sActorArray[i] == null)
+                continue;
             float dist = Vector3.Distance(pos, cActor.sActorArray[i].transform.position);
             if (tmpDist > dist)
             {
-                if (cActor.sActorArray[i] == null)
-                    continue;
                 if (self && cActor.sActorArray[i] == self)
                     continue;
                 if (cActor.sActorArray[i].charType != CharType.PLAYER)
@@ -1576,12 +1576,12 @@ public sealed class Telrolin
         cActor target = null;
         for (int i = 0; i < cActor.sActorArray.Count; ++i)
         {
+            if (cActor.sActorArray[i] == null)
+                continue;
             float dist = Vector3.Distance(mat.position, cActor.sActorArray[i].transform.position);
             float ang = cMath.Angle_back(mat.position, mat.forward, cActor.sActorArray[i].transform.position, back);
             if (tmpDist > dist && ang < angle)
             {
-                if (cActor.sActorArray[i] == null)
-                    continue;
                 if (self && cActor.sActorArray[i] == self)
                     continue;
                 if (cActor.sActorArray[i].charType != CharType.PLAYER)
