@@ -68,8 +68,8 @@ public class nui_PVP_result : MonoBehaviour {
 		ani.enabled = true;
 		
 		
-		// ITem (a pillage's treasure; an arena duel has none)
-		if( nui_Pillage.m_select_treasure != null){
+		// ITem (a won pillage's treasure; an arena duel has none)
+		if( treasureId != 0 && nui_Pillage.m_select_treasure != null){
 			Transform icon =  Telrolin.FindTransform(sMat, "GetItem", "Icon_normal");
 			Telrolin.Icon_Normal(icon, nui_Pillage.m_select_treasure.treasureId, 50);
 			DataBase.Item dbitem = DB.Instance.GetItem_data( (int)nui_Pillage.m_select_treasure.treasureId);

@@ -342,12 +342,21 @@ public class StageAndModeJobsTests : System.IDisposable
             TestGame.Until(() => game.Server.Log.Contains("GetHiredChar") && EngineHost.RequestsInFlight == 0);
             Assert.Equal(4, box.SoulStone);
             Assert.Equal(10, game.Account.Pvp.Num);
+            // A lost result sends nothing and shows no treasure as taken; then the won one.
+            UILabel taken = Telrolin.Find_UILabel(result.transform, "GameResult_Pillage", "Label_ItemName");
+            cStageWave.sThis.MissionResult = 0;
+            nui_PVP_result.Open();
+            TestGame.Until(() => Shown(result, "GameResult_Pillage", "Continue_Button"));
+            Assert.True(string.IsNullOrEmpty(taken.text));
+            Assert.DoesNotContain("ResultPillage", game.Server.Log);
+            Telrolin.FindTransform(result.transform, "GameResult_Pillage", "Continue_Button").gameObject.SetActive(false);
             cStageWave.sThis.MissionResult = 1;
             game.Send(() => nui_PVP_result.Open());
             Assert.Equal(1, NetworkConnector.ResultCode);
             Assert.Contains("ResultPillage", game.Server.Log);
             Assert.DoesNotContain("ResultPVP", game.Server.Log);
             TestGame.Until(() => Shown(result, "GameResult_Pillage", "Continue_Button"));
+            Assert.Equal(DB.Instance.GetItem_data((int)missing).Desc.Value, taken.text);
 
             // The screen reopened: the icons hold the current counts.
             game.Send(() => nui_Pillage.sThis.Open());
