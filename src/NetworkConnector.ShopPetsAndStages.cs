@@ -620,11 +620,9 @@ public partial class NetworkConnector : xMonoBehaviour {
 			//보물상자
 			Telrolin.LOOG("RecvInStage-보물상자");
 			byte TreasureType = byte.Parse(splitData[idx++]);//보물상자 타입
+			TreasureDrop.Clear();
 			// The treasure gold and entry count are present only when TreasureType is above zero.
-			// When it is zero, TreasureDrop is not cleared, so entries from an earlier stage entry
-			// remain and can feed baseGold and the treasure count log below.
 			if(TreasureType>0){
-				TreasureDrop.Clear();
 				ushort TreasureGold = ushort.Parse(splitData[idx++]);//드랍골드
 				byte TreasureItmCnt = byte.Parse(splitData[idx++]);//아템보물상자 초과드랍
 				for(int i=0; i<TreasureItmCnt; i++){

@@ -106,7 +106,7 @@ public class StageAndModeJobsTests : System.IDisposable
     [Fact]
     public void Job12_StageListIsReadAndEnteringAStageTakesASoulStoneAndLoadsTheStage()
     {
-        using (TestGame game = new TestGame(a => a.Stages.RemoveAt(1)))
+        using (TestGame game = new TestGame(a => { a.Stages.RemoveAt(1); a.TreasureType = 1; }))
         {
             game.Login();
             game.Send(() => NetworkConnector.Instance.SendGetStageList());
@@ -123,6 +123,7 @@ public class StageAndModeJobsTests : System.IDisposable
             Assert.Equal(new[] { 1, 1, 1 }, new[] { NetworkConnector.NormalMon.Count, NetworkConnector.EliteMon.Count, NetworkConnector.BossMon.Count });
             Assert.Equal(403070201u, NetworkConnector.NormalMon[0].DropPack[0].ItemId);
             Assert.Equal(game.Account.NormalGold, NetworkConnector.baseGold);
+            Assert.Equal(game.Account.TreasureGold, Assert.Single(NetworkConnector.TreasureDrop).DropGold);
 
             // RecvInStage hands the echoed "scene;stage;id;wave" to DarkLord, which asks for the stage scene.
             Assert.True(DarkLord.isLoadingLevel);
@@ -134,6 +135,13 @@ public class StageAndModeJobsTests : System.IDisposable
             game.Send(() => NetworkConnector.Instance.SendFailStage());
             game.Send(() => NetworkConnector.Instance.SendGetStageList());
             Assert.Single(NetworkConnector.stageInfo);
+
+            // A dice battle is entered as nui_dice sends it, without emptying the drop lists first; it has no chest,
+            // so no treasure of the stage before is left.
+            game.Account.TreasureType = 0;
+            game.Send(() => NetworkConnector.Instance.SendInStage(1002550003, 3, 1, "1;1;1", "Scene_Campthief;999992;1002550003;0"));
+            Assert.Equal(1, NetworkConnector.ResultCode);
+            Assert.Empty(NetworkConnector.TreasureDrop);
         }
     }
 
