@@ -51,12 +51,10 @@ public class cDebuff_light : cDebuff
 						}
 
 						Destroy (debuff_object, 0);
+				}
 
-						if (m_actor) {
-								// wakeup_light only runs when an effect was attached, so a debuff
-								// that got no effect because of the cap never calls it.
-								m_actor.wakeup_light (m_offence);
-						}
+				if (m_actor) {
+						m_actor.wakeup_light (m_offence);
 				}
 
 				base.Close ();

@@ -120,6 +120,24 @@ public class CombatRulesTests
     }
 
     [Fact]
+    public void EveryShockedMonsterIsHitWhenItsShockEndsPastTheCapOfTenEffects()
+    {
+        Arena.Build();
+        Player hero = Arena.Hero();
+        List<cActor> monsters = new List<cActor>();
+        for (int i = 0; i < 11; i++)
+            monsters.Add(Arena.Monster());
+        foreach (cActor monster in monsters)
+            monster.Debuff_Add(20006, hero);
+        // Each shock ends after 3 s with a hit that throws the monster down. The hits' numbers are left out: their
+        // clock would hold back the numbers of the tests that follow.
+        nui_DamageNumber.sThis.gameObject.SetActive(false);
+
+        EngineHost.Run(3.5f);
+        Assert.All(monsters, m => Assert.Equal(1, m.m_Animator.GetInteger("Down")));
+    }
+
+    [Fact]
     public void EquipmentStatsScaleByUpgradeAndStarAndOptionsAddUp()
     {
         DB db = TablesScene.Boot(DB.Type.Linq);
@@ -235,7 +253,7 @@ public class CombatRulesTests
 // character prefab has.
 static class Arena
 {
-    static readonly int[] PooledEffects = { 1, 2, 10, 12, 14, 27, 29, 30 };
+    static readonly int[] PooledEffects = { 1, 2, 10, 12, 14, 27, 29, 30, 55 };
 
     public static void Build()
     {
