@@ -162,9 +162,7 @@ public class nui_goInfinity : MonoBehaviour{
 	{
 		DrawRankingChar();
 		Telrolin.Find_UILabel( transform, "Pop_PvPGetReward", "BG_normalPopup", "Headline" ).text = Localization.Get("무한던젼 보상 완료");
-		// The rank, tier and count are put into the text before the lookup, so the key passed to
-		// Localization differs for each reward.
-		Telrolin.Find_UILabel( transform, "Pop_PvPGetReward", "BG_normalPopup", "Label" ).text = Localization.Get("지난주 순위 "+ rank + "(" + tier + "티어)등 보상으로 보석 " + cnt + "개를 메일함으로 발송하였습니다.");
+		Telrolin.Find_UILabel( transform, "Pop_PvPGetReward", "BG_normalPopup", "Label" ).text = string.Format(Localization.Get("지난주 순위 {0}({1}티어)등 보상으로 보석 {2}개를 메일함으로 발송하였습니다."), rank, tier, cnt);
 		Telrolin.NUI_Dummy(false);
 		Telrolin.FindTransform( transform, "Pop_PvPGetReward" ).gameObject.SetActive( true );
 	}
